@@ -1,0 +1,279 @@
+using System;
+using ETModel;
+using UnityEngine;
+using System.Text;
+using System.Collections.Generic;
+using System.Security.Cryptography;
+
+namespace ETHotfix
+{
+    /// <summary>
+    /// Redeems gift and ad-free codes by their four-character prefix, and holds the admin code
+    /// generators.
+    /// </summary>
+    public static class LoginHelper
+    {
+        /// <summary>
+        /// Every generated code starts with one of these prefixes followed by 12 random characters.
+        /// </summary>
+        private const string NewGift = "NgeU";
+        private const string VIP = "TeTh";
+        public static async ETVoid OnLoginAsync(string account)
+        {
+            try
+            {
+                // One gate session is created lazily and reused. Init.OnApplicationQuit disposes
+                // it.
+                if (session == null)
+                {
+
+                    ETModel.Session gateSession = ETModel.Game.Scene.GetComponent<NetOuterComponent>().Create(GlobalConfigComponent.Instance.GlobalProto.Address);
+                    ETModel.Game.Scene.AddComponent<ETModel.SessionComponent>().Session = gateSession;
+                    session = ComponentFactory.Create<Session, ETModel.Session>(gateSession);
+                }
+
+                //new gift
+                string pre = account.Substring(0, 4);
+                // Input shorter than four characters throws at Substring, and the empty catch
+                // below leaves the player with no notice.
+                switch (pre)
+                {
+                    case NewGift:
+                        var g2Ccdk = (G2C_DuiH)await session.Call(new C2G_DuiH() { Cdk = account });
+                        // Type "1" means unknown code and "2" means already redeemed; anything
+                        // else grants the rewards.
+                        if (string.Equals(g2Ccdk.Type, "1"))
+                        {
+                            Game.EventSystem.Run("ShowDig", "CDK 错误");
+                            return;
+                        }
+                        if (string.Equals(g2Ccdk.Type, "2"))
+                        {
+                            Game.EventSystem.Run("ShowDig", "CDK 已使用");
+                            return;
+                        }
+                        // Each reward field is optional: 0 or "0" means none.
+                        if (g2Ccdk.GetGold > 0)
+                        {
+                            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_Gold(g2Ccdk.GetGold);
+                            string str = string.Format("获得 <color=red>金币 * {0}</color>", g2Ccdk.GetGold);
+                            Game.EventSystem.Run("ShowDig", str);
+                        }
+                        if (g2Ccdk.GetDos > 0)
+                        {
+                            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_Dis(g2Ccdk.GetDos);
+                            string str = string.Format("获得 <color=red>钻石 * {0}</color>", g2Ccdk.GetDos);
+                            Game.EventSystem.Run("ShowDig", str);
+                        }
+                        if (!string.Equals(g2Ccdk.GetGoods, "0"))
+                        {
+                            // GetGoods holds a single "id-count" pair.
+                            string[] gos = g2Ccdk.GetGoods.Split('-');
+
+                            GoodsCfg goodsCfg = Game.Scene.GetComponent<ConfigComponent>()
+                                .Get(typeof(GoodsCfg), int.Parse(gos[0])) as GoodsCfg;
+
+                            string str = string.Format("获得 <color=red>{0} * {1}</color>", goodsCfg.Name, gos[1]);
+                            Game.EventSystem.Run("ShowDig", str);
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, goodsCfg.Id, int.Parse(gos[1]), false);
+                        }
+                        if (!string.Equals(g2Ccdk.GetEqs, "0"))
+                        {
+                            // GetEqs is a dash-separated list of equipment ids, one of each.
+                            string[] eqs = g2Ccdk.GetEqs.Split('-');
+                            for (int i = 0; i < eqs.Length; i++)
+                            {
+
+                                RoleEqCfg roleEqCfg = Game.Scene.GetComponent<ConfigComponent>()
+                                        .Get(typeof(RoleEqCfg), int.Parse(eqs[i])) as RoleEqCfg;
+
+                                string str = string.Format("获得 <color=red>{0} * 1</color>", roleEqCfg.EqName);
+                                Game.EventSystem.Run("ShowDig", str);
+
+                                Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Eq, roleEqCfg.Id, 1, false);
+                            }
+                        }
+
+                        if (!string.Equals(g2Ccdk.GetYaoshi, "0"))
+                        {
+                            // GetYaoshi is a semicolon-separated list of "id-count" pairs, e.g.
+                            // "18001001-2;18001002-1" gives two of the first and one of the
+                            // second. Names come from GoodsCfg, but the items go to
+                            // JLAdsComponent.
+                            string[] yaoshi = g2Ccdk.GetYaoshi.Split(';');
+                            for (int i = 0; i < yaoshi.Length; i++)
+                            {
+                                string[] gos = yaoshi[i].Split('-');
+                                GoodsCfg roleEqCfg = Game.Scene.GetComponent<ConfigComponent>()
+                                       .Get(typeof(GoodsCfg), int.Parse(gos[0])) as GoodsCfg;
+
+                                string str = string.Format("获得 <color=red>{0} * {1}</color>", roleEqCfg.Name, gos[1]);
+                                Game.EventSystem.Run("ShowDig", str);
+                                Game.Scene.GetComponent<JLAdsComponent>().Add(int.Parse(gos[0]), int.Parse(gos[1]));
+                            }
+                        }
+                        // The bag is refreshed once, after all rewards are added.
+                        Game.EventSystem.Run("UpdateBagGoods");
+
+                        break;
+                    case VIP:
+                        var vip = (G2C_VipDuiH)await session.Call(new C2G_VipDuiH() { Cdk = account });
+                        if (string.Equals(vip.Type, "1"))
+                        {
+                            Game.EventSystem.Run("ShowDig", "CDK 错误");
+                            return;
+                        }
+                        if (string.Equals(vip.Type, "2"))
+                        {
+                            Game.EventSystem.Run("ShowDig", "CDK 已使用");
+                            return;
+                        }
+                        Game.Scene.GetComponent<VipAdsComponent>().Set();
+                        Game.EventSystem.Run("ShowDig", "<color=red>获得免广告权限</color>");
+                        break;
+                    default:
+                        Game.EventSystem.Run("ShowDig", "CDK 错误");
+                        break;
+
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// 服务器
+        /// </summary>
+        public static async ETVoid SetCdk()
+        {
+            // Admin generator. It opens its own session and sends up to 5000 gift codes sharing
+            // the reward fields set below.
+            try
+            {
+                ETModel.Session gateSession = ETModel.Game.Scene.GetComponent<NetOuterComponent>()
+                    .Create(GlobalConfigComponent.Instance.GlobalProto.Address);
+                ETModel.Game.Scene.AddComponent<ETModel.SessionComponent>().Session = gateSession;
+                Session session = ComponentFactory.Create<Session, ETModel.Session>(gateSession);
+                C2G_SetNewCDK cdk = new C2G_SetNewCDK();
+                cdk.Pass = "<CDK_ADMIN_PASSWORD>";
+                cdk.Dec = "新手礼包";
+                cdk.GetGold = 1000000;
+                cdk.GetDos = 400;
+                cdk.GetEqs = "0";
+                cdk.GetGoods = "0";
+                // Uses the same "id-count;id-count" format that OnLoginAsync parses.
+                cdk.GetYaoshi = "18001001-2;18001002-1;18001003-1;18001004-1;18001005-1";
+                // Codes already in pairs are skipped, so fewer than 5000 may be sent. The 30 ms
+                // gap makes a full run take at least 150 s.
+                for (int i = 0; i < 5000; i++)
+                {
+                    string cdkk = NewGift + generateRandomString(12);
+                    if (!pairs.ContainsKey(cdkk))
+                    {
+                        cdk.Cdk = cdkk;
+                        session.Send(cdk);
+
+                        await TimerComponent.Instance.WaitAsync(30);
+
+                        // pairs is static, so codes stay deduplicated across repeated runs in one
+                        // process.
+                        pairs.Add(cdkk, 0);
+                    }
+
+
+                }
+
+                UnityEngine.Debug.Log("CDK   ok");
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogError(e);
+            }
+        }
+
+        /// <summary>
+        /// 服务器
+        /// </summary>
+        public static async ETVoid SetVipCdk()
+        {
+            try
+            {
+                ETModel.Session gateSession = ETModel.Game.Scene.GetComponent<NetOuterComponent>()
+                    .Create(GlobalConfigComponent.Instance.GlobalProto.Address);
+                ETModel.Game.Scene.AddComponent<ETModel.SessionComponent>().Session = gateSession;
+                Session session = ComponentFactory.Create<Session, ETModel.Session>(gateSession);
+                C2G_SetVipCDK cdk = new C2G_SetVipCDK();
+                cdk.Pass = "<CDK_ADMIN_PASSWORD>";
+                // Sends up to 1000 ad-free codes; here the code travels in State.
+                for (int i = 0; i < 1000; i++)
+                {
+                    string cdkk = VIP + generateRandomString(12);
+                    if (!pairs.ContainsKey(cdkk))
+                    {
+                        cdk.State = cdkk;
+                        session.Send(cdk);
+
+                        await TimerComponent.Instance.WaitAsync(30);
+
+                        pairs.Add(cdkk, 0);
+                    }
+
+
+                }
+
+                UnityEngine.Debug.Log("CDK   ok");
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogError(e);
+            }
+        }
+
+
+
+
+        /// <summary>
+        /// Draws from a 60-character alphabet in which uppercase O and the digit 0 are absent.
+        /// </summary>
+        private static string generateRandomString(int length)
+        {
+            const string chars =
+                "qwertyuioplkjhgfdsazxcvbnmABCDEFGHIJKLMNPQRSTUVWXYZ123456789";
+            var sb = new StringBuilder();
+            for (var i = 0; i < length; i++)
+            {
+                var index = NextIndex(chars.Length);
+                sb.Append(chars[index]);
+            }
+
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Rejection sampling for an unbiased index. For max 60, limit is 4294967280; the 16 values
+        /// above it are redrawn, so each index maps to exactly 71582788 values.
+        /// </summary>
+        private static int NextIndex(int max)
+        {
+            byte[] buffer = new byte[4];
+            uint limit = uint.MaxValue - uint.MaxValue % (uint)max;
+            uint value;
+            do
+            {
+                random.GetBytes(buffer);
+                value = BitConverter.ToUInt32(buffer, 0);
+            } while (value >= limit);
+            return (int)(value % (uint)max);
+        }
+
+        /// <summary>
+        /// Only grows; it holds every code generated in this process.
+        /// </summary>
+        static Dictionary<string, int> pairs = new Dictionary<string, int>();
+        static RandomNumberGenerator random = RandomNumberGenerator.Create();
+
+        public static Session session;
+    }
+
+}

@@ -1,0 +1,49 @@
+using ETModel;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace ETHotfix
+{
+    [ObjectSystem]
+    public class UIXXBagComponentAwakeSystem : AwakeSystem<UIXXBagComponent>
+    {
+        public override void Awake(UIXXBagComponent self)
+        {
+            self.Awake();
+        }
+    }
+
+    /// <summary>
+    /// Cultivation bag list, filled once in Awake. Later changes to gods show only after the UI is
+    /// created again.
+    /// </summary>
+    public class UIXXBagComponent : Component
+    {
+
+        public void Awake() 
+        {
+            ReferenceCollector rc = this.GetParent<UI>().GameObject.GetComponent<ReferenceCollector>();
+            Transform tran = rc.Get<GameObject>("Dec").gameObject.transform;
+
+            Local_XiuWei local = Game.Scene.GetComponent<LocalXXComponent>().Get();
+            ConfigComponent cfg = Game.Scene.GetComponent<ConfigComponent>();
+
+            int idx = 0;
+            // One Text child of Dec per entry, in enumeration order. Dec needs at least as many
+            // children as gods has entries, and unused children are left as authored.
+            foreach(var item in local.gods)
+            {
+                HeChengCfg c = cfg.Get(typeof(HeChengCfg), item.Key) as HeChengCfg;
+                Text text = tran.GetChild(idx++).transform.GetComponent<Text>();
+                text.text = c.Name + " * " + item.Value;
+                text.gameObject.SetActive(true);
+            }
+
+            Button backBtn = rc.Get<GameObject>("Close").GetComponent<Button>();
+            backBtn.onClick.Add(() =>
+            {
+                Game.EventSystem.Run("UninstallUIXXBag");
+            });
+        }
+    }
+}
