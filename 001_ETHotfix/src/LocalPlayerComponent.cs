@@ -152,6 +152,7 @@ namespace ETHotfix
         public void ChangePlay_LV()
         {
             localPlay.Lv++;
+            Game.EventSystem.Run("UpdatePlayLV");
         }
         public bool CheckAtk(int id)
         {

@@ -37,6 +37,7 @@ namespace ETHotfix
             //刷新
             if (info.Data != component.GetData())
             {
+                info.Data = component.GetData();
                 info.Count = 5;
                 component.Save(typeof(LocalRecruitInfo).FullName, info.ToString());
             }

@@ -81,6 +81,7 @@ namespace ETHotfix
             Add(90000035, true);
             await TimerComponent.Instance.WaitAsync(1000);
             Add(90000036, true);
+            Game.EventSystem.Run("SkillTop", 90000036);
             skillQue.Enqueue(skillInfo);
         }
 
@@ -152,6 +153,7 @@ namespace ETHotfix
                 // are due together leave one per frame.
                 if (skillInfo.skills.ContainsKey(minSkillID))
                 {
+                    if (skillInfo.skills[minSkillID].IsWar) Game.EventSystem.Run("SkillDown", minSkillID);
                     skillInfo.skills.Remove(minSkillID);
                     //更新
                     skillQue.Enqueue(skillInfo);

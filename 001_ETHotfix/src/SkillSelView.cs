@@ -79,12 +79,13 @@ namespace ETHotfix
         void WearClick()
         {
             // At most ten skills can be equipped, so Count > 9 means all ten are in use. This
-            // matches the ten SkillItem slots in UISkillComponent.
+            // matches the ten SkillItem slots and the check in UpdateTop in UISkillComponent.
             if (Game.Scene.GetComponent<LocalSkillComponent>().GetWar().Count > 9)
             {
                 Game.EventSystem.Run<string>("ShowDig", "当前技能已满！");
                 return;
             }
+            // War has to run before Hide, because Hide clears local.
             Game.Scene.GetComponent<LocalSkillComponent>().War(local.SkillID, true);
             Hide();
         }

@@ -41,7 +41,8 @@ namespace ETHotfix
 			for (int i = 0; i < gird.childCount; i++)
 			{
 				this.texList.Add(gird.GetChild(i).GetComponent<Text>());
-				// All rows start hidden; UpdateLeft shows only as many rows as it fills.
+				// Every Grid child must carry a Text. All rows start hidden; UpdateLeft shows only as
+				// many rows as it fills.
 				gird.GetChild(i).gameObject.SetActive(false);
 			}
 			
@@ -65,6 +66,8 @@ namespace ETHotfix
 		public void UpdateLeft(Local_Bag bag)
 		{
 			curBag = bag;
+			// Counts the rows filled. Grid needs a child for each row: six for gear below the star
+			// cap, and for gifts two plus one per '-' part of GiftCfg.Dec.
 			int idx = 0;
 			this.texList.ForEach(v=>{v.gameObject.SetActive(false);});
 			switch (bag.Type)
@@ -96,7 +99,7 @@ namespace ETHotfix
 					this.texList[idx++].text = "属性："+this.strs[eqCfg.AttType]+" + "+att;
 					if (bag.Atar<EqMaxLv)
 					{
-						this.texList[idx++].text = "强化：仙石 * "+eqExpCfg.Count;
+						this.texList[idx++].text = "强化：仙石 * "+(Game.Scene.GetComponent<ConfigComponent>().Get(typeof (RoleEqExpCfg),eqId+1) as RoleEqExpCfg).Count;
 					}
 					this.leftKuan.sprite = ImageFactory.Create(ImageFactory.Common,"back_pz_"+eqCfg.Quality);
 					// Sell price grows with stars: SellPrice 100 at 4 stars gives 100 * 5 = 500.
@@ -107,18 +110,49 @@ namespace ETHotfix
 					this.leftStrenBtn.gameObject.SetActive(bag.Atar<EqMaxLv);
 					break;
 				case Local_BagType.Goods:
+					GoodsCfg goodsCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(GoodsCfg), bag.ID) as GoodsCfg;
+					this.leftIcon.sprite = ImageFactory.Create(goodsCfg.Atlas, goodsCfg.IconImg);
+					this.leftKuan.sprite = ImageFactory.Create(ImageFactory.Common, "back_pz_" + goodsCfg.Quality);
+					this.texList[idx++].text = "名字：" + goodsCfg.Name;
+					this.texList[idx++].text = "品质：" + goodsCfg.Quality + "阶";
+					this.texList[idx++].text = "作用：强化装备";
+					this.texList[idx++].text = "出售：灵石 * " + goodsCfg.SellPrice;
+
+					this.wearBtn.gameObject.SetActive(false);
+					this.receiveBtn.gameObject.SetActive(false);
+					this.leftStrenBtn.gameObject.SetActive(false);
+					this.leftSellBtn.gameObject.SetActive(true);
 					break;
 				case Local_BagType.Gift:
+					GiftCfg giftCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(GiftCfg), bag.ID) as GiftCfg;
+					this.leftIcon.sprite = ImageFactory.Create(giftCfg.Atlas, giftCfg.IconImg);
+					this.leftKuan.sprite = ImageFactory.Create(ImageFactory.Common, "back_pz_" + giftCfg.Quality);
+					this.texList[idx++].text = "名字：" + giftCfg.Name;
+					this.texList[idx++].text = "可获得：";
+					string[] sts = giftCfg.Dec.Split('-');
+					for (int i = 0; i < sts.Length; i++)
+					{
+						this.texList[idx++].text = "     " + sts[i];
+					}
+
+					this.wearBtn.gameObject.SetActive(false);
+					this.receiveBtn.gameObject.SetActive(true);
+					this.leftStrenBtn.gameObject.SetActive(false);
+					this.leftSellBtn.gameObject.SetActive(false);
 					break;
 			}
 
-			// Goods and gifts fill no rows, so every row ends up hidden for them.
+			// Only the first idx rows are shown, so text left over from a longer item does not
+			// stay on screen.
 			for (int i = 0; i < this.texList.Count; i++)
 			{
 				this.texList[i].gameObject.SetActive(i < idx);
 			}
 		}
 
+		/// <summary>
+		/// 穿戴
+		/// </summary>
 		private void WearClick()
 		{
 			LocalUIBagComponent component = Game.Scene.GetComponent<LocalUIBagComponent>();
@@ -132,6 +166,9 @@ namespace ETHotfix
 			component.WearEq(curBag.eqType,curBag);
 		}
 
+		/// <summary>
+		/// 出售装备
+		/// </summary>
 		private void SellClick()
 		{
 			// Only equipment and goods can be sold, always one at a time; gifts return without a
@@ -156,10 +193,14 @@ namespace ETHotfix
 			// Nothing is sold until the player confirms in the two-button dialog.
 			UITipComponent.Instance.Open(BtnType.Two, tips,null,()=>
 			{
+				// Runs only on confirm, with the price computed before the dialog opened.
 				Game.Scene.GetComponent<LocalUIBagComponent>().Sell(this.curBag, price,1);
 			},"出  售");
 		}
 
+		/// <summary>
+		/// 强化装备
+		/// </summary>
 		private void StrenClick()
 		{
 			if (this.curBag.Atar>=EqMaxLv)
@@ -187,6 +228,9 @@ namespace ETHotfix
 			this.UpdateLeft(this.curBag);
 		}
 		
+		/// <summary>
+		/// 领取
+		/// </summary>
 		private void ReceiveClick()
 		{
 			Game.Scene.GetComponent<LocalUIBagComponent>().Receive(curBag);
@@ -259,6 +303,7 @@ namespace ETHotfix
 	{
 		public override void Run()
 		{
+			// Same guard as UpdateBagGoods: nothing to refresh before the bag screen exists.
 			if (Game.Scene.GetComponent<UIComponent>().Get("UIBag") != null)
 			{
 				UIBagComponent bagUi = Game.Scene.GetComponent<UIComponent>().Get("UIBag")

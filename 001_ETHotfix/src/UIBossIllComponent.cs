@@ -103,8 +103,8 @@ namespace ETHotfix
                 return;
             }
 
-            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_BossID(cfg.Id);
             Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_ResetHP(cfg.Hp);
+            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_BossID(cfg.Id);
         }
 
     }

@@ -23,7 +23,8 @@ namespace ETHotfix
         private Text dc;
         private Button close;
         /// <summary>
-        /// Set in Awake; other code opens the panel through it.
+        /// Set in Awake; other code opens the panel through it. Holds the most recently awakened
+        /// instance.
         /// </summary>
         public static UIBossViewComponent Instance;
         public void Awake()

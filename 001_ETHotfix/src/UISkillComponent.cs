@@ -33,7 +33,9 @@ namespace ETHotfix
     {
         Dictionary<int, Local_Skill> warDic= new Dictionary<int, Local_Skill>();
         Dictionary<int, Local_Skill> warNoDic = new Dictionary<int, Local_Skill>();
+        //已装备技能
         SkillItem[] skillItems = new SkillItem[10];
+        //当前可用技能
         Dictionary<int,SkillItem> curWars = new Dictionary<int, SkillItem>();
         ETModel.UICircularScrollView view;
         SkillSelView selView;
@@ -67,6 +69,8 @@ namespace ETHotfix
             {
                 skillItems[i+5] = new SkillItem(topGrid.GetChild(i).gameObject);
             }
+            // Both dictionaries start empty, so this first call draws whichever side already has
+            // skills.
             UpdateSkill();
         }
 
@@ -114,7 +118,8 @@ namespace ETHotfix
             }
             // When shrinking, only one slot is freed per call. The break is required because
             // removing from curWars and then continuing the foreach would throw. When growing,
-            // every missing skill gets a slot.
+            // every missing skill gets a slot. curWars is keyed by SkillID, so warDic's keys must be
+            // SkillIDs for these ContainsKey checks to match.
             if (curWars.Count > warDic.Count)
             {
                 foreach (KeyValuePair<int, SkillItem> skillItem in curWars)
@@ -233,6 +238,8 @@ namespace ETHotfix
         {
             this.clickCallback = clickCallback;
             cfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(SkillCfg), skilID) as SkillCfg;
+            // Restarting at zero makes a newly equipped skill wait a full cooldown before its
+            // first effect.
             time = 0;
             // Example: CDTime 10 with a CD attribute of 25 gives a cycle of 7.5s.
             CD = cfg.CDTime * (100 - Game.Scene.GetComponent<LocalUIBagComponent>().Get(AttType.CD)) / 100;
@@ -257,6 +264,7 @@ namespace ETHotfix
         {
             if (cfg == null) return;
             time += Time.deltaTime;
+            // The fill runs 0..1 over the cooldown, so with CD 8, two seconds in shows 0.25.
             slider.value =  time / CD;
             if (time >= CD)
             {
@@ -298,7 +306,8 @@ namespace ETHotfix
     {
         public override void Run()
         {
-            // Only hides the page, so slot and timer state persist until it is shown again.
+            // Only hides the page, so slot and timer state persist until it is shown again. It
+            // expects LoadUISkill to have created the UI.
             UI ui = Game.Scene.GetComponent<UIComponent>().Get("UISkill");
             ui.Hide();
         }
@@ -309,7 +318,8 @@ namespace ETHotfix
     {
         public override void Run()
         {
-            // Does nothing until the page has been created.
+            // Does nothing until the page has been created; its Awake reads the current lists
+            // anyway.
             if (Game.Scene.GetComponent<UIComponent>().Get("UISkill") != null)
             {
                 UISkillComponent ui = Game.Scene.GetComponent<UIComponent>().Get("UISkill").GetComponent<UISkillComponent>();

@@ -37,6 +37,8 @@ namespace ETHotfix
 
 			lists = new List<Local_Bag>();
 
+			// The cell callback is registered before UpdateWearEq fills the list and calls
+			// ShowList.
 			view.Init(CallBack);
 
 			UpdateWearEq();
@@ -88,6 +90,7 @@ namespace ETHotfix
 					{
 						GoodsCfg goodsCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(GoodsCfg), bag.ID) as GoodsCfg;
 						icon.sprite = ImageFactory.Create(goodsCfg.Atlas, goodsCfg.IconImg);
+						// A stack of one shows no number.
 						count.text = bag.Count > 1 ? bag.Count.ToString() : "";
 						atar.text = "";
 						kuan.sprite = ImageFactory.Create(ImageFactory.Common, "back_pz_" + goodsCfg.Quality);

@@ -6,6 +6,9 @@ using DragonBones;
 namespace ETHotfix
 {
 	// 主界面
+	/// <summary>
+	/// Framework hooks: Awake on creation, and Update once per frame.
+	/// </summary>
 	[ObjectSystem]
 	public class UIHomeComponentAwakeSystem : AwakeSystem<UIHomeComponent>
 	{

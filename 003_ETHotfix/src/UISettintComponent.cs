@@ -77,7 +77,8 @@ namespace ETHotfix
                 Game.EventSystem.Run("ShowDig", "请先输入16位CDK");
                 return;
             }
-            // Length is the only check made here before the code goes to LoginHelper.OnLoginAsync.
+            // Length is the only check made here before the code goes to LoginHelper.OnLoginAsync,
+            // which runs without being awaited here.
             LoginHelper.OnLoginAsync(input.text).Coroutine();
         }
 

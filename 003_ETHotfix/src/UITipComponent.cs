@@ -21,8 +21,8 @@ namespace ETHotfix
     public class UITipComponent : Component
     {
         public static UITipComponent Instance;
-        private Action quxiaoCall;
-        private Action quedingCall;
+        private Action quxiaoCall;//取消回调
+        private Action quedingCall;//确定回调
         private Text tipTex;
         private Text conTex;
         private Button quxiaoBtn;
@@ -60,7 +60,8 @@ namespace ETHotfix
 
         private void QiXiaoClick()
         {
-            // Each button runs its own callback first, then hides the dialog.
+            // Each button runs its own callback first, then hides the dialog. A null callback just
+            // closes the dialog.
             if (quxiaoCall != null)
             {
                 quxiaoCall();
@@ -79,8 +80,11 @@ namespace ETHotfix
     }
 
     [Event("LoadUITip")]
-    public class LoadUITip : AEvent
+    public class LoadUITip : AEvent//打开界面
     {
+        /// <summary>
+        /// The first LoadUITip only creates the dialog and hides it. Later calls show it.
+        /// </summary>
         public override void Run()
         {
             UI ui = Game.Scene.GetComponent<UIComponent>().Get("UITip");
@@ -99,7 +103,7 @@ namespace ETHotfix
 
 
     [Event("UninstallUITip")]
-    public class UninstallUITip : AEvent
+    public class UninstallUITip : AEvent//卸载界面
     {
         public override void Run()
         {

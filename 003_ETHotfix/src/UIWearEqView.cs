@@ -59,6 +59,8 @@ namespace ETHotfix
 			eqdics.Add(EqType.ZuBu, new EqItem(zuBu, EqItemClick));
 
 			// UpdateName also runs UpdateAttribute, so the stats are filled at construction.
+			// Slots and texts are filled right away, so the bag and player data must be ready when
+			// the bag UI is built.
 			UpdateEq();
 			UpdateName();
 
@@ -71,6 +73,8 @@ namespace ETHotfix
 			Local_WearInfo bagInfo = Game.Scene.GetComponent<LocalUIBagComponent>().GetWears();
 			foreach (var item in eqdics)
 			{
+				// A slot with nothing worn hides its icon; the EqItem keeps its last bag
+				// reference.
 				if (bagInfo.wearEqs.ContainsKey(item.Key))
 				{
 					item.Value.Wear(bagInfo.wearEqs[item.Key]);
@@ -89,6 +93,7 @@ namespace ETHotfix
         {
 			LocalUIBagComponent component = Game.Scene.GetComponent<LocalUIBagComponent>();
 			attTex.text = component.Get(AttType.Atk).ToString();
+			// Crit and cooldown totals are shown as percentages.
 			bjTex.text = component.Get(AttType.BJ).ToString() + "%";
 			cdTex.text = component.Get(AttType.CD).ToString() + "%";
 			int zlLV = Game.Scene.GetComponent<LocalPlayerComponent>().Get().ZhanLiLV;
@@ -108,6 +113,8 @@ namespace ETHotfix
 			int lv = Game.Scene.GetComponent<LocalPlayerComponent>().Get().Lv;
 			RoleLvCfg roleEqExpCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleLvCfg), lv) as RoleLvCfg;
 			nameTex.text = roleEqExpCfg.TipName;
+			// The UpdatePlayLV event only reaches this method, so it also refreshes the
+			// attributes.
 			UpdateAttribute();
 		}
 
@@ -128,6 +135,9 @@ namespace ETHotfix
 			}, "提示");
 		}
 
+		/// <summary>
+		/// One worn-gear slot. Clicking it hands the worn item to the callback.
+		/// </summary>
 		public class EqItem
         {
 			private Image icon;
@@ -166,6 +176,7 @@ namespace ETHotfix
 		#region UnLock
 		public void TSClick()
 		{
+			// FightLv reports whether the level went up; false is shown as too little 灵石.
 			bool isfight = Game.Scene.GetComponent<LocalPlayerComponent>().FightLv();
 			string str;
 			// Sound, animation and stat redraw happen only when FightLv returns true; otherwise
@@ -173,6 +184,7 @@ namespace ETHotfix
 			if(isfight)
             {
 				Game.Scene.GetComponent<AudiosComponent>().PlayZhanLi();
+				// A play count of -1 tells DragonBones to use the animation's own play count.
 				animation.animation.Play("Sprite", -1);
 				str = "战力等级提升 + 1";
 				UpdateAttribute();

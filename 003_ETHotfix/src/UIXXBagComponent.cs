@@ -30,7 +30,8 @@ namespace ETHotfix
 
             int idx = 0;
             // One Text child of Dec per entry, in enumeration order. Dec needs at least as many
-            // children as gods has entries, and unused children are left as authored.
+            // children as gods has entries, and unused children are left as authored. Each line
+            // reads "name * count".
             foreach(var item in local.gods)
             {
                 HeChengCfg c = cfg.Get(typeof(HeChengCfg), item.Key) as HeChengCfg;
@@ -39,6 +40,7 @@ namespace ETHotfix
                 text.gameObject.SetActive(true);
             }
 
+            // Closing goes through the UninstallUIXXBag event.
             Button backBtn = rc.Get<GameObject>("Close").GetComponent<Button>();
             backBtn.onClick.Add(() =>
             {
