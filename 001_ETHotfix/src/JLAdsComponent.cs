@@ -135,12 +135,18 @@ namespace ETHotfix
             }
             loading = true;
             AdsComponent ads = Game.Scene.GetComponent<AdsComponent>();
-            ads.LoadRewardAd(RewardSlotID);
-            for (long waited = 0; ads.errorType == AdsComponent.AdsError.None && waited < LoadTimeOut; waited += 100)
+            try
             {
-                await TimerComponent.Instance.WaitAsync(100);
+                ads.LoadRewardAd(RewardSlotID);
+                for (long waited = 0; ads.errorType == AdsComponent.AdsError.None && waited < LoadTimeOut; waited += 100)
+                {
+                    await TimerComponent.Instance.WaitAsync(100);
+                }
             }
-            loading = false;
+            finally
+            {
+                loading = false;
+            }
             if (ads.errorType != AdsComponent.AdsError.Susscess)
             {
                 Game.EventSystem.Run(EventIdType.ShowDig, "广告加载失败");

@@ -38,7 +38,7 @@ namespace ETHotfix
 
         /// <summary>
         /// Rolls and grants the reward table of shop row index and shows it in UIReward. ShopItem's
-        /// VIP branch and Buy button use it, and JLAdsComponent.ShowGift after an ad.
+        /// VIP branch uses it, and JLAdsComponent.ShowGift after an ad.
         /// </summary>
         public static void Reward(int index)
         {
@@ -176,6 +176,10 @@ namespace ETHotfix
                 Game.Scene.GetComponent<JLAdsComponent>().ShowGift(count).Coroutine();
             }
 
+            /// <summary>
+            /// This repeats the Reward tables exactly, so keep the thresholds, quantities and
+            /// item ids matched in both places.
+            /// </summary>
             private void BuyClick()
             {
                 Local_PlayInfo local = Game.Scene.GetComponent<LocalPlayerComponent>().Get();
@@ -187,7 +191,94 @@ namespace ETHotfix
                 }
                     
                 
-                Reward(count);
+                int ram = RandomHelper.RandomNumber(0, 100);
+                switch (count)
+                {
+                    case 0:
+                        int a = RandomHelper.RandomNumber(5, 8);
+                        string str = "";
+                        if (ram > 95)
+                        {
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, a, true);
+                            str = "高级强化石 * ";
+                        }
+                        else if (ram > 80)
+                        {
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, a, true);
+                            str = "中级强化石 * ";
+                        }
+                        else
+                        {
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, a, true);
+                            str = "低级强化石 * ";
+                        }
+
+                        Game.EventSystem.Run("LoadUIReward", str + a);
+                        break;
+
+                    case 1:
+                        int a1 = RandomHelper.RandomNumber(3, 5);
+                        string str1 = "";
+                        if (ram > 90)
+                        {
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, a1, true);
+                            str1 = "高级强化石 * ";
+                        }
+                        else if (ram > 60)
+                        {
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, a1, true);
+                            str1 = "中级强化石 * ";
+                        }
+                        else
+                        {
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, a1, true);
+                            str1 = "低级强化石 * ";
+                        }
+
+                        Game.EventSystem.Run("LoadUIReward", str1 + a1);
+                        break;
+
+                    case 2:
+                        int a2 = RandomHelper.RandomNumber(1, 3);
+                        string str2 = "";
+                        if (ram > 85)
+                        {
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, a2, true);
+                            str2 = "高级强化石 * ";
+                        }
+                        else if (ram > 40)
+                        {
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, a2, true);
+                            str2 = "中级强化石 * ";
+                        }
+                        else
+                        {
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, a2, true);
+                            str2 = "低级强化石 * ";
+                        }
+
+                        Game.EventSystem.Run("LoadUIReward", str2 + a2);
+                        break;
+
+                    case 3:
+                        int id = 0;
+                        if (ram > 92)
+                        {
+                            id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(3);
+                        }
+                        else if (ram > 52)
+                        {
+                            id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(2);
+                        }
+                        else
+                        {
+                            id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(1);
+                        }
+                        RoleEqCfg en = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleEqCfg), id) as RoleEqCfg;
+                        Game.EventSystem.Run("LoadUIReward", en.EqName + " * 1");
+                        break;
+
+                }
 
                 // Currency is taken only after the reward has been granted, and only when the
                 // balance check above passed.
