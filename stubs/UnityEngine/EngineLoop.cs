@@ -20,12 +20,19 @@ namespace UnityEngine
         /// <summary>
         /// One frame: Awake (once), Start (once), Update, LateUpdate on MonoBehaviours of active objects,
         /// in tree order; objects added during the frame join next frame. A quit request ends the loop
-        /// with OnApplicationQuit. Does nothing after the quit.
+        /// with OnApplicationQuit, at the end of this frame or, when asked for between frames, at once.
+        /// Does nothing after the quit.
         /// </summary>
         public static void RunFrame(float deltaTime)
         {
             if (HasQuit)
             {
+                return;
+            }
+            if (QuitRequested)
+            {
+                // A quit asked for between frames (a tap) ends the loop before any more updates.
+                Quit();
                 return;
             }
             Time.frameCount++;
@@ -67,17 +74,22 @@ namespace UnityEngine
             }
             if (QuitRequested)
             {
-                behaviours.Clear();
-                foreach (GameObject root in roots.ToArray())
-                {
-                    Collect(root, behaviours, false);
-                }
-                foreach (MonoBehaviour behaviour in behaviours)
-                {
-                    Send(behaviour, "OnApplicationQuit");
-                }
-                HasQuit = true;
+                Quit();
             }
+        }
+
+        private static void Quit()
+        {
+            List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+            foreach (GameObject root in roots.ToArray())
+            {
+                Collect(root, behaviours, false);
+            }
+            foreach (MonoBehaviour behaviour in behaviours)
+            {
+                Send(behaviour, "OnApplicationQuit");
+            }
+            HasQuit = true;
         }
 
         /// <summary>

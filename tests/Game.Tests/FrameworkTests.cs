@@ -91,13 +91,14 @@ namespace Tests
             using GameHost host = new GameHost();
             host.Frames(2);
 
-            string file = Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "config.unity3d", "AdsCfg.txt");
+            // RoleEqCfg's ids are not sorted in the file, so sorting by id would show.
+            string file = Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "config.unity3d", "RoleEqCfg.txt");
             int[] fileIds = File.ReadAllLines(file).Where(l => l.Trim().Length > 0)
                     .Select(l => JsonDocument.Parse(l).RootElement.GetProperty("Id").GetInt32()).ToArray();
             ConfigComponent config = Game.Scene.GetComponent<ConfigComponent>();
 
-            Assert.Equal(fileIds, config.GetAll(typeof(AdsCfg)).Select(c => c.Id).ToArray());
-            Assert.Null(config.Get(typeof(AdsCfg), -1));
+            Assert.Equal(fileIds, config.GetAll(typeof(RoleEqCfg)).Select(c => c.Id).ToArray());
+            Assert.Null(config.Get(typeof(RoleEqCfg), -1));
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.Json;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -22,6 +23,7 @@ namespace Tests
         public const float Dt = 1 / 60f;
 
         private readonly TextWriter oldOut;
+        private readonly SynchronizationContext oldContext;
         private readonly StringWriter log = new StringWriter();
         private bool ownsData;
 
@@ -36,6 +38,9 @@ namespace Tests
             Directory.CreateDirectory(this.DataPath);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", this.DataPath);
 
+            // xunit's context waits for every async void to finish; the game's loops never do.
+            this.oldContext = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
             this.oldOut = Console.Out;
             Console.SetOut(new TeeWriter(this.log, this.oldOut));
 
@@ -156,6 +161,7 @@ namespace Tests
             finally
             {
                 Console.SetOut(this.oldOut);
+                SynchronizationContext.SetSynchronizationContext(this.oldContext);
                 if (this.ownsData && Directory.Exists(this.DataPath))
                 {
                     Directory.Delete(this.DataPath, true);

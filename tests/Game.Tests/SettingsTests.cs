@@ -1,0 +1,213 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using System.Threading;
+using ETHotfix;
+using GameServer;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The settings screen UISet, opened from UIMenu BBXBtn (jobs B28-B31).</summary>
+    public class SettingsTests
+    {
+        private const string Set = "UISet(Clone)/";
+
+        /// <summary>A player who took the new-player gift (no gift view), gold 5000, diamonds 7.</summary>
+        private const string GiftTaken = "1-7-5000-11000001-11000001-100000000-70000001-True-0-61000001-0";
+
+        [Fact]
+        public void ShowsPlayerIdAndKeepsSliderVolumes()
+        {
+            GameHost host = Open();
+            try
+            {
+                string id = Player().PlayerID;
+                Assert.Equal(id, host.Text(Set + "NaTex"));
+                Assert.Equal(1f, Slider(host, "Slider").value);
+                Assert.Equal(1f, Slider(host, "Slider2").value);
+
+                Slider(host, "Slider").value = 0.25f;
+                Slider(host, "Slider2").value = 0.6f;
+                AudiosComponent audios = Game.Scene.GetComponent<AudiosComponent>();
+                Assert.Equal((250, 600), (audios.Get().BgVolume, audios.Get().EffectsVolume));
+                Assert.Equal("250-600", host.ReadPrefs()["ETHotfix.LocalAudiosInfo"]);
+                Assert.Equal(0.25f, BgSource(host).volume, 3);
+
+                host.Frames(20);
+                host = host.Restart();
+                host.Frames(10);
+                host.Tap("UIMenu(Clone)/Bottom/BBXBtn");
+                Assert.Equal(id, host.Text(Set + "NaTex"));
+                Assert.Equal(0.25f, Slider(host, "Slider").value, 3);
+                Assert.Equal(0.6f, Slider(host, "Slider2").value, 3);
+                audios = Game.Scene.GetComponent<AudiosComponent>();
+                Assert.Equal((250, 600), (audios.Get().BgVolume, audios.Get().EffectsVolume));
+                Assert.Equal(0.25f, BgSource(host).volume, 3);
+                NoErrors(host);
+            }
+            finally
+            {
+                host.Dispose();
+            }
+        }
+
+        [Fact]
+        public void GroupButtonOpensTheGroupAddress()
+        {
+            using GameHost host = Open();
+            host.Tap(Set + "qqBtn");
+            Assert.Contains("Application.OpenURL: mqqopensdkapi://bizAgent/qm/qr?url=http%3A%2F%2Fqm.qq.com%2Fcgi-bin%2Fqm%2Fqr"
+                + "%3Ffrom%3Dapp%26p%3Dandroid%26jump_from%3Dwebapi%26k%3DYOUR_QQ_GROUP_KEY", host.Lines);
+            NoErrors(host);
+        }
+
+        [Fact]
+        public void ClearDataWipesSavesAndQuits()
+        {
+            GameHost host = Open("1-13010001-1-1-0-1");
+            try
+            {
+                host.Tap(Set + "clearBtn");
+                host.Frames(1);
+                Assert.True(EngineLoop.HasQuit);
+                Assert.DoesNotContain("ETHotfix.Local_PlayInfo", host.ReadPrefs().Keys);
+
+                host = host.Restart();
+                host.Frames(2);
+                Assert.False(Player().NewGift);
+                Assert.Equal(0, Player().GoldCount);
+                Assert.NotNull(host.Find("UIGift(Clone)"));
+                // Fails: LocalUIBagComponent.Update saves the bag every frame, so the quit frame writes it back.
+                Assert.Empty(Game.Scene.GetComponent<LocalUIBagComponent>().Get().bags);
+                NoErrors(host);
+            }
+            finally
+            {
+                host.Dispose();
+            }
+        }
+
+        [Fact]
+        public void RedeemsTheTypedCode()
+        {
+            StringWriter serverLog = new StringWriter();
+            CdkServer server = StartServer(serverLog);
+            try
+            {
+                using GameHost host = Open();
+                InputField input = host.Find(Set + "InputField").GetComponent<InputField>();
+
+                // An empty field does nothing; another length than 16 is refused before the network.
+                host.Tap(Set + "ddBtn");
+                Assert.Empty(Notices(host, () => true));
+                input.text = "NgeU123";
+                host.Tap(Set + "ddBtn");
+                Assert.Equal(new[] { "请先输入16位CDK" }, Notices(host, () => true));
+                Assert.DoesNotContain("refused gift", Server(serverLog));
+
+                LoginHelper.SetCdk().Coroutine();
+                Notices(host, () => Regex.IsMatch(Server(serverLog), "registered gift code NgeU"));
+                input.text = Regex.Match(Server(serverLog), @"registered gift code (\S+)").Groups[1].Value;
+                host.Tap(Set + "ddBtn");
+                string[] notices = Notices(host, () => Player().GoldCount > 5000);
+                Assert.Equal(new[] { "获得 <color=red>金币 * 1000000</color>", "获得 <color=red>钻石 * 400</color>" }, notices.Take(2));
+                Assert.Equal(7, notices.Length);
+                Assert.Equal((1005000L, 407), (Player().GoldCount, Player().DiamondsCount));
+                Assert.Equal(2, Game.Scene.GetComponent<JLAdsComponent>().GetCount(18001001));
+                NoErrors(host);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        /// <summary>Starts a player without skills (nothing earns gold or notices by itself) and opens the settings.</summary>
+        private static GameHost Open(string bag = "")
+        {
+            GameHost host = new GameHost();
+            host.WritePref("ETHotfix.Local_PlayInfo", GiftTaken);
+            host.WritePref("ETHotfix.Local_BagInfo", bag);
+            host.WritePref("ETHotfix.Local_SkillInfo", ";");
+            host.Frames(10);
+            host.Tap("UIMenu(Clone)/Bottom/BBXBtn");
+            host.Frames(1);
+            return host;
+        }
+
+        private static Local_PlayInfo Player() => Game.Scene.GetComponent<LocalPlayerComponent>().Get();
+
+        /// <summary>The background music source, the first on the scene object Audios.</summary>
+        private static AudioSource BgSource(GameHost host) => host.Find("Audios").GetComponent<AudioSource>();
+
+        private static Slider Slider(GameHost host, string name) => host.Find(Set + name).GetComponent<Slider>();
+
+        /// <summary>Runs the stand-in server on the port of the client's GlobalProto.txt.</summary>
+        private static CdkServer StartServer(StringWriter log)
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "GlobalProto.txt");
+            string address = JsonDocument.Parse(File.ReadAllText(file)).RootElement.GetProperty("Address").GetString();
+            CdkServer server = new CdkServer(int.Parse(address.Split(':')[1]), "<CDK_ADMIN_PASSWORD>", log);
+            server.Start();
+            // The redeem session is static: the one of an earlier test's game is disposed.
+            LoginHelper.session = null;
+            return server;
+        }
+
+        private static string Server(StringWriter log)
+        {
+            lock (log)
+            {
+                return log.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Runs frames, with short real sleeps for the sockets, until done (at most 5 s) and the notice strip is
+        /// empty again; returns each notice that appeared meanwhile, in order.
+        /// </summary>
+        private static string[] Notices(GameHost host, Func<bool> done)
+        {
+            List<string> notices = new List<string>();
+            string[] last = new string[5];
+            Stopwatch clock = Stopwatch.StartNew();
+            int quiet = 0;
+            bool finished = false;
+            while (quiet < 40 && clock.Elapsed.TotalSeconds < 5)
+            {
+                finished = finished || done();
+                host.Frames(1);
+                for (int i = 0; i < 5; i++)
+                {
+                    GameObject item = host.Find("UIShow(Clone)/item" + (i + 1));
+                    string text = item.activeSelf ? item.transform.Find("showText").GetComponent<Text>().text : null;
+                    if (text != null && text != last[i])
+                    {
+                        notices.Add(text);
+                    }
+                    last[i] = text;
+                }
+                quiet = finished && last.All(t => t == null) ? quiet + 1 : 0;
+                if (!finished)
+                {
+                    Thread.Sleep(2);
+                }
+            }
+            Assert.True(finished, "time-out");
+            return notices.ToArray();
+        }
+
+        private static void NoErrors(GameHost host)
+        {
+            // The one expected line: the mono/ILRuntime mode notice at start.
+            Assert.DoesNotContain(host.Lines, l => l.StartsWith("Error: ") && !l.Contains("ILRuntime"));
+        }
+    }
+}
