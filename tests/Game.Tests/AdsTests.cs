@@ -1,7 +1,4 @@
-using System.Linq;
-using ETHotfix;
-using Xunit;
-using static Tests.HomeTests;
+using static Tests.BootTests;
 
 namespace Tests
 {
@@ -41,7 +38,7 @@ namespace Tests
 
             host.Tap("UIAds(Clone)/Close");
             Assert.Null(host.Find("UIAds(Clone)"));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -63,7 +60,7 @@ namespace Tests
             Assert.Equal(0, items.GetCount(18001003));
             Assert.False(items.Get().dic.ContainsKey(18001003));
             Assert.Equal("|", host.ReadPrefs()["ETHotfix.Local_Ads"]);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -92,7 +89,7 @@ namespace Tests
             Local_Bag stones = Assert.Single(Get<LocalUIBagComponent>().GetAll().Values);
             Assert.InRange(stones.Count, 5, 7);
             Assert.EndsWith("强化石 * " + stones.Count, host.Text("UIReward(Clone)/conTex"));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -127,7 +124,7 @@ namespace Tests
             next.Frames(2);
             Assert.Equal(saved, Records());
             Assert.Contains("-13050005-1-2-0-5", saved[2]);
-            NoErrors(next);
+            next.NoErrors();
         }
 
         /// <summary>The state held by each record, as its saved string.</summary>

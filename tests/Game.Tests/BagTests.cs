@@ -1,9 +1,3 @@
-using System.Linq;
-using ETHotfix;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
-
 namespace Tests
 {
     /// <summary>The bag screen (UIBag: list, Left, Top) and the confirm dialog it opens.</summary>
@@ -28,9 +22,9 @@ namespace Tests
             return host;
         }
 
-        private static LocalUIBagComponent Items => Game.Scene.GetComponent<LocalUIBagComponent>();
+        internal static LocalUIBagComponent Items => Game.Scene.GetComponent<LocalUIBagComponent>();
 
-        private static Local_PlayInfo Player => Game.Scene.GetComponent<LocalPlayerComponent>().Get();
+        internal static Local_PlayInfo Player => Game.Scene.GetComponent<LocalPlayerComponent>().Get();
 
         /// <summary>The shown Left/Grid rows.</summary>
         private static string[] Rows(GameHost host)
@@ -38,20 +32,6 @@ namespace Tests
             Transform grid = host.Find(Left + "Grid").transform;
             return Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject)
                 .Where(g => g.activeSelf).Select(g => g.GetComponent<Text>().text).ToArray();
-        }
-
-        /// <summary>The notices (ShowDig) on screen after the queue has had time to show them.</summary>
-        private static string[] Notices(GameHost host)
-        {
-            host.Seconds(0.6);
-            return Enumerable.Range(1, 5).Select(i => host.Find("UIShow(Clone)/item" + i))
-                .Where(g => g.activeSelf).Select(g => g.transform.Find("showText").GetComponent<Text>().text).ToArray();
-        }
-
-        private static void NoErrors(GameHost host)
-        {
-            // The one expected line: the mono/ILRuntime mode notice at start.
-            Assert.DoesNotContain(host.Lines, l => l.StartsWith("Error: ") && !l.Contains("ILRuntime"));
         }
 
         private static bool Active(GameHost host, string path) => host.Find(path).activeInHierarchy;
@@ -76,7 +56,7 @@ namespace Tests
             Assert.Equal(new[] { "名字：中级强化石", "品质：2阶", "作用：强化装备", "出售：灵石 * 300" }, Rows(host));
             Assert.True(Active(host, Left + "Btn/SellBtn") && !Active(host, Left + "Btn/WearBtn") && !Active(host, Left + "Btn/StrenBtn"));
             Assert.Equal("goods_qhs_2", host.Find(Left + "Cell/Icon").GetComponent<Image>().sprite.name);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -96,10 +76,10 @@ namespace Tests
 
             host.Tap(Left + "Btn/WearBtn");
 
-            Assert.Contains("同类型装备已穿戴", Notices(host));
+            Assert.Contains("同类型装备已穿戴", host.SettledNotices());
             Assert.Equal(1, Items.GetWears().wearEqs[EqType.TouBu].OnlyID);
             Assert.Equal(new long[] { 2 }, Items.Get().bags.Keys);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -125,7 +105,7 @@ namespace Tests
             Assert.False(Active(host, Bag + "Top/Eqs/Tou/Icon"));
             Assert.Equal("10000", host.Text(Bag + "Top/Propertys/AtkTex"));
             Assert.NotNull(host.Find(Bag + "Bag/ScrollView/Content/1"));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -148,7 +128,7 @@ namespace Tests
             Assert.Equal(gold + 15100, Player.GoldCount);
             Assert.Empty(Items.Get().bags);
             Assert.Null(host.Find(Bag + "Bag/ScrollView/Content/1"));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -165,7 +145,7 @@ namespace Tests
             Assert.Equal(4, Items.Get(1).Atar);
             Assert.Equal("星级：4", Rows(host)[2]);
             Assert.Equal("强化：仙石 * 100", Rows(host)[4]);
-            Assert.Contains("强化成功", Notices(host));
+            Assert.Contains("强化成功", host.SettledNotices());
 
             host.Tap(Left + "Btn/StrenBtn");
 
@@ -174,7 +154,7 @@ namespace Tests
             Assert.Equal(4, Items.Get(1).Atar);
             host.Tap(Tip + "quedingBtn");
             Assert.False(Active(host, "UITip(Clone)"));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -191,7 +171,7 @@ namespace Tests
 
             Assert.Equal("已强化到最高等级了", host.Text(Tip + "ConTex"));
             Assert.Equal((50, 100000), (Items.Get(1).Atar, Player.DiamondsCount));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -206,14 +186,14 @@ namespace Tests
             Assert.Equal("LV: 2", host.Text(Bag + "Top/NameBg/LvTex"));
             Assert.Equal("灵石 * 100000", host.Text(Bag + "Top/Propertys/LvTex"));
             Assert.Equal("12000", host.Text(Bag + "Top/Propertys/AtkTex"));
-            Assert.Contains("战力等级提升 + 1", Notices(host));
+            Assert.Contains("战力等级提升 + 1", host.SettledNotices());
 
             Player.GoldCount = 99999;
             host.Tap(Bag + "Top/Propertys/LvBtn");
 
             Assert.Equal((61000002, 99999L), (Player.ZhanLiLV, Player.GoldCount));
-            Assert.Contains("灵石数量不够", Notices(host));
-            NoErrors(host);
+            Assert.Contains("灵石数量不够", host.SettledNotices());
+            host.NoErrors();
         }
 
         [Fact]
@@ -234,7 +214,7 @@ namespace Tests
             host.Tap(Tip + "quedingBtn");
             Assert.Equal("cancelok", ran);
             Assert.False(Active(host, "UITip(Clone)"));
-            NoErrors(host);
+            host.NoErrors();
         }
     }
 }

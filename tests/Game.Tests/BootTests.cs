@@ -1,24 +1,18 @@
-using System;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using ETHotfix;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 namespace Tests
 {
     /// <summary>The start, saves, quitting and the background jobs around them (A1-A4, A10-A14).</summary>
     public class BootTests
     {
-        /// <summary>Gift taken (no gift view, no free auto attack), gold 0, boss 1.</summary>
+        /// <summary>Gift taken (no gift view, no free auto attack), gold 0, diamonds 0, boss 1.</summary>
         internal const string Gifted = "1-0-0-11000001-11000001-100000000-70000001-True-0-61000001-0";
 
         internal static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
-        private static int Today => DateTime.Now.Year * 10000 + DateTime.Now.Month * 100 + DateTime.Now.Day;
+        internal static int Today => DateTime.Now.Year * 10000 + DateTime.Now.Month * 100 + DateTime.Now.Day;
 
         [Fact]
         public void StartOpensTheViewsAndTheGiftForANewPlayer()
@@ -40,7 +34,7 @@ namespace Tests
             Assert.NotNull(Get<SkillEntityComponent>());
             Assert.Equal("青面狼妖", host.Text("UIHome(Clone)/Boss/BossName"));
             Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -77,7 +71,7 @@ namespace Tests
                 Assert.Equal(played, Get<LocalPlayerComponent>().Get().ToString());
                 Assert.True(Get<LocalSkillComponent>().GetOne(90000037).IsWar);
                 Assert.Equal(13030004, Get<LocalUIBagComponent>().Get(5L).ID);
-                NoErrors(host);
+                host.NoErrors();
             }
             finally
             {
@@ -109,7 +103,7 @@ namespace Tests
                 Local_PlayInfo info = Get<LocalPlayerComponent>().Get();
                 host.Tap("UIAutoBoss(Clone)/HitBoss");
                 Assert.True(info.CurBossHP < 100000000 && info.GoldCount > 0);
-                NoErrors(host);
+                host.NoErrors();
             }
             finally
             {
@@ -132,20 +126,20 @@ namespace Tests
             }
 
             host.Seconds(0.25);
-            Assert.Equal("获得灵石 <color=red>200W</color>", Shown(host, 1));
-            Assert.Null(Shown(host, 2));
+            Assert.Equal("获得灵石 <color=red>200W</color>", host.Notice(1));
+            Assert.Null(host.Notice(2));
             host.Seconds(0.5);
-            Assert.Equal("获得仙石 <color=red>16666</color>", Shown(host, 2));
+            Assert.Equal("获得仙石 <color=red>16666</color>", host.Notice(2));
             host.Seconds(1);
-            Assert.Null(Shown(host, 1));
-            Assert.Equal("获得 <color=red>万绫之甲</color>", Shown(host, 4));
+            Assert.Null(host.Notice(1));
+            Assert.Equal("获得 <color=red>万绫之甲</color>", host.Notice(4));
             host.Seconds(0.5);
-            Assert.Equal("获得技能<color=red>火球术</color>", Shown(host, 5));
+            Assert.Equal("获得技能<color=red>火球术</color>", host.Notice(5));
 
             Game.EventSystem.Run("ShowDig", "again");
             host.Seconds(0.5);
-            Assert.Equal("again", Shown(host, 1));
-            NoErrors(host);
+            Assert.Equal("again", host.Notice(1));
+            host.NoErrors();
         }
 
         [Fact]
@@ -167,7 +161,7 @@ namespace Tests
                 host = host.Restart();
                 host.Frames(5);
                 Assert.Equal(4, Get<LocalRecruitComponent>().GetCount());
-                NoErrors(host);
+                host.NoErrors();
             }
             finally
             {
@@ -195,7 +189,7 @@ namespace Tests
             Assert.Equal(gold, info.GoldCount);
             Assert.Equal(xiuWei, info.XiuWei);
             Assert.Null(Get<UIComponent>().Get("UILevel"));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -214,7 +208,7 @@ namespace Tests
             // About five hits of 10000 (+-10 %) in that second, and their gold.
             Assert.InRange(100000000 - info.CurBossHP, 4 * 9000, 7 * 11000);
             Assert.True(info.GoldCount > 0);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -227,12 +221,7 @@ namespace Tests
             Assert.True((bool)started.GetValue(null));
             FieldInfo splash = typeof(AdsComponent).GetField("splashAd", BindingFlags.NonPublic | BindingFlags.Instance);
             Assert.NotNull(splash.GetValue(Get<AdsComponent>()));
-            NoErrors(host);
-        }
-
-        private static string Shown(GameHost host, int item)
-        {
-            return host.Find("UIShow(Clone)/item" + item).activeSelf ? host.Text("UIShow(Clone)/item" + item + "/showText") : null;
+            host.NoErrors();
         }
 
         /// <summary>Starts the game on <see cref="Gifted"/> and the given saves.</summary>
@@ -251,12 +240,6 @@ namespace Tests
         internal static T Get<T>() where T : ETHotfix.Component
         {
             return Game.Scene.GetComponent<T>();
-        }
-
-        /// <summary>No error but the start-up line of the first commit about the hotfix mode.</summary>
-        internal static void NoErrors(GameHost host)
-        {
-            Assert.DoesNotContain(host.Lines, l => l.StartsWith("Error: ") && !l.Contains("ILRuntime"));
         }
     }
 }

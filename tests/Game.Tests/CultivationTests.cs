@@ -1,9 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
-using ETHotfix;
-using Xunit;
 
 namespace Tests
 {
@@ -39,7 +34,7 @@ namespace Tests
                 lastLine = $"获得： {m.Groups[1].Value} * {m.Groups[2].Value}";
                 Assert.Equal(lastLine, host.Text("UIHome(Clone)/Hit/HitTex2"));
             }
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -67,7 +62,7 @@ namespace Tests
             host.Tap(XX + "jsBtn");
             Assert.Equal(new[] { " 灵石不足！" }, Notices(host, 1));
             Assert.Equal((70000002, 1000L, 15000L), (info.Lv, info.XiuWei, info.GoldCount));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -117,7 +112,7 @@ namespace Tests
                 }
             }
             Assert.True(won && lost);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -133,7 +128,7 @@ namespace Tests
 
             host.Tap("UIXXBag(Clone)/Close");
             Assert.Null(host.Find("UIXXBag(Clone)"));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         /// <summary>
@@ -154,27 +149,15 @@ namespace Tests
         private static List<string> Notices(GameHost host, double seconds)
         {
             List<string> seen = new List<string>();
-            string[] shown = Shown(host);
+            string[] shown = host.NoticeItems();
             for (int f = 0; f < seconds * 60; f++)
             {
                 host.Frames(1);
-                string[] now = Shown(host);
+                string[] now = host.NoticeItems();
                 seen.AddRange(now.Where((text, i) => text != null && text != shown[i]));
                 shown = now;
             }
             return seen;
-        }
-
-        private static string[] Shown(GameHost host)
-        {
-            return Enumerable.Range(1, 5).Select(i => host.Find("UIShow(Clone)/item" + i).activeSelf
-                    ? host.Text($"UIShow(Clone)/item{i}/showText") : null).ToArray();
-        }
-
-        private static void NoErrors(GameHost host)
-        {
-            // The start-up line about the hotfix mode is logged by the first commit on every start.
-            Assert.DoesNotContain(host.Lines, l => l.StartsWith("Error: ") && !l.Contains("ILRuntime"));
         }
     }
 }

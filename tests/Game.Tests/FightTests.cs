@@ -1,11 +1,6 @@
-using System;
 using System.Diagnostics;
-using System.Linq;
 using System.Reflection;
 using System.Threading;
-using ETHotfix;
-using UnityEngine.UI;
-using Xunit;
 using static Tests.BootTests;
 
 namespace Tests
@@ -54,7 +49,7 @@ namespace Tests
             long single = hp - player.Get().CurBossHP;
             Assert.InRange(single, 0.9 * atk, 1.1 * atk);
             Assert.Equal(goldBefore + (long)player.GetCurBossHP(single), player.Get().GoldCount);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -78,7 +73,7 @@ namespace Tests
             host.Seconds(47);
             Assert.NotEmpty(Get<LocalXXComponent>().Get().gods);
             Assert.All(Get<LocalXXComponent>().Get().gods.Keys, id => Assert.Contains(id, new[] { 17000001, 17000002 }));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -106,7 +101,7 @@ namespace Tests
             Assert.Equal(11000030, info.CurBossID);
             Assert.Equal(2, bag.GetAll().Count);
             Assert.InRange(bag.GetAll().Values.Select(b => Gear(b.ID).Quality).Max(), 3, 4);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -140,7 +135,7 @@ namespace Tests
             host.Frames(2);
             Assert.True(skills.GetOne(90000036).IsWar);
             Assert.NotNull(host.Find(SkillPos + "Skill_Fire(Clone)"));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -158,7 +153,7 @@ namespace Tests
             host.Frames(2);
             Assert.False(Get<LocalSkillComponent>().GetOne(90000036).IsWar);
             Assert.Null(host.Find(SkillPos + "Skill_Fire(Clone)"));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -181,7 +176,7 @@ namespace Tests
             host.Tap("UIXianX(Clone)/jsBtn");
             Assert.Equal(70000005, info.Lv);
             Assert.Equal(new[] { 17000002, 17000003 }, DropTable());
-            NoErrors(host);
+            host.NoErrors();
         }
 
         /// <summary>Runs frames up to the next hit: its damage and gold.</summary>

@@ -1,11 +1,5 @@
-using System;
 using System.IO;
-using System.Linq;
 using System.Text.Json;
-using ETHotfix;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 namespace Tests
 {

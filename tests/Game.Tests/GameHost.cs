@@ -1,13 +1,16 @@
-using System;
-using System.Collections.Generic;
+// The namespaces of every test file, here once.
+global using System;
+global using System.Collections.Generic;
+global using System.Linq;
+global using ETHotfix;
+global using UnityEngine;
+global using UnityEngine.UI;
+global using Xunit;
+using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 // The engine stand-in and both Game classes are global static state: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -110,6 +113,71 @@ namespace Tests
             GameObject go = this.Find(path);
             Assert.True(go != null, "no object " + path);
             return go.GetComponent<Text>().text;
+        }
+
+        /// <summary>No error but the start-up line of the first commit about the mono/ILRuntime mode.</summary>
+        public void NoErrors()
+        {
+            Assert.DoesNotContain(this.Lines, l => l.StartsWith("Error: ") && !l.Contains("ILRuntime"));
+        }
+
+        /// <summary>The text of the UIShow notice item (1 to 5) while it is shown, else null.</summary>
+        public string Notice(int item)
+        {
+            return this.Find("UIShow(Clone)/item" + item).activeSelf ? this.Text("UIShow(Clone)/item" + item + "/showText") : null;
+        }
+
+        /// <summary>The five UIShow notice items, top down: the text of each one shown, null for each hidden.</summary>
+        public string[] NoticeItems()
+        {
+            return Enumerable.Range(1, 5).Select(this.Notice).ToArray();
+        }
+
+        /// <summary>The notices on screen now, top down.</summary>
+        public string[] ShownNotices()
+        {
+            return this.NoticeItems().Where(text => text != null).ToArray();
+        }
+
+        /// <summary>The notices (ShowDig) on screen after the queue has had time to show them.</summary>
+        public string[] SettledNotices()
+        {
+            this.Seconds(0.6);
+            return this.ShownNotices();
+        }
+
+        /// <summary>
+        /// Runs frames, with short real sleeps for the sockets, until done (at most 5 s) and the notice strip is
+        /// empty again; returns each notice that appeared meanwhile, in order.
+        /// </summary>
+        public string[] Notices(Func<bool> done)
+        {
+            List<string> notices = new List<string>();
+            string[] last = new string[5];
+            Stopwatch clock = Stopwatch.StartNew();
+            int quiet = 0;
+            bool finished = false;
+            while (quiet < 40 && clock.Elapsed.TotalSeconds < 5)
+            {
+                finished = finished || done();
+                this.Frames(1);
+                string[] now = this.NoticeItems();
+                for (int i = 0; i < 5; i++)
+                {
+                    if (now[i] != null && now[i] != last[i])
+                    {
+                        notices.Add(now[i]);
+                    }
+                }
+                last = now;
+                quiet = finished && last.All(t => t == null) ? quiet + 1 : 0;
+                if (!finished)
+                {
+                    Thread.Sleep(2);
+                }
+            }
+            Assert.True(finished, "time-out");
+            return notices.ToArray();
         }
 
         /// <summary>Requests quit and runs the frame that delivers OnApplicationQuit.</summary>

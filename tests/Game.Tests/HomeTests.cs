@@ -1,11 +1,5 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
-using ETHotfix;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
+using static Tests.BootTests;
 
 namespace Tests
 {
@@ -13,11 +7,6 @@ namespace Tests
     public class HomeTests
     {
         private const string Home = "UIHome(Clone)/";
-
-        /// <summary>A player who took the new-player gift (no gift view, no free auto attack): gold 0, boss 1.</summary>
-        private const string Player = "1-0-0-11000001-11000001-100000000-70000001-True-0-61000001-0";
-
-        private static int Today => DateTime.Now.Year * 10000 + DateTime.Now.Month * 100 + DateTime.Now.Day;
 
         [Fact]
         public void BossCardOpensAndClosesBossDetails()
@@ -33,7 +22,7 @@ namespace Tests
             Assert.Null(host.Find("UIBossView(Clone)"));
             host.Tap(Home + "Boss/TipBtn");
             Assert.NotNull(host.Find("UIBossView(Clone)"));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -80,7 +69,7 @@ namespace Tests
             Assert.Equal("7200 秒", host.Text(offline + "time"));
             Assert.Equal("0", host.Text(offline + "CountTex"));
             Assert.Contains(host.Text(auto + "time"), new[] { "00:30:00", "00:29:59", "00:29:58" });
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -103,7 +92,7 @@ namespace Tests
 
             ETHotfix.Game.EventSystem.Run("UpdateActivity", ActivityType.OnLine);
             Assert.False(host.Find(Home + "OnLine").activeSelf);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -136,7 +125,7 @@ namespace Tests
 
             host.Tap("UIBossIll(Clone)/Close");
             Assert.Null(host.Find("UIBossIll(Clone)"));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -155,7 +144,7 @@ namespace Tests
             Assert.True(host.Find(day1 + "btn2").activeSelf);
             Assert.False(host.Find(Home + "Day7").activeSelf);
             Assert.Equal(Today + "-1-True", host.ReadPrefs()["ETHotfix.LocalDay7Info"]);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -181,7 +170,7 @@ namespace Tests
             Assert.False(host.Find(Home + "OnLine").activeSelf);
             Assert.Contains("-True-True-True-True-True-True-", host.ReadPrefs()["ETHotfix.LocalOnLine"]);
             Assert.Contains("获得灵石 * 3W", Notices(host, 1));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -204,7 +193,7 @@ namespace Tests
             Assert.Equal(4, Get<LocalRecruitComponent>().GetCount());
             Assert.Equal("可抽取次数 * <color=red>4</color>", host.Text("UIRecruit(Clone)/CountTex"));
             Assert.False(host.Find("UIRecruit(Clone)/Mask").activeSelf);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -227,25 +216,7 @@ namespace Tests
             host.Tap("UIRecruit(Clone)/AdsBtn");
             host.Frames(1);
             Assert.Equal(20, Get<LocalRecruitComponent>().GetCount());
-            NoErrors(host);
-        }
-
-        /// <summary>Starts the game as <see cref="Player"/> on the given saves and lets it settle.</summary>
-        internal static GameHost Start(params (string Key, string Value)[] prefs)
-        {
-            GameHost host = new GameHost();
-            host.WritePref("ETHotfix.Local_PlayInfo", Player);
-            foreach ((string key, string value) in prefs)
-            {
-                host.WritePref(key, value);
-            }
-            host.Frames(10);
-            return host;
-        }
-
-        internal static T Get<T>() where T : ETHotfix.Component
-        {
-            return ETHotfix.Game.Scene.GetComponent<T>();
+            host.NoErrors();
         }
 
         /// <summary>Runs frames and returns every notice the UIShow strip displayed meanwhile.</summary>
@@ -255,22 +226,15 @@ namespace Tests
             for (int f = 0; f < seconds * 60; f++)
             {
                 host.Frames(1);
-                for (int i = 1; i <= 5; i++)
+                foreach (string text in host.ShownNotices())
                 {
-                    string text = host.Text("UIShow(Clone)/item" + i + "/showText");
-                    if (host.Find("UIShow(Clone)/item" + i).activeSelf && !seen.Contains(text))
+                    if (!seen.Contains(text))
                     {
                         seen.Add(text);
                     }
                 }
             }
             return seen;
-        }
-
-        /// <summary>No error but the start-up notice of the first commit (mono model, ILRuntime hotfix).</summary>
-        internal static void NoErrors(GameHost host)
-        {
-            Assert.DoesNotContain(host.Lines, l => l.StartsWith("Error: ") && !l.Contains("ILRuntime"));
         }
     }
 }

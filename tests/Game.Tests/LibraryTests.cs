@@ -1,10 +1,6 @@
 using System.Collections;
-using System.Collections.Generic;
 using DragonBones;
 using Pathfinding.Poly2Tri;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 namespace Tests
 {

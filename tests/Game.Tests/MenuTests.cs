@@ -1,8 +1,3 @@
-using System.Linq;
-using ETHotfix;
-using UnityEngine.UI;
-using Xunit;
-
 namespace Tests
 {
     /// <summary>The bottom menu and currency bar, the new-player gift and the attack button.</summary>
@@ -44,7 +39,7 @@ namespace Tests
             player.ChangePlay_Dis(-8);
             Assert.Equal("12350", host.Text("UIMenu(Clone)/Top/GoldTex"));
             Assert.Equal("670", host.Text("UIMenu(Clone)/Top/DisTex"));
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -72,7 +67,7 @@ namespace Tests
                 Assert.Null(host.Find("UIGift(Clone)"));
                 Assert.True(Game.Scene.GetComponent<LocalPlayerComponent>().Get().NewGift);
                 Assert.Equal(new[] { 13030004, 13050005 }, EqIds());
-                NoErrors(host);
+                host.NoErrors();
             }
             finally
             {
@@ -112,7 +107,7 @@ namespace Tests
             host.Seconds(0.15);
             host.Tap(Hit);
             Assert.True(info.CurBossHP < hp - damage);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         private static int[] EqIds()
@@ -125,12 +120,6 @@ namespace Tests
         private static string Save(long gold, int dis)
         {
             return $"1-{dis}-{gold}-11000001-11000001-100000000-70000001-True-0-61000001-0";
-        }
-
-        private static void NoErrors(GameHost host)
-        {
-            // The start-up line about the hotfix mode is logged by the first commit on every start.
-            Assert.DoesNotContain(host.Lines, l => l.StartsWith("Error: ") && !l.Contains("ILRuntime"));
         }
     }
 }

@@ -1,16 +1,8 @@
-using System;
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Text.Json;
 using System.Text.RegularExpressions;
-using System.Threading;
-using ETHotfix;
 using GameServer;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
+using static Tests.BootTests;
 
 namespace Tests
 {
@@ -20,9 +12,6 @@ namespace Tests
         /// <summary>The literal password the admin generators send.</summary>
         private const string Password = "<CDK_ADMIN_PASSWORD>";
 
-        /// <summary>A player who took the new-player gift (no gift view, no free auto attack): gold 0, diamonds 0.</summary>
-        private const string GiftTaken = "1-0-0-11000001-11000001-100000000-70000001-True-0-61000001-0";
-
         [Fact]
         public void GiftCodeGrantsOnceOtherCodesAreRefused()
         {
@@ -30,18 +19,15 @@ namespace Tests
             CdkServer server = StartServer(serverLog);
             try
             {
-                using GameHost host = new GameHost();
-                host.WritePref("ETHotfix.Local_PlayInfo", GiftTaken);
                 // No skills: nothing attacks the boss for gold or brings notices of its own.
-                host.WritePref("ETHotfix.Local_SkillInfo", ";");
-                host.Frames(10);
+                using GameHost host = Start(("ETHotfix.Local_SkillInfo", ";"));
                 host.Tap("UIMenu(Clone)/Bottom/BagBtn");
                 host.Frames(2);
                 Transform cells = host.Find("UIBag(Clone)/Bag/ScrollView/Content").transform;
                 int cellCount = cells.childCount;
 
                 LoginHelper.SetCdk().Coroutine();
-                Assert.Equal(Array.Empty<string>(), Notices(host, () => Codes(serverLog, "gift").Length > 0));
+                Assert.Equal(Array.Empty<string>(), host.Notices(() => Codes(serverLog, "gift").Length > 0));
                 string code = Codes(serverLog, "gift")[0];
 
                 // The generator's gift: gold, diamonds and five boost items, one notice each.
@@ -74,7 +60,7 @@ namespace Tests
                 Assert.False(Game.Scene.GetComponent<VipAdsComponent>().Check());
                 Assert.Equal(1000000, Player().GoldCount);
                 Assert.Contains("refused ad-free code TeTh123456789abc", Server(serverLog));
-                NoErrors(host);
+                host.NoErrors();
             }
             finally
             {
@@ -93,7 +79,7 @@ namespace Tests
                 host.Frames(10);
                 LoginHelper.SetCdk().Coroutine();
                 LoginHelper.SetVipCdk().Coroutine();
-                Notices(host, () => Codes(serverLog, "gift").Length >= 3 && Codes(serverLog, "ad-free").Length >= 3);
+                host.Notices(() => Codes(serverLog, "gift").Length >= 3 && Codes(serverLog, "ad-free").Length >= 3);
 
                 string[] gifts = Codes(serverLog, "gift"), adFree = Codes(serverLog, "ad-free");
                 Assert.InRange(gifts.Length, 3, 1000);
@@ -102,7 +88,7 @@ namespace Tests
                 Assert.All(adFree, c => Assert.Matches("^TeTh[1-9a-zA-NP-Z]{12}$", c));
                 Assert.Equal(gifts.Length, gifts.Distinct().Count());
                 Assert.DoesNotContain("refused", Server(serverLog));
-                NoErrors(host);
+                host.NoErrors();
             }
             finally
             {
@@ -110,10 +96,10 @@ namespace Tests
             }
         }
 
-        private static Local_PlayInfo Player() => Game.Scene.GetComponent<LocalPlayerComponent>().Get();
+        internal static Local_PlayInfo Player() => Game.Scene.GetComponent<LocalPlayerComponent>().Get();
 
         /// <summary>Runs the stand-in server on the port of the client's GlobalProto.txt.</summary>
-        private static CdkServer StartServer(StringWriter log)
+        internal static CdkServer StartServer(StringWriter log)
         {
             string file = Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "GlobalProto.txt");
             string address = JsonDocument.Parse(File.ReadAllText(file)).RootElement.GetProperty("Address").GetString();
@@ -124,7 +110,7 @@ namespace Tests
             return server;
         }
 
-        private static string Server(StringWriter log)
+        internal static string Server(StringWriter log)
         {
             lock (log)
             {
@@ -142,54 +128,7 @@ namespace Tests
         private static string[] Redeem(GameHost host, string code)
         {
             LoginHelper.OnLoginAsync(code).Coroutine();
-            return Notices(host, () => Shown(host).Length > 0);
-        }
-
-        private static string[] Shown(GameHost host)
-        {
-            return Enumerable.Range(1, 5).Select(i => host.Find("UIShow(Clone)/item" + i)).Where(g => g.activeSelf)
-                .Select(g => g.transform.Find("showText").GetComponent<Text>().text).ToArray();
-        }
-
-        /// <summary>
-        /// Runs frames, with short real sleeps for the sockets, until done (at most 5 s) and the notice strip is
-        /// empty again; returns each notice that appeared meanwhile, in order.
-        /// </summary>
-        private static string[] Notices(GameHost host, Func<bool> done)
-        {
-            List<string> notices = new List<string>();
-            string[] last = new string[5];
-            Stopwatch clock = Stopwatch.StartNew();
-            int quiet = 0;
-            bool finished = false;
-            while (quiet < 40 && clock.Elapsed.TotalSeconds < 5)
-            {
-                finished = finished || done();
-                host.Frames(1);
-                for (int i = 0; i < 5; i++)
-                {
-                    GameObject item = host.Find("UIShow(Clone)/item" + (i + 1));
-                    string text = item.activeSelf ? item.transform.Find("showText").GetComponent<Text>().text : null;
-                    if (text != null && text != last[i])
-                    {
-                        notices.Add(text);
-                    }
-                    last[i] = text;
-                }
-                quiet = finished && last.All(t => t == null) ? quiet + 1 : 0;
-                if (!finished)
-                {
-                    Thread.Sleep(2);
-                }
-            }
-            Assert.True(finished, "time-out");
-            return notices.ToArray();
-        }
-
-        private static void NoErrors(GameHost host)
-        {
-            // The one expected line: the mono/ILRuntime mode notice at start.
-            Assert.DoesNotContain(host.Lines, l => l.StartsWith("Error: ") && !l.Contains("ILRuntime"));
+            return host.Notices(() => host.ShownNotices().Length > 0);
         }
     }
 }

@@ -1,16 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Linq;
-using System.Text.Json;
 using System.Text.RegularExpressions;
-using System.Threading;
-using ETHotfix;
 using GameServer;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
+using static Tests.RedeemTests;
 
 namespace Tests
 {
@@ -50,7 +41,7 @@ namespace Tests
                 audios = Game.Scene.GetComponent<AudiosComponent>();
                 Assert.Equal((250, 600), (audios.Get().BgVolume, audios.Get().EffectsVolume));
                 Assert.Equal(0.25f, BgSource(host).volume, 3);
-                NoErrors(host);
+                host.NoErrors();
             }
             finally
             {
@@ -65,7 +56,7 @@ namespace Tests
             host.Tap(Set + "qqBtn");
             Assert.Contains("Application.OpenURL: mqqopensdkapi://bizAgent/qm/qr?url=http%3A%2F%2Fqm.qq.com%2Fcgi-bin%2Fqm%2Fqr"
                 + "%3Ffrom%3Dapp%26p%3Dandroid%26jump_from%3Dwebapi%26k%3DYOUR_QQ_GROUP_KEY", host.Lines);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -86,7 +77,7 @@ namespace Tests
                 Assert.NotNull(host.Find("UIGift(Clone)"));
                 // Fails: LocalUIBagComponent.Update saves the bag every frame, so the quit frame writes it back.
                 Assert.Empty(Game.Scene.GetComponent<LocalUIBagComponent>().Get().bags);
-                NoErrors(host);
+                host.NoErrors();
             }
             finally
             {
@@ -106,22 +97,22 @@ namespace Tests
 
                 // An empty field does nothing; another length than 16 is refused before the network.
                 host.Tap(Set + "ddBtn");
-                Assert.Empty(Notices(host, () => true));
+                Assert.Empty(host.Notices(() => true));
                 input.text = "NgeU123";
                 host.Tap(Set + "ddBtn");
-                Assert.Equal(new[] { "请先输入16位CDK" }, Notices(host, () => true));
+                Assert.Equal(new[] { "请先输入16位CDK" }, host.Notices(() => true));
                 Assert.DoesNotContain("refused gift", Server(serverLog));
 
                 LoginHelper.SetCdk().Coroutine();
-                Notices(host, () => Regex.IsMatch(Server(serverLog), "registered gift code NgeU"));
+                host.Notices(() => Regex.IsMatch(Server(serverLog), "registered gift code NgeU"));
                 input.text = Regex.Match(Server(serverLog), @"registered gift code (\S+)").Groups[1].Value;
                 host.Tap(Set + "ddBtn");
-                string[] notices = Notices(host, () => Player().GoldCount > 5000);
+                string[] notices = host.Notices(() => Player().GoldCount > 5000);
                 Assert.Equal(new[] { "获得 <color=red>金币 * 1000000</color>", "获得 <color=red>钻石 * 400</color>" }, notices.Take(2));
                 Assert.Equal(7, notices.Length);
                 Assert.Equal((1005000L, 407), (Player().GoldCount, Player().DiamondsCount));
                 Assert.Equal(2, Game.Scene.GetComponent<JLAdsComponent>().GetCount(18001001));
-                NoErrors(host);
+                host.NoErrors();
             }
             finally
             {
@@ -142,72 +133,9 @@ namespace Tests
             return host;
         }
 
-        private static Local_PlayInfo Player() => Game.Scene.GetComponent<LocalPlayerComponent>().Get();
-
         /// <summary>The background music source, the first on the scene object Audios.</summary>
         private static AudioSource BgSource(GameHost host) => host.Find("Audios").GetComponent<AudioSource>();
 
         private static Slider Slider(GameHost host, string name) => host.Find(Set + name).GetComponent<Slider>();
-
-        /// <summary>Runs the stand-in server on the port of the client's GlobalProto.txt.</summary>
-        private static CdkServer StartServer(StringWriter log)
-        {
-            string file = Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "GlobalProto.txt");
-            string address = JsonDocument.Parse(File.ReadAllText(file)).RootElement.GetProperty("Address").GetString();
-            CdkServer server = new CdkServer(int.Parse(address.Split(':')[1]), "<CDK_ADMIN_PASSWORD>", log);
-            server.Start();
-            // The redeem session is static: the one of an earlier test's game is disposed.
-            LoginHelper.session = null;
-            return server;
-        }
-
-        private static string Server(StringWriter log)
-        {
-            lock (log)
-            {
-                return log.ToString();
-            }
-        }
-
-        /// <summary>
-        /// Runs frames, with short real sleeps for the sockets, until done (at most 5 s) and the notice strip is
-        /// empty again; returns each notice that appeared meanwhile, in order.
-        /// </summary>
-        private static string[] Notices(GameHost host, Func<bool> done)
-        {
-            List<string> notices = new List<string>();
-            string[] last = new string[5];
-            Stopwatch clock = Stopwatch.StartNew();
-            int quiet = 0;
-            bool finished = false;
-            while (quiet < 40 && clock.Elapsed.TotalSeconds < 5)
-            {
-                finished = finished || done();
-                host.Frames(1);
-                for (int i = 0; i < 5; i++)
-                {
-                    GameObject item = host.Find("UIShow(Clone)/item" + (i + 1));
-                    string text = item.activeSelf ? item.transform.Find("showText").GetComponent<Text>().text : null;
-                    if (text != null && text != last[i])
-                    {
-                        notices.Add(text);
-                    }
-                    last[i] = text;
-                }
-                quiet = finished && last.All(t => t == null) ? quiet + 1 : 0;
-                if (!finished)
-                {
-                    Thread.Sleep(2);
-                }
-            }
-            Assert.True(finished, "time-out");
-            return notices.ToArray();
-        }
-
-        private static void NoErrors(GameHost host)
-        {
-            // The one expected line: the mono/ILRuntime mode notice at start.
-            Assert.DoesNotContain(host.Lines, l => l.StartsWith("Error: ") && !l.Contains("ILRuntime"));
-        }
     }
 }

@@ -1,8 +1,5 @@
-using System.Linq;
 using System.Text.RegularExpressions;
-using ETHotfix;
-using UnityEngine.UI;
-using Xunit;
+using static Tests.BagTests;
 
 namespace Tests
 {
@@ -26,28 +23,10 @@ namespace Tests
             return host;
         }
 
-        private static LocalUIBagComponent Items => Game.Scene.GetComponent<LocalUIBagComponent>();
-
-        private static Local_PlayInfo Player => Game.Scene.GetComponent<LocalPlayerComponent>().Get();
-
         private static int Held(int goodsId) => Items.Get(goodsId)?.Count ?? 0;
 
         private static string[] GearNames => Items.Get(Local_BagType.Eq).Values
             .Select(b => ((RoleEqCfg)Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleEqCfg), b.ID)).EqName).ToArray();
-
-        /// <summary>The notices (ShowDig) on screen after the queue has had time to show them.</summary>
-        private static string[] Notices(GameHost host)
-        {
-            host.Seconds(0.6);
-            return Enumerable.Range(1, 5).Select(i => host.Find("UIShow(Clone)/item" + i))
-                .Where(g => g.activeSelf).Select(g => g.transform.Find("showText").GetComponent<Text>().text).ToArray();
-        }
-
-        private static void NoErrors(GameHost host)
-        {
-            // The one expected line: the mono/ILRuntime mode notice at start.
-            Assert.DoesNotContain(host.Lines, l => l.StartsWith("Error: ") && !l.Contains("ILRuntime"));
-        }
 
         /// <summary>Checks that row's stones were granted as the reward view says, then closes it.</summary>
         private static void StonesShownAndGranted(GameHost host, int min, int max, int[] before)
@@ -66,7 +45,7 @@ namespace Tests
         {
             host.Tap(Reward + "Button");
             Assert.Null(host.Find("UIReward(Clone)"));
-            Assert.Contains(text, Notices(host));
+            Assert.Contains(text, host.SettledNotices());
         }
 
         private static int[] Stones() => new[] { Held(18000001), Held(18000002), Held(18000003) };
@@ -104,7 +83,7 @@ namespace Tests
             Assert.Equal(gear + " * 1", host.Text(Reward + "conTex"));
             Close(host, gear + " * 1");
             Assert.Equal(4, Player.AdsCount);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -117,7 +96,7 @@ namespace Tests
 
             StonesShownAndGranted(host, 1, 2, before);
             Assert.Equal(0, Player.AdsCount);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -135,11 +114,11 @@ namespace Tests
 
             host.Tap(Rows + "1/Buy");
 
-            Assert.Contains("仙石数量不够！", Notices(host));
+            Assert.Contains("仙石数量不够！", host.SettledNotices());
             Assert.Equal(100, Player.DiamondsCount);
             Assert.Single(Items.GetAll());
             Assert.Null(host.Find("UIReward(Clone)"));
-            NoErrors(host);
+            host.NoErrors();
         }
     }
 }

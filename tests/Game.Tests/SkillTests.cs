@@ -1,10 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using ETHotfix;
-using UnityEngine;
-using Xunit;
-
 namespace Tests
 {
     /// <summary>The skill screen (UISkill) and its detail view (SkillSelView).</summary>
@@ -40,7 +33,7 @@ namespace Tests
             host.Tap(Ui + "ScrollView/Content/2/Kuan");
             Assert.Equal(("雷霆引", "SS"), (host.Text(View + "data/NameTex"), host.Text(View + "data/QuaTex")));
             Assert.True(host.Find(View + "Btns/WearBtn").activeSelf);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         [Fact]
@@ -85,7 +78,7 @@ namespace Tests
             Assert.All(SlotsInUse(host), Assert.True);
             Assert.Contains("90000045-True", host.ReadPrefs()["ETHotfix.Local_SkillInfo"]);
             Assert.Contains("90000035-False", host.ReadPrefs()["ETHotfix.Local_SkillInfo"]);
-            NoErrors(host);
+            host.NoErrors();
         }
 
         /// <summary>Starts on a save holding these skills, each with 1 h 2 min 5 s left, and opens the tab.</summary>
@@ -117,12 +110,6 @@ namespace Tests
         {
             Transform content = host.Find(Ui + "ScrollView/Content").transform;
             return content.Cast<Transform>().Select(cell => cell.Find("Text").GetComponent<UnityEngine.UI.Text>().text).ToList();
-        }
-
-        private static void NoErrors(GameHost host)
-        {
-            // The start-up line about the hotfix mode is logged by the first commit on every start.
-            Assert.DoesNotContain(host.Lines, l => l.StartsWith("Error: ") && !l.Contains("ILRuntime"));
         }
     }
 }
