@@ -64,28 +64,6 @@ namespace UnityEngine
             return asset;
         }
 
-        public Object[] LoadAllAssets()
-        {
-            List<Object> assets = new List<Object>();
-            foreach (string assetName in this.files.Keys)
-            {
-                Object asset = this.LoadAsset(assetName);
-                if (asset != null)
-                {
-                    assets.Add(asset);
-                }
-            }
-            return assets.ToArray();
-        }
-
-        /// <summary>
-        /// The asset names (file names without extension).
-        /// </summary>
-        public string[] GetAllAssetNames()
-        {
-            return new List<string>(this.files.Keys).ToArray();
-        }
-
         /// <summary>
         /// Closes the bundle; with true the assets read from it are destroyed as well.
         /// </summary>
