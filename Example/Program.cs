@@ -11,7 +11,8 @@ namespace Example
 {
     /// <summary>
     /// Host example: starts the game in the stand-in engine, runs frames at about 60 per second and
-    /// plays the player from typed commands (tap, input, slide, wait, show, quit), one a line.
+    /// plays the player from typed commands (tap, input, slide, wait, show, quit, setcdk, setvipcdk), one a line;
+    /// setcdk and setvipcdk run the admin code generators against the game server.
     /// </summary>
     public static class Program
     {
@@ -103,6 +104,16 @@ namespace Example
                     EngineLoop.RunFrame(FrameTime);
                     return;
                 }
+                if (verb == "setcdk")
+                {
+                    ETHotfix.LoginHelper.SetCdk().Coroutine();
+                    return;
+                }
+                if (verb == "setvipcdk")
+                {
+                    ETHotfix.LoginHelper.SetVipCdk().Coroutine();
+                    return;
+                }
                 if (verb == "show" && path.Length == 0)
                 {
                     foreach (GameObject root in EngineLoop.GetRootObjects())
@@ -116,7 +127,7 @@ namespace Example
                 }
                 if (verb != "show" && verb != "tap" && verb != "input" && verb != "slide")
                 {
-                    Console.WriteLine("unknown command " + verb + " (tap, input, slide, wait, show, quit)");
+                    Console.WriteLine("unknown command " + verb + " (tap, input, slide, wait, show, quit, setcdk, setvipcdk)");
                     return;
                 }
                 GameObject go = Find(path);
