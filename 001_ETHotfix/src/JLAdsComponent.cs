@@ -115,7 +115,7 @@ namespace ETHotfix
         /// <summary>
         /// After a watched ad, grants the shop row's reward table (UIShopComponent.Reward).
         /// </summary>
-        public async ETVoid ShowGift(int index = 0)
+        public async ETVoid ShowGift(int index)
         {
             if (await PlayRewardAd())
             {

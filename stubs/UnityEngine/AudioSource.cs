@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.AudioSource: keeps the play state, makes no sound.
+// Stand-in for Unity's UnityEngine.AudioSource: makes no sound.
 namespace UnityEngine
 {
     public class AudioSource : Component
@@ -9,14 +9,8 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        /// <summary>
-        /// True after Play() with a clip set.
-        /// </summary>
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            this.isPlaying = this.clip != null;
         }
 
         public void PlayOneShot(AudioClip clip)

@@ -15,10 +15,6 @@ namespace UnityEngine
 
         private bool active = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         /// <summary>
         /// A new object is a root of the scene.
         /// </summary>

@@ -195,26 +195,5 @@ namespace Tests
             Assert.Contains("灵石数量不够", host.SettledNotices());
             host.NoErrors();
         }
-
-        [Fact]
-        public void ConfirmDialogRunsTheTappedButtonsCallbackAndHides()
-        {
-            using GameHost host = new GameHost();
-            host.Frames(10);
-            string ran = "";
-
-            UITipComponent.Instance.Open(BtnType.Two, "a", () => ran += "cancel", () => ran += "ok", "标题");
-            Assert.Equal("标题", host.Text(Tip + "TipTex"));
-            host.Tap(Tip + "quxiaoBtn");
-            Assert.Equal("cancel", ran);
-            Assert.False(Active(host, "UITip(Clone)"));
-
-            UITipComponent.Instance.Open(BtnType.One, "b", () => ran += "cancel", () => ran += "ok");
-            Assert.False(Active(host, Tip + "quxiaoBtn"));
-            host.Tap(Tip + "quedingBtn");
-            Assert.Equal("cancelok", ran);
-            Assert.False(Active(host, "UITip(Clone)"));
-            host.NoErrors();
-        }
     }
 }

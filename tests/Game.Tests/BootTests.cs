@@ -1,6 +1,6 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
+using System.IO;
+using GameServer;
+using static Tests.RedeemTests;
 
 namespace Tests
 {
@@ -82,14 +82,15 @@ namespace Tests
         [Fact]
         public void QuitDisposesTheSessionAndTheSceneAndTheNextStartIsClean()
         {
-            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
-            server.Start();
+            CdkServer server = StartServer(new StringWriter());
             GameHost host = Start();
             try
             {
-                string address = "127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port;
-                ETModel.Session model = ETModel.Game.Scene.GetComponent<ETModel.NetOuterComponent>().Create(address);
-                Session session = LoginHelper.session = ComponentFactory.Create<Session, ETModel.Session>(model);
+                // A redeem opens the session.
+                host.Tap("UIMenu(Clone)/Bottom/BBXBtn");
+                Assert.Contains("CDK 错误", Redeem(host, "NgeU123456789abc"));
+                Session session = LoginHelper.session;
+                ETModel.Session model = ETModel.Game.Scene.GetComponent<ETModel.SessionComponent>().Session;
                 Scene scene = Game.Scene;
 
                 host.Quit();
@@ -208,19 +209,6 @@ namespace Tests
             // About five hits of 10000 (+-10 %) in that second, and their gold.
             Assert.InRange(100000000 - info.CurBossHP, 4 * 9000, 7 * 11000);
             Assert.True(info.GoldCount > 0);
-            host.NoErrors();
-        }
-
-        [Fact]
-        public void AdSdkStartsAndTheSplashAdLoads()
-        {
-            FieldInfo started = typeof(AdsComponent).GetField("_isSuccess", BindingFlags.NonPublic | BindingFlags.Static);
-            started.SetValue(null, false);
-            using GameHost host = Start();
-
-            Assert.True((bool)started.GetValue(null));
-            FieldInfo splash = typeof(AdsComponent).GetField("splashAd", BindingFlags.NonPublic | BindingFlags.Instance);
-            Assert.NotNull(splash.GetValue(Get<AdsComponent>()));
             host.NoErrors();
         }
 

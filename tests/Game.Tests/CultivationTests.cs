@@ -51,16 +51,16 @@ namespace Tests
             Assert.Equal((70000002, 100L, 15000L), (info.Lv, info.XiuWei, info.GoldCount));
             Assert.Equal("练气二层", host.Text(XX + "NameTex"));
             Assert.Equal("修为值 * 1.00K", host.Text(XX + "conTex/Need1"));
-            Assert.Contains(" 晋升成功！", Notices(host, 1));
+            Assert.Contains(" 晋升成功！", host.Notices(() => true));
             // "UpdatePlayLV": the hidden bag shows the new name and level 2's 5 % more attack.
             Assert.Equal("练气二层", host.Text("UIBag(Clone)/Top/NameBg/NameTex"));
             Assert.Equal("10500", host.Text("UIBag(Clone)/Top/Propertys/AtkTex"));
 
             host.Tap(XX + "jsBtn");
-            Assert.Equal(new[] { " 修为值不足！" }, Notices(host, 1));
+            Assert.Equal(new[] { " 修为值不足！" }, host.Notices(() => true));
             info.XiuWei = 1000;
             host.Tap(XX + "jsBtn");
-            Assert.Equal(new[] { " 灵石不足！" }, Notices(host, 1));
+            Assert.Equal(new[] { " 灵石不足！" }, host.Notices(() => true));
             Assert.Equal((70000002, 1000L, 15000L), (info.Lv, info.XiuWei, info.GoldCount));
             host.NoErrors();
         }
@@ -76,7 +76,7 @@ namespace Tests
             Assert.Equal("聚灵草 * 2", host.Text(XX + "conTex/Need4"));
 
             host.Tap(XX + "tpBtn");
-            Assert.Equal(new[] { "突破物资不足！" }, Notices(host, 1));
+            Assert.Equal(new[] { "突破物资不足！" }, host.Notices(() => true));
             Assert.Equal(3, gods[17000001]);
 
             // Level 3 needs 2000 XiuWei, 50000 gold, 3 筑基丹 and 2 聚灵草 and succeeds at 60 %.
@@ -93,7 +93,7 @@ namespace Tests
                 }
                 int left = gods[17000001] - 3 + gods[17000002] - 2;
                 host.Tap(XX + "tpBtn");
-                List<string> notices = Notices(host, 1.2);
+                string[] notices = host.Notices(() => true);
                 if (info.Lv == 70000004)
                 {
                     won = true;
@@ -145,19 +145,5 @@ namespace Tests
             return host;
         }
 
-        /// <summary>Runs frames for the given time and returns the notices UIShow put up, in order.</summary>
-        private static List<string> Notices(GameHost host, double seconds)
-        {
-            List<string> seen = new List<string>();
-            string[] shown = host.NoticeItems();
-            for (int f = 0; f < seconds * 60; f++)
-            {
-                host.Frames(1);
-                string[] now = host.NoticeItems();
-                seen.AddRange(now.Where((text, i) => text != null && text != shown[i]));
-                shown = now;
-            }
-            return seen;
-        }
     }
 }

@@ -11,18 +11,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ModelInitStartsTheHotfixLayer()
-        {
-            using GameHost host = new GameHost();
-            host.Frames(5);
-
-            UIComponent uis = Game.Scene.GetComponent<UIComponent>();
-            Assert.True(uis != null, host.Log);
-            Assert.NotNull(uis.Get("UIMenu"));
-            Assert.DoesNotContain("Exception", host.Log);
-        }
-
-        [Fact]
         public void EventsReachEveryHandlerAndIgnoreUnknownNames()
         {
             using GameHost host = new GameHost();

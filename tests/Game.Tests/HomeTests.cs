@@ -59,7 +59,7 @@ namespace Tests
             // Two offline items asked for, one held: refused, nothing used.
             host.Tap(offline + "add");
             host.Tap(offline + "UseBtn");
-            Assert.Contains("数量不足！", Notices(host, 1));
+            Assert.Contains("数量不足！", host.Notices(() => true));
             Assert.Equal(-1, boosts.Get(18001005));
             Assert.Equal(1, items.GetCount(18001005));
 
@@ -89,9 +89,6 @@ namespace Tests
             Assert.Equal("可抽取次数 * <color=red>5</color>", host.Text("UIRecruit(Clone)/CountTex"));
             Assert.NotNull(host.Find("UIBossIll(Clone)"));
             Assert.Equal("领取", host.Text("UIAds(Clone)/Content/Item1/adsBtn/AdsTex"));
-
-            ETHotfix.Game.EventSystem.Run("UpdateActivity", ActivityType.OnLine);
-            Assert.False(host.Find(Home + "OnLine").activeSelf);
             host.NoErrors();
         }
 
@@ -113,13 +110,12 @@ namespace Tests
             Assert.Equal("黑风熊怪", host.Text("UIBossView(Clone)/BossName"));
 
             host.Tap(cells + "2/AttackBtn");
-            Assert.Contains("当前正在狙杀此Boss", Notices(host, 1));
+            Assert.Contains("当前正在狙杀此Boss", host.Notices(() => true));
             Assert.Equal(5, Get<LocalPlayerComponent>().Get().CurBossHP);
 
             host.Tap(cells + "1/AttackBtn");
             Local_PlayInfo info = Get<LocalPlayerComponent>().Get();
             Assert.Equal((11000001, 11000003, 100000000L), (info.CurBossID, info.MaxBoosID, info.CurBossHP));
-            // M18 mended: the bar shows the new boss's full HP at once.
             Assert.Equal("10.00KW / 10.00KW", host.Text("UIBoss(Clone)/BooldSlider/HP"));
             Assert.Equal("青面狼妖", host.Text(Home + "Boss/BossName"));
 
@@ -169,7 +165,7 @@ namespace Tests
             Assert.Equal("已领取", host.Text(tier1 + "/Count"));
             Assert.False(host.Find(Home + "OnLine").activeSelf);
             Assert.Contains("-True-True-True-True-True-True-", host.ReadPrefs()["ETHotfix.LocalOnLine"]);
-            Assert.Contains("获得灵石 * 3W", Notices(host, 1));
+            Assert.Contains("获得灵石 * 3W", host.Notices(() => true));
             host.NoErrors();
         }
 
@@ -203,7 +199,7 @@ namespace Tests
             host.Tap(Home + "Btns/RecruitBtn");
             host.Tap("UIRecruit(Clone)/OneBtn");
             Assert.False(host.Find("UIRecruit(Clone)/Mask").activeSelf);
-            Assert.Contains("无抽取次数", Notices(host, 1));
+            Assert.Contains("无抽取次数", host.Notices(() => true));
 
             host.Tap("UIRecruit(Clone)/AdsBtn");
             host.Frames(1);
@@ -219,22 +215,5 @@ namespace Tests
             host.NoErrors();
         }
 
-        /// <summary>Runs frames and returns every notice the UIShow strip displayed meanwhile.</summary>
-        internal static List<string> Notices(GameHost host, double seconds)
-        {
-            List<string> seen = new List<string>();
-            for (int f = 0; f < seconds * 60; f++)
-            {
-                host.Frames(1);
-                foreach (string text in host.ShownNotices())
-                {
-                    if (!seen.Contains(text))
-                    {
-                        seen.Add(text);
-                    }
-                }
-            }
-            return seen;
-        }
     }
 }

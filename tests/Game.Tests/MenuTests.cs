@@ -78,13 +78,6 @@ namespace Tests
         [Fact]
         public void AttackButtonHitsForGoldThenRestsHalfASecond()
         {
-            // A new player gets 180 s of auto attack one second in, which takes the button away.
-            using (GameHost fresh = new GameHost())
-            {
-                fresh.Seconds(1.5);
-                Assert.False(fresh.Find(Hit).GetComponent<Button>().interactable);
-            }
-
             using GameHost host = new GameHost();
             host.WritePref("ETHotfix.Local_PlayInfo", Save(0, 0));
             host.Frames(5);

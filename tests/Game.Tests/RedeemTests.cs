@@ -6,67 +6,11 @@ using static Tests.BootTests;
 
 namespace Tests
 {
-    /// <summary>Redeem codes over real sockets with the stand-in server (jobs C1, C2, C3).</summary>
+    /// <summary>The admin code generators over real sockets with the stand-in server (jobs C2, C3); SettingsTests redeems (C1).</summary>
     public class RedeemTests
     {
         /// <summary>The literal password the admin generators send.</summary>
-        private const string Password = "<CDK_ADMIN_PASSWORD>";
-
-        [Fact]
-        public void GiftCodeGrantsOnceOtherCodesAreRefused()
-        {
-            StringWriter serverLog = new StringWriter();
-            CdkServer server = StartServer(serverLog);
-            try
-            {
-                // No skills: nothing attacks the boss for gold or brings notices of its own.
-                using GameHost host = Start(("ETHotfix.Local_SkillInfo", ";"));
-                host.Tap("UIMenu(Clone)/Bottom/BagBtn");
-                host.Frames(2);
-                Transform cells = host.Find("UIBag(Clone)/Bag/ScrollView/Content").transform;
-                int cellCount = cells.childCount;
-
-                LoginHelper.SetCdk().Coroutine();
-                Assert.Equal(Array.Empty<string>(), host.Notices(() => Codes(serverLog, "gift").Length > 0));
-                string code = Codes(serverLog, "gift")[0];
-
-                // The generator's gift: gold, diamonds and five boost items, one notice each.
-                Assert.Equal(new[]
-                {
-                    "获得 <color=red>金币 * 1000000</color>", "获得 <color=red>钻石 * 400</color>",
-                    "获得 <color=red>自动令 * 2</color>", "获得 <color=red>灵石翻倍令 * 1</color>",
-                    "获得 <color=red>伤害翻倍令 * 1</color>", "获得 <color=red>修仙翻倍令 * 1</color>",
-                    "获得 <color=red>离线令 * 1</color>",
-                }, Redeem(host, code));
-                Assert.Equal(1000000, Player().GoldCount);
-                Assert.Equal(400, Player().DiamondsCount);
-                JLAdsComponent items = Game.Scene.GetComponent<JLAdsComponent>();
-                Assert.Equal(new[] { 2, 1, 1, 1, 1 }, Enumerable.Range(18001001, 5).Select(items.GetCount));
-
-                // A gift of goods and equipment only goes to the bag quietly; UpdateBagGoods then refreshes the open list.
-                LoginHelper.session.Send(new C2G_SetNewCDK
-                {
-                    Pass = Password, Cdk = "NgeUgoodsAndEqs1", GetGoods = "18000002-3", GetEqs = "13010001-13060006", GetYaoshi = "0",
-                });
-                Assert.Equal(new[] { "获得 <color=red>中级强化石 * 3</color>", "获得 <color=red>青木冠 * 1</color>", "获得 <color=red>踏云靴 * 1</color>" },
-                    Redeem(host, "NgeUgoodsAndEqs1"));
-                Assert.Equal(3, Game.Scene.GetComponent<LocalUIBagComponent>().Get().bags[18000002].Count);
-                Assert.Equal(cellCount + 3, cells.childCount);
-
-                Assert.Equal(new[] { "CDK 已使用" }, Redeem(host, code));
-                Assert.Equal(new[] { "CDK 错误" }, Redeem(host, "NgeU123456789abc"));
-                Assert.Equal(new[] { "CDK 错误" }, Redeem(host, "AbCd123456789abc"));
-                Assert.Equal(new[] { "CDK 错误" }, Redeem(host, "TeTh123456789abc"));
-                Assert.False(Game.Scene.GetComponent<VipAdsComponent>().Check());
-                Assert.Equal(1000000, Player().GoldCount);
-                Assert.Contains("refused ad-free code TeTh123456789abc", Server(serverLog));
-                host.NoErrors();
-            }
-            finally
-            {
-                server.Stop();
-            }
-        }
+        internal const string Password = "<CDK_ADMIN_PASSWORD>";
 
         [Fact]
         public void GeneratorsRegisterCodesWithTheServer()
@@ -119,15 +63,16 @@ namespace Tests
         }
 
         /// <summary>The codes of the kind ("gift" or "ad-free") that the server registered, in order.</summary>
-        private static string[] Codes(StringWriter log, string kind)
+        internal static string[] Codes(StringWriter log, string kind)
         {
             return Regex.Matches(Server(log), "registered " + kind + @" code (\S+)").Select(m => m.Groups[1].Value).ToArray();
         }
 
-        /// <summary>Redeems the code and returns the notices it brought.</summary>
-        private static string[] Redeem(GameHost host, string code)
+        /// <summary>Types the code into the open settings screen's field, taps ddBtn and returns the notices it brought.</summary>
+        internal static string[] Redeem(GameHost host, string code)
         {
-            LoginHelper.OnLoginAsync(code).Coroutine();
+            host.Find("UISet(Clone)/InputField").GetComponent<InputField>().text = code;
+            host.Tap("UISet(Clone)/ddBtn");
             return host.Notices(() => host.ShownNotices().Length > 0);
         }
     }

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Text.RegularExpressions;
 using GameServer;
 using static Tests.RedeemTests;
 
@@ -75,7 +74,6 @@ namespace Tests
                 Assert.False(Player().NewGift);
                 Assert.Equal(0, Player().GoldCount);
                 Assert.NotNull(host.Find("UIGift(Clone)"));
-                // Fails: LocalUIBagComponent.Update saves the bag every frame, so the quit frame writes it back.
                 Assert.Empty(Game.Scene.GetComponent<LocalUIBagComponent>().Get().bags);
                 host.NoErrors();
             }
@@ -104,14 +102,37 @@ namespace Tests
                 Assert.DoesNotContain("refused gift", Server(serverLog));
 
                 LoginHelper.SetCdk().Coroutine();
-                host.Notices(() => Regex.IsMatch(Server(serverLog), "registered gift code NgeU"));
-                input.text = Regex.Match(Server(serverLog), @"registered gift code (\S+)").Groups[1].Value;
-                host.Tap(Set + "ddBtn");
-                string[] notices = host.Notices(() => Player().GoldCount > 5000);
-                Assert.Equal(new[] { "获得 <color=red>金币 * 1000000</color>", "获得 <color=red>钻石 * 400</color>" }, notices.Take(2));
-                Assert.Equal(7, notices.Length);
+                host.Notices(() => Codes(serverLog, "gift").Length > 0);
+                string code = Codes(serverLog, "gift")[0];
+
+                // The generator's gift: gold, diamonds and five boost items, one notice each.
+                Assert.Equal(new[]
+                {
+                    "获得 <color=red>金币 * 1000000</color>", "获得 <color=red>钻石 * 400</color>",
+                    "获得 <color=red>自动令 * 2</color>", "获得 <color=red>灵石翻倍令 * 1</color>",
+                    "获得 <color=red>伤害翻倍令 * 1</color>", "获得 <color=red>修仙翻倍令 * 1</color>",
+                    "获得 <color=red>离线令 * 1</color>",
+                }, Redeem(host, code));
                 Assert.Equal((1005000L, 407), (Player().GoldCount, Player().DiamondsCount));
-                Assert.Equal(2, Game.Scene.GetComponent<JLAdsComponent>().GetCount(18001001));
+                JLAdsComponent items = Game.Scene.GetComponent<JLAdsComponent>();
+                Assert.Equal(new[] { 2, 1, 1, 1, 1 }, Enumerable.Range(18001001, 5).Select(items.GetCount));
+
+                // A gift of goods and equipment goes to the bag.
+                LoginHelper.session.Send(new C2G_SetNewCDK
+                {
+                    Pass = Password, Cdk = "NgeUgoodsAndEqs1", GetGoods = "18000002-3", GetEqs = "13010001-13060006", GetYaoshi = "0",
+                });
+                Assert.Equal(new[] { "获得 <color=red>中级强化石 * 3</color>", "获得 <color=red>青木冠 * 1</color>", "获得 <color=red>踏云靴 * 1</color>" },
+                    Redeem(host, "NgeUgoodsAndEqs1"));
+                Assert.Equal(3, Game.Scene.GetComponent<LocalUIBagComponent>().Get().bags[18000002].Count);
+
+                Assert.Equal(new[] { "CDK 已使用" }, Redeem(host, code));
+                Assert.Equal(new[] { "CDK 错误" }, Redeem(host, "NgeU123456789abc"));
+                Assert.Equal(new[] { "CDK 错误" }, Redeem(host, "AbCd123456789abc"));
+                Assert.Equal(new[] { "CDK 错误" }, Redeem(host, "TeTh123456789abc"));
+                Assert.False(Game.Scene.GetComponent<VipAdsComponent>().Check());
+                Assert.Equal(1005000, Player().GoldCount);
+                Assert.Contains("refused ad-free code TeTh123456789abc", Server(serverLog));
                 host.NoErrors();
             }
             finally

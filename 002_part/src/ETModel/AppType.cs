@@ -8,7 +8,6 @@ namespace ETModel
     [Flags]
     public enum AppType
     {
-        None = 0,
         ClientH = 1,
     }
 }
