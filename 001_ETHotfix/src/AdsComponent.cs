@@ -674,7 +674,8 @@ namespace ETHotfix
 
 			public void OnAdClose()
 			{
-				// Clearing this makes ShowRewardAd refuse until a new load completes.
+				// Releasing and clearing this makes ShowRewardAd refuse until a new load completes.
+				component.rewardAd?.Dispose();
 				component.rewardAd = null;
 			}
 

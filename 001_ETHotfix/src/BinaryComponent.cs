@@ -99,8 +99,10 @@ namespace ETHotfix
         {
 
             // Local calendar date packed as year*10000 + month*100 + day, so a later day always
-            // compares greater. This uses local time, while GetTime uses UTC.
-            int now = System.DateTime.Now.Year * 10000 + System.DateTime.Now.Month * 100 + System.DateTime.Now.Day;
+            // compares greater. This uses local time, while GetTime uses UTC. The clock is read once,
+            // so the three parts come from the same instant.
+            System.DateTime date = System.DateTime.Now;
+            int now = date.Year * 10000 + date.Month * 100 + date.Day;
             return now;
         }
 

@@ -187,6 +187,8 @@ namespace ETHotfix
                 Game.EventSystem.Run("ShowDig", str5);
                 Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_Gold(skillcfg.SellPrice * 10);
             }
+            // A new or renewed due date can change the next expiry.
+            GetMin();
         }
 
         public void War(int skillID, bool isWar)

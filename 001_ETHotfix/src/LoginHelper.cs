@@ -34,8 +34,8 @@ namespace ETHotfix
 
                 //new gift
                 string pre = account.Substring(0, 4);
-                // Input shorter than four characters throws at Substring, and the empty catch
-                // below leaves the player with no notice.
+                // Input shorter than four characters throws at Substring; the catch below logs it
+                // and tells the player.
                 switch (pre)
                 {
                     case NewGift:
@@ -137,8 +137,10 @@ namespace ETHotfix
 
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                UnityEngine.Debug.LogError(e);
+                Game.EventSystem.Run("ShowDig", "CDK 错误");
             }
         }
 
@@ -148,13 +150,14 @@ namespace ETHotfix
         public static async ETVoid SetCdk()
         {
             // Admin generator. It opens its own session and sends up to 5000 gift codes sharing
-            // the reward fields set below.
+            // the reward fields set below. The session is closed when it ends, also on an error.
+            Session session = null;
             try
             {
                 ETModel.Session gateSession = ETModel.Game.Scene.GetComponent<NetOuterComponent>()
                     .Create(GlobalConfigComponent.Instance.GlobalProto.Address);
                 ETModel.Game.Scene.AddComponent<ETModel.SessionComponent>().Session = gateSession;
-                Session session = ComponentFactory.Create<Session, ETModel.Session>(gateSession);
+                session = ComponentFactory.Create<Session, ETModel.Session>(gateSession);
                 C2G_SetNewCDK cdk = new C2G_SetNewCDK();
                 cdk.Pass = "<CDK_ADMIN_PASSWORD>";
                 cdk.Dec = "新手礼包";
@@ -190,6 +193,10 @@ namespace ETHotfix
             {
                 UnityEngine.Debug.LogError(e);
             }
+            finally
+            {
+                session?.Dispose();
+            }
         }
 
         /// <summary>
@@ -197,12 +204,13 @@ namespace ETHotfix
         /// </summary>
         public static async ETVoid SetVipCdk()
         {
+            Session session = null;
             try
             {
                 ETModel.Session gateSession = ETModel.Game.Scene.GetComponent<NetOuterComponent>()
                     .Create(GlobalConfigComponent.Instance.GlobalProto.Address);
                 ETModel.Game.Scene.AddComponent<ETModel.SessionComponent>().Session = gateSession;
-                Session session = ComponentFactory.Create<Session, ETModel.Session>(gateSession);
+                session = ComponentFactory.Create<Session, ETModel.Session>(gateSession);
                 C2G_SetVipCDK cdk = new C2G_SetVipCDK();
                 cdk.Pass = "<CDK_ADMIN_PASSWORD>";
                 // Sends up to 1000 ad-free codes; here the code travels in State.
@@ -227,6 +235,10 @@ namespace ETHotfix
             catch (Exception e)
             {
                 UnityEngine.Debug.LogError(e);
+            }
+            finally
+            {
+                session?.Dispose();
             }
         }
 

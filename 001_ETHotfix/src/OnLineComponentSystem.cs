@@ -138,6 +138,9 @@ namespace ETHotfix
             {
                 if (this.component.Get(this.count))
                     return;
+                // Nothing is granted before the tier's online time is reached.
+                if (Game.Scene.GetComponent<BinaryComponent>().GetTime() < this.component.GetStartTime() + this.enTime)
+                    return;
 
                 // Marked as claimed before granting, so a repeat click returns at the check above.
                 this.component.Set(this.count);

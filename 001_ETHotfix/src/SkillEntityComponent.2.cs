@@ -92,6 +92,7 @@ namespace ETHotfix
             if(gameObject==null) return;
             skillNameText.transform.DOPunchScale(Vector3.one * 5, 0.5f);
             await TimerComponent.Instance.WaitAsync(500);
+            if(gameObject==null) return;
             Game.EventSystem.Run("UpdateSkillBoss");
             gameObject.SetActive(false);
 

@@ -188,8 +188,8 @@ namespace ETHotfix
             {
                 sum += rate[i];
             }
-            System.Random random = new System.Random();
-            int randNum = random.Next(0, sum);
+            // One shared generator, so draws made back to back are independent.
+            int randNum = RandomHelper.RandomNumber(0, sum);
             int tempNum = 0;
             for (int i = 0; i < rate.Length; i++)
             {

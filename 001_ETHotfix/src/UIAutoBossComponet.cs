@@ -96,8 +96,8 @@ namespace ETHotfix
             AutoClickBoss(AdsType.ShangHai);
             AutoClickBoss(AdsType.XiuXian);
 
-            // Not awaited. It loops every 200 ms and has no exit condition. Its first pass runs
-            // synchronously, before Initcfg.
+            // Not awaited. It loops every 200 ms until the component is disposed. Its first pass
+            // runs synchronously, before Initcfg.
             AtuoWhile();
 
             Initcfg();
@@ -247,10 +247,9 @@ namespace ETHotfix
                 sum += rate[i];
             }
 
-            System.Random ran = new System.Random();
-
             //根据总概率计算出概率的下边界和上边界
-            int randomRight = ran.Next(0, sum);
+            // One shared generator, so draws made back to back are independent.
+            int randomRight = RandomHelper.RandomNumber(0, sum);
 
             int randomLeft = 0;
             for (int i = 0; i < rate.Length; i++)
@@ -509,7 +508,7 @@ namespace ETHotfix
 
             async void AtuoWhile()
             {
-                while (true)
+                while (!this.IsDisposed)
                 {
                     var time = System.DateTime.Now;
                     time = time.ToUniversalTime();

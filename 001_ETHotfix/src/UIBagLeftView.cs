@@ -275,10 +275,13 @@ namespace ETHotfix
 	{
 		public override void Run()
 		{
-			// Expects the bag UI to have been created already.
-			UIBagComponent bagCom = Game.Scene.GetComponent<UIComponent>().Get("UIBag")
-					.GetComponent<UIBagComponent>();
-			bagCom.UpdateWearEq();
+			// Same guard as UpdateBagGoods: nothing to refresh before the bag screen exists.
+			if (Game.Scene.GetComponent<UIComponent>().Get("UIBag") != null)
+			{
+				UIBagComponent bagCom = Game.Scene.GetComponent<UIComponent>().Get("UIBag")
+						.GetComponent<UIBagComponent>();
+				bagCom.UpdateWearEq();
+			}
 		}
 
 	}

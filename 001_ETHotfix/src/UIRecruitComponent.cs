@@ -215,6 +215,8 @@ namespace ETHotfix
 
             ETModel.ResourcesComponent _resourcesComponent = ((ETModel.Entity)global::ETModel.Game.Scene).GetComponent<ETModel.ResourcesComponent>();
             _resourcesComponent.UnloadBundle(AssetBundleHelper.StringToAB("UIRecruit"));
+            // Awake loads the hero item bundle on every open.
+            _resourcesComponent.UnloadBundle("HeroItem.unity3d");
         }
     }
 

@@ -86,24 +86,13 @@ namespace ETHotfix
 
         public void UpdateSkill()
         {
-            // The counts are taken before the dictionaries are replaced. Each view redraws only
-            // when its count changes, so swapping one skill for another at the same count does not
-            // redraw.
-            int warCount = warDic.Count;
-            int nowarCount = warNoDic.Count;
-
+            // Both views redraw on every call, so swapping one skill for another at the same count
+            // redraws too.
             warDic = Game.Scene.GetComponent<LocalSkillComponent>().GetWar();
             warNoDic = Game.Scene.GetComponent<LocalSkillComponent>().GetNoWar();
 
-            if (warCount != warDic.Count)
-            {
-                UpdateTop();
-            }
-
-            if (nowarCount != warNoDic.Count)
-            {
-                UpdateBon();
-            }
+            UpdateTop();
+            UpdateBon();
         }
 
         void UpdateTop()
@@ -116,34 +105,26 @@ namespace ETHotfix
                 Debug.LogError("shu ju cuo wu");
                 return;
             }
-            // When shrinking, only one slot is freed per call. The break is required because
-            // removing from curWars and then continuing the foreach would throw. When growing,
-            // every missing skill gets a slot. curWars is keyed by SkillID, so warDic's keys must be
-            // SkillIDs for these ContainsKey checks to match.
-            if (curWars.Count > warDic.Count)
+            // Every slot whose skill is no longer equipped is freed first; the loop walks a copy
+            // because it removes from curWars. Then every missing skill gets a slot. curWars is keyed
+            // by SkillID, so warDic's keys must be SkillIDs for these ContainsKey checks to match.
+            foreach (KeyValuePair<int, SkillItem> skillItem in new List<KeyValuePair<int, SkillItem>>(curWars))
             {
-                foreach (KeyValuePair<int, SkillItem> skillItem in curWars)
+                if (!warDic.ContainsKey(skillItem.Key))
                 {
-                    if (!warDic.ContainsKey(skillItem.Key))
-                    {
-                        skillItem.Value.Level();
-                        curWars.Remove(skillItem.Key);
-                        break;
-                    }
+                    skillItem.Value.Level();
+                    curWars.Remove(skillItem.Key);
                 }
             }
-            else
+            foreach (KeyValuePair<int, Local_Skill> skillItem in warDic)
             {
-                foreach (KeyValuePair<int, Local_Skill> skillItem in warDic)
+                if (!curWars.ContainsKey(skillItem.Key))
                 {
-                    if (!curWars.ContainsKey(skillItem.Key))
-                    {
-                        // GetItem returns null once all ten slots are taken. The ten-limit check
-                        // above keeps this from being reached.
-                        SkillItem item = GetItem();
-                        item.Init(skillItem.Value.SkillID,WarClick);
-                        curWars.Add(skillItem.Value.SkillID,item);
-                    }
+                    // GetItem returns null once all ten slots are taken. Stale slots are freed
+                    // above and the ten-limit check keeps this from being reached.
+                    SkillItem item = GetItem();
+                    item.Init(skillItem.Value.SkillID,WarClick);
+                    curWars.Add(skillItem.Value.SkillID,item);
                 }
             }
         }

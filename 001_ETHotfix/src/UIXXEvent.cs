@@ -60,6 +60,8 @@ namespace ETHotfix
         /// </summary>
         public override void Run(string message, int num, int xw)
         {
+            // Credited first, so the panel below shows the new total.
+            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_XiuWei(xw);
             if (Game.Scene.GetComponent<UIComponent>().Get("UIXianX") != null)
             {
                 UIXXComponent uIXXComponent = Game.Scene.GetComponent<UIComponent>().Get("UIXianX").GetComponent<UIXXComponent>();
@@ -67,7 +69,6 @@ namespace ETHotfix
                 string str = string.Format("消耗{0} * {1}， 修为值 + {2}", message, num, xw);
                 uIXXComponent.UpdateTex(str);
             }
-            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_XiuWei(xw);
         }
 
         [Event("LoadUIXXBag")]

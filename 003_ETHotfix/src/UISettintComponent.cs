@@ -50,13 +50,13 @@ namespace ETHotfix
 
         private void YYClick(float f)
         {
-            // The cast truncates, so a slider at 0.3337 stores 333.
-            component.SetBgVolume((int)(f * 1000));
+            // Rounded, so a loaded 333 (0.333 on the slider) is stored back as 333.
+            component.SetBgVolume((int)System.Math.Round(f * 1000));
         }
 
         private void YXClick(float f)
         {
-            component.SetEffectVolume((int)(f * 1000));
+            component.SetEffectVolume((int)System.Math.Round(f * 1000));
         }
 
         public void OnQQGroupClick()
@@ -85,7 +85,11 @@ namespace ETHotfix
         public void Close()
         {
             PlayerPrefs.DeleteAll();
+#if UNITY_EDITOR
             UnityEditor.EditorApplication.isPlaying = false;
+#else
+            Application.Quit();
+#endif
         }
     }
 }

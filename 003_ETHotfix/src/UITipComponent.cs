@@ -60,22 +60,22 @@ namespace ETHotfix
 
         private void QiXiaoClick()
         {
-            // Each button runs its own callback first, then hides the dialog. A null callback just
-            // closes the dialog.
+            // Each button hides the dialog first, then runs its own callback, so a callback may open
+            // the dialog again. A null callback just closes the dialog.
+            Game.EventSystem.Run("UninstallUITip");
             if (quxiaoCall != null)
             {
                 quxiaoCall();
             }
-            Game.EventSystem.Run("UninstallUITip");
         }
 
         private void QueDingClick()
         {
+            Game.EventSystem.Run("UninstallUITip");
             if (quedingCall != null)
             {
                 quedingCall();
             }
-            Game.EventSystem.Run("UninstallUITip");
         }
     }
 

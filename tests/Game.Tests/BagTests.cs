@@ -105,6 +105,22 @@ namespace Tests
             Assert.False(Active(host, Bag + "Top/Eqs/Tou/Icon"));
             Assert.Equal("10000", host.Text(Bag + "Top/Propertys/AtkTex"));
             Assert.NotNull(host.Find(Bag + "Bag/ScrollView/Content/1"));
+
+            // A confirm that opens a follow-up message leaves that message up.
+            UITipComponent.Instance.Open(BtnType.Two, "是否卸下", null, () => UITipComponent.Instance.Open(BtnType.One, "已卸下", null, null));
+            host.Tap(Tip + "quedingBtn");
+            Assert.True(Active(host, "UITip(Clone)"));
+            Assert.Equal("已卸下", host.Text(Tip + "ConTex"));
+            host.NoErrors();
+        }
+
+        [Fact]
+        public void GearChangeBeforeTheBagWasOpenedRefreshesNothing()
+        {
+            using GameHost host = new GameHost();
+            host.Frames(10);
+            Game.EventSystem.Run("UpdateWearEq");
+            Assert.Null(host.Find("UIBag(Clone)"));
             host.NoErrors();
         }
 

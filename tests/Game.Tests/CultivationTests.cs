@@ -30,6 +30,7 @@ namespace Tests
                 Assert.True(m.Success, host.Text(log));
                 xiuWei += long.Parse(m.Groups[3].Value);
                 Assert.Equal(xiuWei, info.XiuWei);
+                Assert.Equal(xiuWei.ToString(), host.Text(XX + "curValue"));
                 Assert.Equal(lastLine, host.Text("UIHome(Clone)/Hit/HitTex"));
                 lastLine = $"获得： {m.Groups[1].Value} * {m.Groups[2].Value}";
                 Assert.Equal(lastLine, host.Text("UIHome(Clone)/Hit/HitTex2"));

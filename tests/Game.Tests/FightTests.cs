@@ -139,6 +139,45 @@ namespace Tests
         }
 
         [Fact]
+        public void RenewingTheNextSkillToRunOutKeepsIt()
+        {
+            long now = Now;
+            using GameHost host = Start(("ETHotfix.Local_SkillInfo", $"90000036-True-{now + 1};90000037-False-{now + 2}"));
+            LocalSkillComponent skills = Get<LocalSkillComponent>();
+
+            // Drawn again: six more hours for it, and the other one is the next to run out.
+            skills.Add(90000036);
+            Stopwatch clock = Stopwatch.StartNew();
+            while (skills.GetOne(90000037) != null && clock.ElapsedMilliseconds < 4000)
+            {
+                Thread.Sleep(50);
+                host.Frames(1);
+            }
+            host.Frames(2);
+            Assert.Null(skills.GetOne(90000037));
+            Assert.NotNull(skills.GetOne(90000036));
+            Assert.NotNull(host.Find(SkillPos + "Skill_Fire(Clone)"));
+            host.NoErrors();
+        }
+
+        [Fact]
+        public void RemovedBossScreenStopsAttackingByItself()
+        {
+            using GameHost host = Start(("ETHotfix.Local_SkillInfo", Unequipped), ("ETHotfix.LocalAdsDouble", $"18001001-{Now + 60}"));
+            Local_PlayInfo info = Get<LocalPlayerComponent>().Get();
+            long hp = info.CurBossHP;
+            host.Seconds(0.5);
+            Assert.True(info.CurBossHP < hp);
+
+            Game.EventSystem.Run("UninstallUIAutoBoss");
+            host.Seconds(0.5);
+            hp = info.CurBossHP;
+            host.Seconds(1);
+            Assert.Equal(hp, info.CurBossHP);
+            host.NoErrors();
+        }
+
+        [Fact]
         public void SecondStarterSkillIsInTheFightAndCanBeTakenOff()
         {
             using GameHost host = new GameHost();

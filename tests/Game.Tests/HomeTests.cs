@@ -148,13 +148,21 @@ namespace Tests
         {
             // Tiers 2-6 were claimed earlier today.
             using GameHost host = Start(("ETHotfix.LocalOnLine", Today + "-False-True-True-True-True-True-0-0"));
+            const string tier1 = "UIOnLine(Clone)/grid/Tier1";
+
+            // Before its minute online, tier 1 grants nothing.
+            host.Tap(Home + "OnLine/OnLineBtn");
+            host.Tap(tier1);
+            Assert.Equal(0, Get<LocalPlayerComponent>().Get().GoldCount);
+            Assert.NotEqual("已领取", host.Text(tier1 + "/Count"));
+            host.Tap("UIOnLine(Clone)/Close");
+
             object onLine = typeof(LocalOnLineComponent).GetField("onLine", BindingFlags.NonPublic | BindingFlags.Instance)
                 .GetValue(Get<LocalOnLineComponent>());
             onLine.GetType().GetProperty("StartTime").SetValue(onLine, Get<BinaryComponent>().GetTime() - 100);
 
             host.Tap(Home + "OnLine/OnLineBtn");
             host.Frames(1);
-            const string tier1 = "UIOnLine(Clone)/grid/Tier1";
             Assert.StartsWith("00:01:4", host.Text("UIOnLine(Clone)/timeTex"));
             Assert.False(host.Find(tier1 + "/sel").activeSelf);
             Assert.Equal("已领取", host.Text("UIOnLine(Clone)/grid/Tier6/Count"));

@@ -141,6 +141,15 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void RedeemWithoutTheServerTellsThePlayer()
+        {
+            using GameHost host = Open();
+            LoginHelper.session = null;
+            Assert.Equal(new[] { "CDK 错误" }, Redeem(host, "NgeU123456789abc"));
+            Assert.Contains(host.Lines, l => l.StartsWith("Error: ") && l.Contains("SocketException"));
+        }
+
         /// <summary>Starts a player without skills (nothing earns gold or notices by itself) and opens the settings.</summary>
         private static GameHost Open(string bag = "")
         {

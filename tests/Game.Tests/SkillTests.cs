@@ -81,6 +81,32 @@ namespace Tests
             host.NoErrors();
         }
 
+        [Fact]
+        public void SwapWithinOneFrameRedrawsAndTenStillFit()
+        {
+            using GameHost host = Start(new[] { 90000035, 90000036, 90000037 }, Enumerable.Range(90000038, 8).ToArray());
+
+            // One taken off and another worn before the next frame: both counts stay the same.
+            host.Tap(Ui + "Cells2/Slot1");
+            host.Tap(View + "Btns/TakeOffBtn");
+            host.Tap(Ui + "ScrollView/Content/1/Kuan");
+            host.Tap(View + "Btns/WearBtn");
+            host.Frames(2);
+            Assert.Equal("skill_leiting", host.Find(Ui + "Cells2/Slot1/SkillImg").GetComponent<Image>().sprite.name);
+            Assert.Equal("A", ListQualities(host)[0]);
+
+            // The seven others worn fill all ten slots.
+            for (int i = 0; i < 7; i++)
+            {
+                host.Tap(Ui + "ScrollView/Content/2/Kuan");
+                host.Tap(View + "Btns/WearBtn");
+                host.Frames(2);
+            }
+            Assert.All(SlotsInUse(host), Assert.True);
+            Assert.Equal(new[] { "A" }, ListQualities(host));
+            host.NoErrors();
+        }
+
         /// <summary>Starts on a save holding these skills, each with 1 h 2 min 5 s left, and opens the tab.</summary>
         private static GameHost Start(int[] worn, int[] others)
         {
