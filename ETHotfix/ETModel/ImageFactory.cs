@@ -32,48 +32,48 @@ namespace ETModel
             res.LoadBundle("XiuxianAlats.unity3d");
         }
 
-        public static Sprite Create(string  altasName,string spname)
+        public static Sprite Create(string  atlasName,string spriteName)
         {
             // Only the case labels below are valid atlas names. Any other name adds nothing, so
             // the lookup at the end throws KeyNotFoundException.
-            if (!_atlas.ContainsKey(altasName))
+            if (!_atlas.ContainsKey(atlasName))
             {
                 GameObject go;
-                switch (altasName)
+                switch (atlasName)
                 {
                     case "Skill":
                         go = (GameObject)Game.Scene.GetComponent<ResourcesComponent>().GetAsset("SkiiAlats.unity3d", "SkiiAlats");
-                        _atlas.Add(Skill, GameObjectHelper.Get<SpriteAtlas>(go, altasName));
+                        _atlas.Add(Skill, GameObjectHelper.Get<SpriteAtlas>(go, atlasName));
                         break;
                     // The key "PlayerEq" is served by the EqAlats bundle, so the key and the
                     // bundle name differ here.
                     case "PlayerEq":
                         go = (GameObject)Game.Scene.GetComponent<ResourcesComponent>().GetAsset("EqAlats.unity3d", "EqAlats");
-                        _atlas.Add("PlayerEq", GameObjectHelper.Get<SpriteAtlas>(go, altasName));
+                        _atlas.Add("PlayerEq", GameObjectHelper.Get<SpriteAtlas>(go, atlasName));
                         break;
                     case "Goods":
                         go = (GameObject)Game.Scene.GetComponent<ResourcesComponent>().GetAsset("GoodsAlats.unity3d", "GoodsAlats");
-                        _atlas.Add("Goods", GameObjectHelper.Get<SpriteAtlas>(go, altasName));
+                        _atlas.Add("Goods", GameObjectHelper.Get<SpriteAtlas>(go, atlasName));
                         break;
                     case "Common":
                         go = (GameObject)Game.Scene.GetComponent<ResourcesComponent>().GetAsset("commonAlats.unity3d", "commonAlats");
-                        _atlas.Add("Common", GameObjectHelper.Get<SpriteAtlas>(go, altasName));
+                        _atlas.Add("Common", GameObjectHelper.Get<SpriteAtlas>(go, atlasName));
                         break;
                     case "Boss_Alats_01":
                         go = (GameObject)Game.Scene.GetComponent<ResourcesComponent>().GetAsset("bossAlats.unity3d", "bossAlats");
-                        _atlas.Add("Boss_Alats_01", GameObjectHelper.Get<SpriteAtlas>(go, altasName));
+                        _atlas.Add("Boss_Alats_01", GameObjectHelper.Get<SpriteAtlas>(go, atlasName));
                         break;
                     case "Xiuxian":
                         go = (GameObject)Game.Scene.GetComponent<ResourcesComponent>().GetAsset("XiuxianAlats.unity3d", "XiuxianAlats");
-                        _atlas.Add("Xiuxian", GameObjectHelper.Get<SpriteAtlas>(go, altasName));
+                        _atlas.Add("Xiuxian", GameObjectHelper.Get<SpriteAtlas>(go, atlasName));
                         break;
                     default:
                         break;
                 }
             }
-            // Returns whatever SpriteAtlas.GetSprite gives, which is null when spname is not in
+            // Returns whatever SpriteAtlas.GetSprite gives, which is null when spriteName is not in
             // the atlas.
-            return _atlas[altasName].GetSprite(spname);
+            return _atlas[atlasName].GetSprite(spriteName);
         }
 
         /// <summary>
