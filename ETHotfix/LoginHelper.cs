@@ -18,7 +18,7 @@ namespace ETHotfix
         /// </summary>
         private const string NewGift = "NgeU";
         private const string VIP = "TeTh";
-        public static async ETVoid OnLoginAsync(string account)
+        public static async ETVoid OnLoginAsync(string code)
         {
             try
             {
@@ -33,54 +33,54 @@ namespace ETHotfix
                 }
 
                 //new gift
-                string pre = account.Substring(0, 4);
+                string prefix = code.Substring(0, 4);
                 // Input shorter than four characters throws at Substring; the catch below logs it
                 // and tells the player.
-                switch (pre)
+                switch (prefix)
                 {
                     case NewGift:
-                        var g2Ccdk = (G2C_DuiH)await session.Call(new C2G_DuiH() { Cdk = account });
+                        var giftResponse = (G2C_DuiH)await session.Call(new C2G_DuiH() { Cdk = code });
                         // Type "1" means unknown code and "2" means already redeemed; anything
                         // else grants the rewards.
-                        if (string.Equals(g2Ccdk.Type, "1"))
+                        if (string.Equals(giftResponse.Type, "1"))
                         {
                             Game.EventSystem.Run("ShowDig", "CDK 错误");
                             return;
                         }
-                        if (string.Equals(g2Ccdk.Type, "2"))
+                        if (string.Equals(giftResponse.Type, "2"))
                         {
                             Game.EventSystem.Run("ShowDig", "CDK 已使用");
                             return;
                         }
                         // Each reward field is optional: 0 or "0" means none.
-                        if (g2Ccdk.GetGold > 0)
+                        if (giftResponse.GetGold > 0)
                         {
-                            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_Gold(g2Ccdk.GetGold);
-                            string str = string.Format("获得 <color=red>金币 * {0}</color>", g2Ccdk.GetGold);
+                            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_Gold(giftResponse.GetGold);
+                            string str = string.Format("获得 <color=red>金币 * {0}</color>", giftResponse.GetGold);
                             Game.EventSystem.Run("ShowDig", str);
                         }
-                        if (g2Ccdk.GetDos > 0)
+                        if (giftResponse.GetDos > 0)
                         {
-                            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_Dis(g2Ccdk.GetDos);
-                            string str = string.Format("获得 <color=red>钻石 * {0}</color>", g2Ccdk.GetDos);
+                            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_Dis(giftResponse.GetDos);
+                            string str = string.Format("获得 <color=red>钻石 * {0}</color>", giftResponse.GetDos);
                             Game.EventSystem.Run("ShowDig", str);
                         }
-                        if (!string.Equals(g2Ccdk.GetGoods, "0"))
+                        if (!string.Equals(giftResponse.GetGoods, "0"))
                         {
                             // GetGoods holds a single "id-count" pair.
-                            string[] gos = g2Ccdk.GetGoods.Split('-');
+                            string[] pair = giftResponse.GetGoods.Split('-');
 
                             GoodsCfg goodsCfg = Game.Scene.GetComponent<ConfigComponent>()
-                                .Get(typeof(GoodsCfg), int.Parse(gos[0])) as GoodsCfg;
+                                .Get(typeof(GoodsCfg), int.Parse(pair[0])) as GoodsCfg;
 
-                            string str = string.Format("获得 <color=red>{0} * {1}</color>", goodsCfg.Name, gos[1]);
+                            string str = string.Format("获得 <color=red>{0} * {1}</color>", goodsCfg.Name, pair[1]);
                             Game.EventSystem.Run("ShowDig", str);
-                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, goodsCfg.Id, int.Parse(gos[1]), false);
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, goodsCfg.Id, int.Parse(pair[1]), false);
                         }
-                        if (!string.Equals(g2Ccdk.GetEqs, "0"))
+                        if (!string.Equals(giftResponse.GetEqs, "0"))
                         {
                             // GetEqs is a dash-separated list of equipment ids, one of each.
-                            string[] eqs = g2Ccdk.GetEqs.Split('-');
+                            string[] eqs = giftResponse.GetEqs.Split('-');
                             for (int i = 0; i < eqs.Length; i++)
                             {
 
@@ -94,22 +94,22 @@ namespace ETHotfix
                             }
                         }
 
-                        if (!string.Equals(g2Ccdk.GetYaoshi, "0"))
+                        if (!string.Equals(giftResponse.GetYaoshi, "0"))
                         {
                             // GetYaoshi is a semicolon-separated list of "id-count" pairs, e.g.
                             // "18001001-2;18001002-1" gives two of the first and one of the
                             // second. Names come from GoodsCfg, but the items go to
                             // JLAdsComponent.
-                            string[] yaoshi = g2Ccdk.GetYaoshi.Split(';');
+                            string[] yaoshi = giftResponse.GetYaoshi.Split(';');
                             for (int i = 0; i < yaoshi.Length; i++)
                             {
-                                string[] gos = yaoshi[i].Split('-');
-                                GoodsCfg roleEqCfg = Game.Scene.GetComponent<ConfigComponent>()
-                                       .Get(typeof(GoodsCfg), int.Parse(gos[0])) as GoodsCfg;
+                                string[] pair = yaoshi[i].Split('-');
+                                GoodsCfg goodsCfg = Game.Scene.GetComponent<ConfigComponent>()
+                                       .Get(typeof(GoodsCfg), int.Parse(pair[0])) as GoodsCfg;
 
-                                string str = string.Format("获得 <color=red>{0} * {1}</color>", roleEqCfg.Name, gos[1]);
+                                string str = string.Format("获得 <color=red>{0} * {1}</color>", goodsCfg.Name, pair[1]);
                                 Game.EventSystem.Run("ShowDig", str);
-                                Game.Scene.GetComponent<JLAdsComponent>().Add(int.Parse(gos[0]), int.Parse(gos[1]));
+                                Game.Scene.GetComponent<JLAdsComponent>().Add(int.Parse(pair[0]), int.Parse(pair[1]));
                             }
                         }
                         // The bag is refreshed once, after all rewards are added.
@@ -117,13 +117,13 @@ namespace ETHotfix
 
                         break;
                     case VIP:
-                        var vip = (G2C_VipDuiH)await session.Call(new C2G_VipDuiH() { Cdk = account });
-                        if (string.Equals(vip.Type, "1"))
+                        var vipResponse = (G2C_VipDuiH)await session.Call(new C2G_VipDuiH() { Cdk = code });
+                        if (string.Equals(vipResponse.Type, "1"))
                         {
                             Game.EventSystem.Run("ShowDig", "CDK 错误");
                             return;
                         }
-                        if (string.Equals(vip.Type, "2"))
+                        if (string.Equals(vipResponse.Type, "2"))
                         {
                             Game.EventSystem.Run("ShowDig", "CDK 已使用");
                             return;
@@ -167,21 +167,21 @@ namespace ETHotfix
                 cdk.GetGoods = "0";
                 // Uses the same "id-count;id-count" format that OnLoginAsync parses.
                 cdk.GetYaoshi = "18001001-2;18001002-1;18001003-1;18001004-1;18001005-1";
-                // Codes already in pairs are skipped, so fewer than 5000 may be sent. The 30 ms
+                // Codes already in generatedCodes are skipped, so fewer than 5000 may be sent. The 30 ms
                 // gap makes a full run take at least 150 s.
                 for (int i = 0; i < 5000; i++)
                 {
-                    string cdkk = NewGift + generateRandomString(12);
-                    if (!pairs.ContainsKey(cdkk))
+                    string newCode = NewGift + generateRandomString(12);
+                    if (!generatedCodes.ContainsKey(newCode))
                     {
-                        cdk.Cdk = cdkk;
+                        cdk.Cdk = newCode;
                         session.Send(cdk);
 
                         await TimerComponent.Instance.WaitAsync(30);
 
-                        // pairs is static, so codes stay deduplicated across repeated runs in one
+                        // generatedCodes is static, so codes stay deduplicated across repeated runs in one
                         // process.
-                        pairs.Add(cdkk, 0);
+                        generatedCodes.Add(newCode, 0);
                     }
 
 
@@ -216,15 +216,15 @@ namespace ETHotfix
                 // Sends up to 1000 ad-free codes; here the code travels in State.
                 for (int i = 0; i < 1000; i++)
                 {
-                    string cdkk = VIP + generateRandomString(12);
-                    if (!pairs.ContainsKey(cdkk))
+                    string newCode = VIP + generateRandomString(12);
+                    if (!generatedCodes.ContainsKey(newCode))
                     {
-                        cdk.State = cdkk;
+                        cdk.State = newCode;
                         session.Send(cdk);
 
                         await TimerComponent.Instance.WaitAsync(30);
 
-                        pairs.Add(cdkk, 0);
+                        generatedCodes.Add(newCode, 0);
                     }
 
 
@@ -282,7 +282,7 @@ namespace ETHotfix
         /// <summary>
         /// Only grows; it holds every code generated in this process.
         /// </summary>
-        static Dictionary<string, int> pairs = new Dictionary<string, int>();
+        static Dictionary<string, int> generatedCodes = new Dictionary<string, int>();
         static RandomNumberGenerator random = RandomNumberGenerator.Create();
 
         public static Session session;
