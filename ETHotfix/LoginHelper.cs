@@ -56,14 +56,12 @@ namespace ETHotfix
                         if (giftResponse.GetGold > 0)
                         {
                             Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_Gold(giftResponse.GetGold);
-                            string str = string.Format("获得 <color=red>金币 * {0}</color>", giftResponse.GetGold);
-                            Game.EventSystem.Run("ShowDig", str);
+                            Game.EventSystem.Run("ShowDig", string.Format("获得 <color=red>金币 * {0}</color>", giftResponse.GetGold));
                         }
                         if (giftResponse.GetDos > 0)
                         {
                             Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_Dis(giftResponse.GetDos);
-                            string str = string.Format("获得 <color=red>钻石 * {0}</color>", giftResponse.GetDos);
-                            Game.EventSystem.Run("ShowDig", str);
+                            Game.EventSystem.Run("ShowDig", string.Format("获得 <color=red>钻石 * {0}</color>", giftResponse.GetDos));
                         }
                         if (!string.Equals(giftResponse.GetGoods, "0"))
                         {
@@ -73,8 +71,7 @@ namespace ETHotfix
                             GoodsCfg goodsCfg = Game.Scene.GetComponent<ConfigComponent>()
                                 .Get(typeof(GoodsCfg), int.Parse(pair[0])) as GoodsCfg;
 
-                            string str = string.Format("获得 <color=red>{0} * {1}</color>", goodsCfg.Name, pair[1]);
-                            Game.EventSystem.Run("ShowDig", str);
+                            Game.EventSystem.Run("ShowDig", string.Format("获得 <color=red>{0} * {1}</color>", goodsCfg.Name, pair[1]));
                             Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, goodsCfg.Id, int.Parse(pair[1]), false);
                         }
                         if (!string.Equals(giftResponse.GetEqs, "0"))
@@ -87,8 +84,7 @@ namespace ETHotfix
                                 RoleEqCfg roleEqCfg = Game.Scene.GetComponent<ConfigComponent>()
                                         .Get(typeof(RoleEqCfg), int.Parse(eqs[i])) as RoleEqCfg;
 
-                                string str = string.Format("获得 <color=red>{0} * 1</color>", roleEqCfg.EqName);
-                                Game.EventSystem.Run("ShowDig", str);
+                                Game.EventSystem.Run("ShowDig", string.Format("获得 <color=red>{0} * 1</color>", roleEqCfg.EqName));
 
                                 Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Eq, roleEqCfg.Id, 1, false);
                             }
@@ -107,8 +103,7 @@ namespace ETHotfix
                                 GoodsCfg goodsCfg = Game.Scene.GetComponent<ConfigComponent>()
                                        .Get(typeof(GoodsCfg), int.Parse(pair[0])) as GoodsCfg;
 
-                                string str = string.Format("获得 <color=red>{0} * {1}</color>", goodsCfg.Name, pair[1]);
-                                Game.EventSystem.Run("ShowDig", str);
+                                Game.EventSystem.Run("ShowDig", string.Format("获得 <color=red>{0} * {1}</color>", goodsCfg.Name, pair[1]));
                                 Game.Scene.GetComponent<JLAdsComponent>().Add(int.Parse(pair[0]), int.Parse(pair[1]));
                             }
                         }
