@@ -30,9 +30,7 @@ namespace ETHotfix
         {
             // Gives null when the key is absent, so callers test with IsNullOrEmpty for "nothing
             // saved yet".
-            string str = PlayerPrefs.GetString(name, null);
-
-            return str;
+            return PlayerPrefs.GetString(name, null);
         }
 
         public long GetTime()
@@ -68,11 +66,10 @@ namespace ETHotfix
                 // For example, 3725 seconds left gives "01:02:05". Hours are not wrapped at 24, so
                 // 90000 seconds gives "25:00:00".
                 long nowTime = time - curTime;
-                long hour = (long)nowTime / 3600;
-                long minute = (long)((nowTime % 3600) / 60);
-                long second = (long)((nowTime % 3600) % 60);
-                string str = string.Format("{0:D2}:{1:D2}:{2:D2}", hour, minute, second);
-                return str;
+                long hour = nowTime / 3600;
+                long minute = (nowTime % 3600) / 60;
+                long second = (nowTime % 3600) % 60;
+                return string.Format("{0:D2}:{1:D2}:{2:D2}", hour, minute, second);
             }
             else
             {
@@ -84,11 +81,10 @@ namespace ETHotfix
         {
             long curTime = GetTime();
             long nowTime = curTime - time;
-            long hour = (long)nowTime / 3600;
-            long minute = (long)((nowTime % 3600) / 60);
-            long second = (long)((nowTime % 3600) % 60);
-            string str = string.Format("{0:D2}:{1:D2}:{2:D2}", hour, minute, second);
-            return str;
+            long hour = nowTime / 3600;
+            long minute = (nowTime % 3600) / 60;
+            long second = (nowTime % 3600) % 60;
+            return string.Format("{0:D2}:{1:D2}:{2:D2}", hour, minute, second);
         }
 
         /// <summary>
@@ -102,8 +98,7 @@ namespace ETHotfix
             // compares greater. This uses local time, while GetTime uses UTC. The clock is read once,
             // so the three parts come from the same instant.
             System.DateTime date = System.DateTime.Now;
-            int now = date.Year * 10000 + date.Month * 100 + date.Day;
-            return now;
+            return date.Year * 10000 + date.Month * 100 + date.Day;
         }
 
         /// <summary>
