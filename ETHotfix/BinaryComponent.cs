@@ -65,10 +65,10 @@ namespace ETHotfix
             {
                 // For example, 3725 seconds left gives "01:02:05". Hours are not wrapped at 24, so
                 // 90000 seconds gives "25:00:00".
-                long nowTime = time - curTime;
-                long hour = nowTime / 3600;
-                long minute = (nowTime % 3600) / 60;
-                long second = (nowTime % 3600) % 60;
+                long remaining = time - curTime;
+                long hour = remaining / 3600;
+                long minute = (remaining % 3600) / 60;
+                long second = (remaining % 3600) % 60;
                 return string.Format("{0:D2}:{1:D2}:{2:D2}", hour, minute, second);
             }
             else
@@ -80,10 +80,10 @@ namespace ETHotfix
         public string GetOnLine(long time)
         {
             long curTime = GetTime();
-            long nowTime = curTime - time;
-            long hour = nowTime / 3600;
-            long minute = (nowTime % 3600) / 60;
-            long second = (nowTime % 3600) % 60;
+            long elapsed = curTime - time;
+            long hour = elapsed / 3600;
+            long minute = (elapsed % 3600) / 60;
+            long second = (elapsed % 3600) % 60;
             return string.Format("{0:D2}:{1:D2}:{2:D2}", hour, minute, second);
         }
 
@@ -176,10 +176,10 @@ namespace ETHotfix
         public string GetSkillQua(int qua)
         {
             // qua is 1-based, from 1 to 4. Any other value throws IndexOutOfRangeException.
-            return skills[qua - 1];
+            return qualityNames[qua - 1];
         }
 
         private int count = 1;
-        private string[] skills = new string[4] { "A", "S", "SS", "SSS" };
+        private string[] qualityNames = new string[4] { "A", "S", "SS", "SSS" };
     }
 }
