@@ -43,8 +43,7 @@ namespace ETHotfix
 
         public T Fetch<T>() where T : Component
         {
-            T t = (T)Fetch(typeof(T));
-            return t;
+            return (T)Fetch(typeof(T));
         }
 
         //回收对象
