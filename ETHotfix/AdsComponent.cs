@@ -41,9 +41,9 @@ namespace ETHotfix
 		private ByteDance.Union.BUSplashAd splashAd;
 		private ByteDance.Union.BUExpressSplashAd expressSplashAd;
 		private ByteDance.Union.NativeAd feedAd;
-		private ByteDance.Union.NativeAd intersititialAd;
+		private ByteDance.Union.NativeAd interstitialAd;
 		private AndroidJavaObject mBannerAd;
-		private AndroidJavaObject mIntersititialAd;
+		private AndroidJavaObject mInterstitialAd;
 
 		//Android plugin
 		private AndroidJavaObject activity;
@@ -266,9 +266,9 @@ namespace ETHotfix
 			{
 				mBannerAd = null;
 			}
-			if (mIntersititialAd != null)
+			if (mInterstitialAd != null)
 			{
-				mIntersititialAd = null;
+				mInterstitialAd = null;
 			}
 
 			if (mExpressFeedad != null)
@@ -612,7 +612,7 @@ namespace ETHotfix
 				if (size > 0)
 				{
 					component.mBannerAd = list.Call<AndroidJavaObject>("get", 0);
-					component.mIntersititialAd = list.Call<AndroidJavaObject>("get", 0);
+					component.mInterstitialAd = list.Call<AndroidJavaObject>("get", 0);
 				}
 			}
 		}
@@ -764,7 +764,7 @@ namespace ETHotfix
 				/// Removes the native splash view. It does nothing when the listener was built
 				/// without the activity or the manager.
 				/// </summary>
-				private void DestorySplash()
+				private void DestroySplash()
 				{
 					if (splashAdManager != null && activity != null)
 					{
@@ -775,7 +775,7 @@ namespace ETHotfix
 				{
 					if (type != INTERACTION_TYPE_DOWNLOAD)
 					{//如果是下载类广告，为了兼容国内与Global的applovin逻辑，不移除广告；其它类型的移除广告。
-						DestorySplash();
+						DestroySplash();
 					}
 				}
 
@@ -785,17 +785,17 @@ namespace ETHotfix
 
 				public void OnAdSkip()
 				{
-					DestorySplash();
+					DestroySplash();
 				}
 
 				public void OnAdTimeOver()
 				{
-					DestorySplash();
+					DestroySplash();
 				}
 
 				public void OnAdClose()
 				{
-					DestorySplash();
+					DestroySplash();
 				}
 			}
 		}
