@@ -55,10 +55,10 @@ namespace ETHotfix
 
 		public void Awake()
 		{
-			// The result comes back through callbackmethod and is only stored in _isSuccess.
-			ByteDance.Union.Pangle.InitializeSDK(callbackmethod);
+			// The result comes back through OnSdkInitialized and is only stored in _isSuccess.
+			ByteDance.Union.Pangle.InitializeSDK(OnSdkInitialized);
 		}
-		private static void callbackmethod(bool success, string message)
+		private static void OnSdkInitialized(bool success, string message)
 		{
 			_isSuccess = success;
 		}
