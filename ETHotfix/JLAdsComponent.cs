@@ -42,14 +42,14 @@ namespace ETHotfix
 
         public void Add(int id, int count)
         {
-            localAds.dic[id] = GetCount(id) + count;
+            localAds.itemCounts[id] = GetCount(id) + count;
             Save();
             Game.EventSystem.Run(EventIdType.UpdateYaoshi);
         }
 
         public int GetCount(int id)
         {
-            return localAds.dic.TryGetValue(id, out int count) ? count : 0;
+            return localAds.itemCounts.TryGetValue(id, out int count) ? count : 0;
         }
 
         public bool Check(int id, int count)
@@ -65,11 +65,11 @@ namespace ETHotfix
             int left = GetCount(id) - count;
             if (left < 1)
             {
-                localAds.dic.Remove(id);
+                localAds.itemCounts.Remove(id);
             }
             else
             {
-                localAds.dic[id] = left;
+                localAds.itemCounts[id] = left;
             }
             Save();
             Game.EventSystem.Run(EventIdType.UpdateYaoshi);
@@ -101,11 +101,11 @@ namespace ETHotfix
             {
                 if (cfg.GoodsId == (int)type)
                 {
-                    if (!localAds.otherDic.ContainsKey(cfg.GoodsId))
+                    if (!localAds.adCooldowns.ContainsKey(cfg.GoodsId))
                     {
-                        localAds.otherDic.Add(cfg.GoodsId, new LocalAdsInfo { ID = cfg.GoodsId });
+                        localAds.adCooldowns.Add(cfg.GoodsId, new LocalAdsInfo { ID = cfg.GoodsId });
                     }
-                    localAds.otherDic[cfg.GoodsId].NxtTime = component.GetTime() + cfg.Time;
+                    localAds.adCooldowns[cfg.GoodsId].NxtTime = component.GetTime() + cfg.Time;
                     Save();
                     break;
                 }

@@ -47,9 +47,9 @@ namespace ETHotfix
     /// </summary>
     public class Local_Ads
     {
-        public Dictionary<int, int> dic = new Dictionary<int, int>();
+        public Dictionary<int, int> itemCounts = new Dictionary<int, int>();
 
-        public Dictionary<int, LocalAdsInfo> otherDic = new Dictionary<int, LocalAdsInfo>();
+        public Dictionary<int, LocalAdsInfo> adCooldowns = new Dictionary<int, LocalAdsInfo>();
 
         public Local_Ads() { }
 
@@ -61,12 +61,12 @@ namespace ETHotfix
                 foreach (string str in parts[0].Split(';', StringSplitOptions.RemoveEmptyEntries))
                 {
                     string[] strs = str.Split('-');
-                    dic.Add(int.Parse(strs[0]), int.Parse(strs[1]));
+                    itemCounts.Add(int.Parse(strs[0]), int.Parse(strs[1]));
                 }
                 foreach (string str in parts[1].Split(';', StringSplitOptions.RemoveEmptyEntries))
                 {
                     LocalAdsInfo info = new LocalAdsInfo(str);
-                    otherDic.Add(info.ID, info);
+                    adCooldowns.Add(info.ID, info);
                 }
             }
             catch (Exception e)
@@ -78,11 +78,11 @@ namespace ETHotfix
         public override string ToString()
         {
             List<string> strs = new List<string>();
-            foreach (KeyValuePair<int, int> item in dic)
+            foreach (KeyValuePair<int, int> item in itemCounts)
             {
                 strs.Add(item.Key + "-" + item.Value);
             }
-            return string.Join(";", strs) + "|" + string.Join(";", otherDic.Values);
+            return string.Join(";", strs) + "|" + string.Join(";", adCooldowns.Values);
         }
     }
 

@@ -44,9 +44,9 @@ namespace ETHotfix
                        localAds = Game.Scene.GetComponent<JLAdsComponent>().Get();
                        // The first time an id is seen, it gets a NxtTime of the current time, so
                        // its button shows as claimable straight away.
-                       if (!localAds.otherDic.ContainsKey(cfg.GoodsId))
+                       if (!localAds.adCooldowns.ContainsKey(cfg.GoodsId))
                        {
-                           localAds.otherDic.Add(cfg.GoodsId, new LocalAdsInfo {ID = cfg.GoodsId, NxtTime = binaryComponent.GetTime()});
+                           localAds.adCooldowns.Add(cfg.GoodsId, new LocalAdsInfo {ID = cfg.GoodsId, NxtTime = binaryComponent.GetTime()});
                        }
 
                        // Id 18002002 shows only its description. Every other id is also looked up
@@ -78,7 +78,7 @@ namespace ETHotfix
             {
                 // The stored time is re-read every frame, so changes made elsewhere to NxtTime
                 // show up without rebuilding the row.
-                nxtTime = (localAds.otherDic[cfg.GoodsId] as LocalAdsInfo).NxtTime;
+                nxtTime = (localAds.adCooldowns[cfg.GoodsId] as LocalAdsInfo).NxtTime;
                 if (binaryComponent.GetTime() >= nxtTime)
                 {
                     adsBtnTex.text = "领取";
