@@ -78,7 +78,7 @@ namespace ETHotfix
             {
                 // The stored time is re-read every frame, so changes made elsewhere to NxtTime
                 // show up without rebuilding the row.
-                nxtTime = (localAds.adCooldowns[cfg.GoodsId] as LocalAdsInfo).NxtTime;
+                nxtTime = localAds.adCooldowns[cfg.GoodsId].NxtTime;
                 if (binaryComponent.GetTime() >= nxtTime)
                 {
                     adsBtnTex.text = "领取";
