@@ -13,13 +13,13 @@ namespace ETHotfix
         public void Awake()
         {
                     ReferenceCollector rc = this.GetParent<UI>().GameObject.GetComponent<ReferenceCollector>();
-                    var go = rc.Get<GameObject>("Content").gameObject.transform;
+                    var content = rc.Get<GameObject>("Content").gameObject.transform;
                     var btnClose = rc.Get<GameObject>("Close").gameObject.GetComponent<UnityEngine.UI.Button>();
                     adsList = new List<AdsItem>();
                     var cfgs = Game.Scene.GetComponent<ConfigComponent>().GetAll(typeof(AdsCfg));
                     for (int i = 0; i < cfgs.Length; i++)
                     {
-                        adsList.Add(new AdsItem(go.GetChild(i).gameObject, (AdsCfg)cfgs[i]));
+                        adsList.Add(new AdsItem(content.GetChild(i).gameObject, (AdsCfg)cfgs[i]));
                     }
         
                     btnClose.onClick.Add(()=>{Game.EventSystem.Run("UninstallUIAds");});
