@@ -51,7 +51,7 @@ namespace ETHotfix
 
                        // Id 18002002 shows only its description. Every other id is also looked up
                        // as a GoodsCfg with the same id, so a GoodsCfg must exist for it.
-                       if (cfg.GoodsId == 18002002)
+                       if (cfg.GoodsId == (int)AdsType.XianShi)
                            decTex.text = "作用：" + cfg.Dec;
                        else
                        {
