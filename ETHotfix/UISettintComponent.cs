@@ -12,8 +12,8 @@ namespace ETHotfix
     public class UISettintComponent : Component
     {
         private static readonly string AndroidQQKey = "YOUR_QQ_GROUP_KEY";
-        private UnityEngine.UI.Slider v1;
-        private UnityEngine.UI.Slider v2;
+        private UnityEngine.UI.Slider bgSlider;
+        private UnityEngine.UI.Slider effectSlider;
         private UnityEngine.UI.InputField input;
         private AudiosComponent component;
         public void Awake()
@@ -35,17 +35,17 @@ namespace ETHotfix
             Text natex = rc.Get<GameObject>("NaTex").GetComponent<Text>();
             natex.text = Game.Scene.GetComponent<LocalPlayerComponent>().Get().PlayerID;
 
-            v1 = rc.Get<GameObject>("Slider").GetComponent<UnityEngine.UI.Slider>();
-            v2 = rc.Get<GameObject>("Slider2").GetComponent<UnityEngine.UI.Slider>();
+            bgSlider = rc.Get<GameObject>("Slider").GetComponent<UnityEngine.UI.Slider>();
+            effectSlider = rc.Get<GameObject>("Slider2").GetComponent<UnityEngine.UI.Slider>();
             // The listeners are attached before the values are set. Setting a value that differs
             // from the slider's current one calls them, which writes the loaded volume straight
             // back.
-            this.v1.onValueChanged.AddListener(YYClick);
-            this.v2.onValueChanged.AddListener(YXClick);
+            this.bgSlider.onValueChanged.AddListener(YYClick);
+            this.effectSlider.onValueChanged.AddListener(YXClick);
 
             // Volumes are stored as 0..1000 and shown as 0..1, so 750 becomes 0.75.
-            v1.value = component.Get().BgVolume / 1000f;
-            v2.value = component.Get().EffectsVolume / 1000f;
+            bgSlider.value = component.Get().BgVolume / 1000f;
+            effectSlider.value = component.Get().EffectsVolume / 1000f;
         }
 
         private void YYClick(float f)
