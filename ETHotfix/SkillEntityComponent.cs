@@ -181,7 +181,7 @@ namespace ETHotfix
         /// Weighted pick: returns index i with chance rate[i]/sum. With {90,4,3,2,1}, draws 0–89
         /// give 0 and 90–93 give 1. All-zero weights return 0.
         /// </summary>
-        public int ProbabilityRandomRumber(int[] rate)
+        public int ProbabilityRandomNumber(int[] rate)
         {
             int sum = 0;
             for (int i = 0; i < rate.Length; i++)
@@ -264,11 +264,11 @@ namespace ETHotfix
 
         public void RangeGetData()
         {
-            int which = ProbabilityRandomRumber(quality);
+            int which = ProbabilityRandomNumber(quality);
             // Amount from 1 to 5.
-            int big = ProbabilityRandomRumber(number)+1;
+            int big = ProbabilityRandomNumber(number)+1;
 
-            int range = ProbabilityRandomRumber(weightData);
+            int range = ProbabilityRandomNumber(weightData);
 
             
             // Grants the picked item in that amount and announces its name.

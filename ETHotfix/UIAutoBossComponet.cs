@@ -98,7 +98,7 @@ namespace ETHotfix
 
             // Not awaited. It loops every 200 ms until the component is disposed. Its first pass
             // runs synchronously, before Initcfg.
-            AtuoWhile();
+            AutoWhile();
 
             Initcfg();
 
@@ -107,7 +107,7 @@ namespace ETHotfix
             // Without NewGift, id 18001001 is granted for 180, and auto attack starts one second
             // later.
             if(!player.NewGift)
-                AutoClickBossFrist().Coroutine();
+                AutoClickBossFirst().Coroutine();
         }
 
         private void Init()
@@ -239,7 +239,7 @@ namespace ETHotfix
 
 
         //随机概率
-        public int ProbabilityRandomRumber(int[] rate)
+        public int ProbabilityRandomNumber(int[] rate)
         {
             int sum = 0;
             for (int i = 0; i < rate.Length; i++)
@@ -304,8 +304,8 @@ namespace ETHotfix
 
             // quality has 7 weights, matching cases 1 to 7. number has 5 weights, so num is 1 to
             // 5.
-            int value = ProbabilityRandomRumber(quality);
-            int num = ProbabilityRandomRumber(number);
+            int value = ProbabilityRandomNumber(quality);
+            int num = ProbabilityRandomNumber(number);
 
 
             string temp_value = "<color=white>";
@@ -475,7 +475,7 @@ namespace ETHotfix
             //加属性
             public void AutoClickBoss(AdsType type)
             {
-                // The end times are compared in AtuoWhile against Unix seconds.
+                // The end times are compared in AutoWhile against Unix seconds.
                 switch (type)
                 {
                     case AdsType.ZiDong:
@@ -506,7 +506,7 @@ namespace ETHotfix
 
 
 
-            async void AtuoWhile()
+            async void AutoWhile()
             {
                 while (!this.IsDisposed)
                 {
@@ -547,7 +547,7 @@ namespace ETHotfix
             }
 
 
-            public async ETVoid AutoClickBossFrist()
+            public async ETVoid AutoClickBossFirst()
             {
                 // The StartAutoBoss event makes AutoClickBoss re-read the new end time. The screen
                 // must still be open after the 1 s wait.
