@@ -172,28 +172,26 @@ namespace ETHotfix
 
          
 
-            // This local shadows the AtkNumber field that getWZ counts. Here it holds the attack
-            // stat.
-            var AtkNumber=Game.Scene.GetComponent<LocalUIBagComponent>().Get(AttType.Atk);
-            int IntAtk =(int)AtkNumber;
+            var atkValue=Game.Scene.GetComponent<LocalUIBagComponent>().Get(AttType.Atk);
+            int IntAtk =(int)atkValue;
 
             var Probability=Game.Scene.GetComponent<LocalUIBagComponent>().Get(AttType.BJ);
-            float IntBJ =Probability;
+            float bjRate =Probability;
 
             //暴击概率
             int rangeBJ = Random.Range(0, 100);
             // rangeBJ is 0 to 99, so BJ works as a percent. BJ 25 gives a 25% crit chance, and BJ
             // 100 or more always crits.
-            bool isBJ = rangeBJ < IntBJ ? true : false;
+            bool isBJ = rangeBJ < bjRate ? true : false;
             //暴击的倍率
-            float rangeBJtemp = isBJ? Random.Range(1.80001f, 2.50001f):0;
+            float bjMultiplier = isBJ? Random.Range(1.80001f, 2.50001f):0;
 
             //暴击的攻击
             var rangeAtk = Random.Range(IntAtk * 0.90001f, IntAtk * 1.10001f);
             // The crit adds on top of the base instead of replacing it. Example: roll 1000,
             // shanghai 2, crit 2.0 gives 2000 + 2000 = 4000. Without a crit and with shanghai 1,
             // the result is 1000.
-            long atk = (long)(rangeAtk * int.Parse(shanghai) + rangeAtk * rangeBJtemp);
+            long atk = (long)(rangeAtk * int.Parse(shanghai) + rangeAtk * bjMultiplier);
             
 
 
@@ -299,8 +297,8 @@ namespace ETHotfix
 
         public void RangeGetData()
         {
-            int offer = Random.Range(0, zycfg.Length);
-            ZhiyuanCfg cfg = zycfg[offer];
+            int cfgIndex = Random.Range(0, zycfg.Length);
+            ZhiyuanCfg cfg = zycfg[cfgIndex];
 
             // quality has 7 weights, matching cases 1 to 7. number has 5 weights, so num is 1 to
             // 5.
@@ -308,45 +306,45 @@ namespace ETHotfix
             int num = ProbabilityRandomNumber(number);
 
 
-            string temp_value = "<color=white>";
-            string str = "百年";
+            string colorTag = "<color=white>";
+            string ageText = "百年";
 
             switch (value)
             {
                 case 1:
-                    temp_value = "<color=white>";
-                    str = "百年";
+                    colorTag = "<color=white>";
+                    ageText = "百年";
                     break;
                 case 2:
-                    temp_value = "<color=green>";
-                    str = "三百年";
+                    colorTag = "<color=green>";
+                    ageText = "三百年";
                     break;
                 case 3:
-                    temp_value = "<color=cyan>";
-                    str = "五百年";
+                    colorTag = "<color=cyan>";
+                    ageText = "五百年";
                     break;
                 case 4:
-                    temp_value = "<color=magenta>";
-                    str = "千年";
+                    colorTag = "<color=magenta>";
+                    ageText = "千年";
                     break;
                 case 5:
-                    temp_value = "<color=#FF0065>";
-                    str = "三千年";
+                    colorTag = "<color=#FF0065>";
+                    ageText = "三千年";
                     break;
                 case 6:
-                    temp_value = "<color=red>";
-                    str = "五千年";
+                    colorTag = "<color=red>";
+                    ageText = "五千年";
                     break;
                 case 7:
-                    temp_value = "<color=#F1920F>";
-                    str = "万年";
+                    colorTag = "<color=#F1920F>";
+                    ageText = "万年";
                     break;
             }
-            var valueStr = str + " " + temp_value + cfg.Name + "</color>";
+            var valueStr = ageText + " " + colorTag + cfg.Name + "</color>";
             // Example: a roll of 10 (range 8 to 11), value 3 and num 2 give 60. Lv 70000010 adds
             // 50, for a total of 110. A Lv below 70000000 makes the added term negative.
-            int rumber = Random.Range(8, 12)* value*num+ (Game.Scene.GetComponent<LocalPlayerComponent>().Get().Lv-70000000)*5;
-            Game.EventSystem.Run("UpdateXianData", valueStr, num, rumber);
+            int xiuWei = Random.Range(8, 12)* value*num+ (Game.Scene.GetComponent<LocalPlayerComponent>().Get().Lv-70000000)*5;
+            Game.EventSystem.Run("UpdateXianData", valueStr, num, xiuWei);
         }
 
         private async ETVoid OnClickHitBoss()
