@@ -175,8 +175,7 @@ namespace ETHotfix
             var atkValue=Game.Scene.GetComponent<LocalUIBagComponent>().Get(AttType.Atk);
             int IntAtk =(int)atkValue;
 
-            var Probability=Game.Scene.GetComponent<LocalUIBagComponent>().Get(AttType.BJ);
-            float bjRate =Probability;
+            float bjRate =Game.Scene.GetComponent<LocalUIBagComponent>().Get(AttType.BJ);
 
             //暴击概率
             int rangeBJ = Random.Range(0, 100);
