@@ -125,7 +125,7 @@ namespace ETHotfix
             OnClickHitBoss().Coroutine();
         }
 
-        private long endTime1, endTime2, endTime3, endTime4;
+        private long autoClickEndTime, goldEndTime, damageEndTime, xiuxianEndTime;
 
         //动画
         public void Animation_qubao(int type,string name)
@@ -476,18 +476,18 @@ namespace ETHotfix
                 switch (type)
                 {
                     case AdsType.ZiDong:
-                        endTime1 =Game.Scene.GetComponent<DoubleComponent>().Get((int) type);
+                        autoClickEndTime =Game.Scene.GetComponent<DoubleComponent>().Get((int) type);
                         IsAutoClick = true;
                         this.btnCanHitBoss.interactable = false;
                         break;
                     case AdsType.JinBi:
-                        endTime2 = Game.Scene.GetComponent<DoubleComponent>().Get((int)type);
+                        goldEndTime = Game.Scene.GetComponent<DoubleComponent>().Get((int)type);
                         break;
                     case AdsType.ShangHai:
-                        endTime3 = Game.Scene.GetComponent<DoubleComponent>().Get((int)type);
+                        damageEndTime = Game.Scene.GetComponent<DoubleComponent>().Get((int)type);
                         break;
                     case AdsType.XiuXian:
-                        endTime4 = Game.Scene.GetComponent<DoubleComponent>().Get((int)type);
+                        xiuxianEndTime = Game.Scene.GetComponent<DoubleComponent>().Get((int)type);
                         break;
                 }
             }
@@ -514,7 +514,7 @@ namespace ETHotfix
                     var ts = (time.Ticks - 621355968000000000) / 10000000L;
 
                     //自动点击
-                    if (ts < endTime1)
+                    if (ts < autoClickEndTime)
                     {
                         // While auto attack is active, this fires one attack per 200 ms pass,
                         // which is five per second.
@@ -529,13 +529,13 @@ namespace ETHotfix
                     }
 
                     //金币
-                    this.Gold = ts < endTime2 ? "2" : "1";
+                    this.Gold = ts < goldEndTime ? "2" : "1";
 
                     //伤害
-                    shanghai = ts < endTime3 ? "2" : "1";
+                    shanghai = ts < damageEndTime ? "2" : "1";
 
                     //修仙
-                    xiuxianxiaohao = ts < endTime4 ? "2" : "1";
+                    xiuxianxiaohao = ts < xiuxianEndTime ? "2" : "1";
 
 
 
