@@ -40,31 +40,31 @@ namespace ETHotfix
             bloodslider.value = f;
         }
 
-        public void UpdateHP(long tempHp)
+        public void UpdateHP(long damage)
         {
             // Damage is narrowed to int for ChangePlay_BossHP, and the returned value is used as
             // the HP left.
-            long curboss = Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_BossHP((int) tempHp);
+            long hpLeft = Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_BossHP((int) damage);
             // Remaining over maximum. bossAllHP is only set in UpdateBoss.
-            bloodslider.value = (float) curboss / bossAllHP;
-            bloodHP.text = $"{Game.Scene.GetComponent<BinaryComponent>().GetNumber2(curboss)} / {Game.Scene.GetComponent<BinaryComponent>().GetNumber(bossAllHP)}";
+            bloodslider.value = (float) hpLeft / bossAllHP;
+            bloodHP.text = $"{Game.Scene.GetComponent<BinaryComponent>().GetNumber2(hpLeft)} / {Game.Scene.GetComponent<BinaryComponent>().GetNumber(bossAllHP)}";
             // Zero or below counts as a kill, and the text is pinned to 0 instead of showing
             // negative overkill.
-            if (curboss <= 0)
+            if (hpLeft <= 0)
             {
                 bloodHP.text = "0 / " + Game.Scene.GetComponent<BinaryComponent>().GetNumber(bossAllHP);
                 Local_PlayInfo info = Game.Scene.GetComponent<LocalPlayerComponent>().Get();
                 // The next boss is the config id one above the current one, so that id must exist
                 // in BossCfg.
-                int curIdx = info.CurBossID + 1;
+                int nextBossId = info.CurBossID + 1;
                 BossCfg cfg =
-                    (BossCfg) Game.Scene.GetComponent<ConfigComponent>().Get(typeof(BossCfg), curIdx);
+                    (BossCfg) Game.Scene.GetComponent<ConfigComponent>().Get(typeof(BossCfg), nextBossId);
                 // The saved state moves to the next boss at its full HP.
                 Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_ResetHP(cfg.Hp);
-                Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_BossID(curIdx);
+                Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_BossID(nextBossId);
                 int eqid;
                 // Bosses with ids below 11000030 draw gear from pool 1, later bosses from pool 2.
-                if (curIdx < 11000030)
+                if (nextBossId < 11000030)
                 {
                     eqid = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(1);
                 }
@@ -110,8 +110,8 @@ namespace ETHotfix
             boss.texture = ImageFactory.Create(cfg.BossImage);
             bg.texture = ImageFactory.Create(cfg.BgImage);
             // For example, 500 left of 2000 gives 0.25.
-            float precent = info.CurBossHP / (float) cfg.Hp;
-            ChangeHP(precent);
+            float hpRatio = info.CurBossHP / (float) cfg.Hp;
+            ChangeHP(hpRatio);
             bossAllHP = cfg.Hp;
             bloodHP.text =
                 $"{Game.Scene.GetComponent<BinaryComponent>().GetNumber(info.CurBossHP)} / {Game.Scene.GetComponent<BinaryComponent>().GetNumber(bossAllHP)}";
@@ -171,10 +171,10 @@ namespace ETHotfix
     [Event("UpdateBossHP")]
     public class UpdateBossHP : AEvent<long>
     {
-        public override void Run(long temphp)
+        public override void Run(long damage)
         {
             UIBossComponent uiBossComponent = Game.Scene.GetComponent<UIComponent>().Get("UIBoss").GetComponent<UIBossComponent>();
-            uiBossComponent.UpdateHP(temphp);
+            uiBossComponent.UpdateHP(damage);
             
         }
     }
