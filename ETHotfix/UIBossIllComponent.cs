@@ -53,8 +53,8 @@ namespace ETHotfix
             // The view passes 1-based indexes, so the first cell maps to bossCfg[0].
             BossCfg cfg = bossCfg[idx - 1] as BossCfg;
 
-            Image bgIcon = cell.transform.Find("BossIcon").GetComponent<Image>();
-            bgIcon.sprite = ImageFactory.Create(cfg.Alats, cfg.BossIco);
+            Image bossIcon = cell.transform.Find("BossIcon").GetComponent<Image>();
+            bossIcon.sprite = ImageFactory.Create(cfg.Alats, cfg.BossIco);
            
             Text bossNameTex = cell.transform.Find("Image/BossNameTex").GetComponent<Text>();
             bossNameTex.text = cfg.BossName;
@@ -73,17 +73,17 @@ namespace ETHotfix
             });
 
             
-            Button atbBtn = cell.transform.Find("AttackBtn").GetComponent<Button>();
-            atbBtn.onClick.RemoveAllListeners();
+            Button attackBtn = cell.transform.Find("AttackBtn").GetComponent<Button>();
+            attackBtn.onClick.RemoveAllListeners();
             GameObject nobtn = cell.transform.Find("NoBtn").gameObject;
             // When CheckAtk is true, the NoBtn placeholder replaces the attack button.
             bool active = Game.Scene.GetComponent<LocalPlayerComponent>().CheckAtk(cfg.Id);
 
-            atbBtn.gameObject.SetActive(!active);
+            attackBtn.gameObject.SetActive(!active);
             nobtn.SetActive(active);
             
 
-            ActionHelper.Add(atbBtn.onClick, () =>
+            ActionHelper.Add(attackBtn.onClick, () =>
             {
                 AtkClick(cfg);
             });

@@ -20,7 +20,7 @@ namespace ETHotfix
         private Image bossImg;
         private Text nameTex;
         private Text getTex;
-        private Text dc;
+        private Text descTex;
         private Button close;
         /// <summary>
         /// Set in Awake; other code opens the panel through it. Holds the most recently awakened
@@ -35,7 +35,7 @@ namespace ETHotfix
             this.bossImg = rc.Get<GameObject>("BossImg").GetComponent<Image>();
             this.nameTex = rc.Get<GameObject>("BossName").GetComponent<Text>();
             this.getTex = rc.Get<GameObject>("GetTex").GetComponent<Text>();
-            this.dc = rc.Get<GameObject>("Dec").GetComponent<Text>();
+            this.descTex = rc.Get<GameObject>("Dec").GetComponent<Text>();
             this.close = rc.Get<GameObject>("Close").GetComponent<Button>();
 
             // Closing goes through the UninstallUIBossView event rather than hiding the panel
@@ -54,7 +54,7 @@ namespace ETHotfix
             BossCfg cfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof (BossCfg), bossId) as BossCfg;
             this.bossImg.sprite = ImageFactory.Create(cfg.Alats, cfg.BossIco);
             this.nameTex.text = cfg.BossName;
-            this.dc.text = cfg.BossDescribe;
+            this.descTex.text = cfg.BossDescribe;
         }
     }
 }
