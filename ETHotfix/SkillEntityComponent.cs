@@ -27,7 +27,7 @@ namespace ETHotfix
 
         private Dictionary<int, SkillEntityItem> dicSkill = new Dictionary<int, SkillEntityItem>();
 
-        private Transform skillparentpPos;
+        private Transform skillparentPos;
         private Transform skillNamePos;
         private Transform skillShowparentPos;
 
@@ -51,7 +51,7 @@ namespace ETHotfix
         public void Awake()
         {
             // The UIBoss and UISkill windows must already exist when this component awakes.
-            skillparentpPos = Game.Scene.GetComponent<UIComponent>().Get("UIBoss").GetComponent<UIBossComponent>().skillparentPos;
+            skillparentPos = Game.Scene.GetComponent<UIComponent>().Get("UIBoss").GetComponent<UIBossComponent>().skillparentPos;
             skillNamePos = Game.Scene.GetComponent<UIComponent>().Get("UIBoss").GetComponent<UIBossComponent>().skillNamePos;
             skillShowparentPos = Game.Scene.GetComponent<UIComponent>().Get("UISkill").GetComponent<UISkillComponent>().temp.transform;
 
@@ -76,7 +76,7 @@ namespace ETHotfix
                 (SkillCfg) Game.Scene.GetComponent<ConfigComponent>().Get(typeof(SkillCfg), skillId);
             // Dictionary.Add throws on a duplicate id, so a skill is added once until it is
             // removed.
-            dicSkill.Add(skillId, new SkillEntityItem(cfg.EffectName, cfg.Name, cfg.Attack, skillparentpPos, skillNamePos.position));
+            dicSkill.Add(skillId, new SkillEntityItem(cfg.EffectName, cfg.Name, cfg.Attack, skillparentPos, skillNamePos.position));
         }
 
 
@@ -84,7 +84,7 @@ namespace ETHotfix
         {
             
             // Triggers are stacked, so the newest one plays first.
-            tmpStack.Push(skillId);
+            triggerStack.Push(skillId);
         }
 
         public void Remove(int skillId)
@@ -105,7 +105,7 @@ namespace ETHotfix
         /// <summary>
         /// 60 is only the starting capacity. The loop trims the backlog when it goes over 50.
         /// </summary>
-        private Stack<int> tmpStack = new Stack<int> (60);
+        private Stack<int> triggerStack = new Stack<int> (60);
 
 
         /// <summary>
@@ -117,14 +117,14 @@ namespace ETHotfix
             while (true)
             {
                
-                if (tmpStack.Count>0)
+                if (triggerStack.Count>0)
                 {
 
-                    int num = tmpStack.Pop();
+                    int skillId = triggerStack.Pop();
                     Debug.Log(dicSkill.Count);
 
                     SkillEntityItem item = null;
-                    if (dicSkill.TryGetValue(num, out item))
+                    if (dicSkill.TryGetValue(skillId, out item))
                     {
                         if (OnCanGet())
                         {
@@ -138,19 +138,19 @@ namespace ETHotfix
                         // On a backlog over 50, only the three newest triggers are kept.
                         // Re-pushing them reverses their order, so the oldest of the three plays
                         // next.
-                        if (tmpStack.Count > 50)
+                        if (triggerStack.Count > 50)
                         {
-                            int[] temp = new int[3];
+                            int[] newest = new int[3];
                             for (int i = 0; i < 3; i++)
                             {
-                                temp[i] = tmpStack.Pop();
+                                newest[i] = triggerStack.Pop();
                             }
 
-                            tmpStack.Clear();
+                            triggerStack.Clear();
 
                             for (int i = 0; i < 3; i++)
                             {
-                                tmpStack.Push(temp[i]);
+                                triggerStack.Push(newest[i]);
                             }
 
                             // Also shows random blood and money figures on the UIAutoBoss window.
@@ -233,10 +233,10 @@ namespace ETHotfix
             hcData = new HeChengCfg[idRate.Length];
             for (int i = 0; i < idRate.Length; i++)
             { 
-                string[] temp = idRate[i].Split('-');
-                HeChengCfg htemp = (HeChengCfg)Game.Scene.GetComponent<ConfigComponent>().Get(typeof(HeChengCfg), int.Parse(temp[0]));
+                string[] pair = idRate[i].Split('-');
+                HeChengCfg htemp = (HeChengCfg)Game.Scene.GetComponent<ConfigComponent>().Get(typeof(HeChengCfg), int.Parse(pair[0]));
                 hcData[i] = htemp;
-                weightData[i] = int.Parse(temp[1]);
+                weightData[i] = int.Parse(pair[1]);
             }
 
             // Unity's int Range excludes the maximum, so the threshold is 4 to 9.
@@ -266,14 +266,14 @@ namespace ETHotfix
         {
             int which = ProbabilityRandomNumber(quality);
             // Amount from 1 to 5.
-            int big = ProbabilityRandomNumber(number)+1;
+            int amount = ProbabilityRandomNumber(number)+1;
 
-            int range = ProbabilityRandomNumber(weightData);
+            int itemIndex = ProbabilityRandomNumber(weightData);
 
             
             // Grants the picked item in that amount and announces its name.
-            Game.Scene.GetComponent<LocalXXComponent>().Add(hcData[range].Id, big);
-            Game.EventSystem.Run("AnimationWZ", 2, hcData[range].Name);
+            Game.Scene.GetComponent<LocalXXComponent>().Add(hcData[itemIndex].Id, amount);
+            Game.EventSystem.Run("AnimationWZ", 2, hcData[itemIndex].Name);
 
         }
 
