@@ -175,16 +175,14 @@ namespace ETHotfix
                 local.DueDate = component.GetNextTime();
                 skillInfo.skills.Add(skillID, local);
                 skillQue.Enqueue(skillInfo);
-                string str2 = string.Format("获得技能<color=red>{0}</color>", skillcfg.Name);
-                Game.EventSystem.Run("ShowDig", str2);
+                Game.EventSystem.Run("ShowDig", string.Format("获得技能<color=red>{0}</color>", skillcfg.Name));
             }
             else
             {
                 //修改保值期限
                 skillInfo.skills[skillID].DueDate = component.GetNextTime();
                 skillQue.Enqueue(skillInfo);
-                string str5 = string.Format("获得灵石 *<color=red>{0}</color>", skillcfg.SellPrice*10);
-                Game.EventSystem.Run("ShowDig", str5);
+                Game.EventSystem.Run("ShowDig", string.Format("获得灵石 *<color=red>{0}</color>", skillcfg.SellPrice*10));
                 Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_Gold(skillcfg.SellPrice * 10);
             }
             // A new or renewed due date can change the next expiry.

@@ -234,8 +234,7 @@ namespace ETHotfix
             for (int i = 0; i < idRate.Length; i++)
             { 
                 string[] pair = idRate[i].Split('-');
-                HeChengCfg htemp = (HeChengCfg)Game.Scene.GetComponent<ConfigComponent>().Get(typeof(HeChengCfg), int.Parse(pair[0]));
-                hcData[i] = htemp;
+                hcData[i] = (HeChengCfg)Game.Scene.GetComponent<ConfigComponent>().Get(typeof(HeChengCfg), int.Parse(pair[0]));
                 weightData[i] = int.Parse(pair[1]);
             }
 

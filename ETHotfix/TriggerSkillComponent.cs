@@ -32,9 +32,8 @@ namespace ETHotfix
     {
         public override void Run(int skillID)
         {
-            SkillEntityComponent temp = Game.Scene.GetComponent<SkillEntityComponent>();
             // Triggers are ignored while the scene has no SkillEntityComponent.
-            temp?.PlaySkill(skillID);
+            Game.Scene.GetComponent<SkillEntityComponent>()?.PlaySkill(skillID);
         }
     }
 
@@ -43,8 +42,7 @@ namespace ETHotfix
     {
         public override void Run(int skillID)
         {
-            SkillEntityComponent temp = Game.Scene.GetComponent<SkillEntityComponent>();
-            temp?.PlayShowSkill(skillID);
+            Game.Scene.GetComponent<SkillEntityComponent>()?.PlayShowSkill(skillID);
         }
     }
 
@@ -56,8 +54,7 @@ namespace ETHotfix
     {
         public override void Run()
         {
-            SkillEntityComponent temp = Game.Scene.GetComponent<SkillEntityComponent>();
-            temp?.Initcfg();
+            Game.Scene.GetComponent<SkillEntityComponent>()?.Initcfg();
         }
     }
 }
