@@ -38,10 +38,10 @@ namespace ETHotfix
         public void Awake()
         {
             component = Game.Scene.GetComponent<BinaryComponent>();
-            string tempstr = component.Load(typeof(Local_SkillInfo).FullName);
+            string saved = component.Load(typeof(Local_SkillInfo).FullName);
             // The queue must exist before InitSkill runs, because its Add calls enqueue into it.
             skillQue = new Queue<Local_SkillInfo>();
-            if (string.IsNullOrEmpty(tempstr))
+            if (string.IsNullOrEmpty(saved))
             {
                 // A fresh install grants two starting skills, already deployed. The first is added
                 // before the await, so GetMin below already sees it.
@@ -49,25 +49,25 @@ namespace ETHotfix
             }
             else
             {
-                skillInfo = new Local_SkillInfo(tempstr);
+                skillInfo = new Local_SkillInfo(saved);
 
                 //判断时间是否已经失效
-                List<int> lst = new List<int>();
+                List<int> expired = new List<int>();
                 foreach (var item in skillInfo.skills)
                 {
                     // Drops skills that expired while the game was closed. A snapshot is queued
                     // only if something was removed.
                     if (item.Value.DueDate <= component.GetTime())
                     {
-                        lst.Add(item.Key);
+                        expired.Add(item.Key);
                     }
                 }
                 //移除失效的
-                if (lst.Count > 0)
+                if (expired.Count > 0)
                 {
-                    for (int i = 0; i < lst.Count; i++)
+                    for (int i = 0; i < expired.Count; i++)
                     {
-                        skillInfo.skills.Remove(lst[i]);
+                        skillInfo.skills.Remove(expired[i]);
                     }
                     skillQue.Enqueue(skillInfo);
                 }
@@ -110,28 +110,28 @@ namespace ETHotfix
         {
             // Returns a new dictionary on each call, but its Local_Skill values are the stored
             // objects themselves.
-            Dictionary<int, Local_Skill> test = new Dictionary<int, Local_Skill>();
+            Dictionary<int, Local_Skill> equipped = new Dictionary<int, Local_Skill>();
             foreach (var item in skillInfo.skills)
             {
                 if (item.Value.IsWar)
                 {
-                    test.Add(item.Key, item.Value);
+                    equipped.Add(item.Key, item.Value);
                 }
             }
-            return test;
+            return equipped;
         }
 
         public Dictionary<int, Local_Skill> GetNoWar()
         {
-            Dictionary<int, Local_Skill> ddd = new Dictionary<int, Local_Skill>();
+            Dictionary<int, Local_Skill> unequipped = new Dictionary<int, Local_Skill>();
             foreach (var item in skillInfo.skills)
             {
                 if (!item.Value.IsWar)
                 {
-                    ddd.Add(item.Key, item.Value);
+                    unequipped.Add(item.Key, item.Value);
                 }
             }
-            return ddd;
+            return unequipped;
         }
 
         public void Update()
