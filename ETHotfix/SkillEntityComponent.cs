@@ -53,7 +53,7 @@ namespace ETHotfix
             // The UIBoss and UISkill windows must already exist when this component awakes.
             skillparentPos = Game.Scene.GetComponent<UIComponent>().Get("UIBoss").GetComponent<UIBossComponent>().skillparentPos;
             skillNamePos = Game.Scene.GetComponent<UIComponent>().Get("UIBoss").GetComponent<UIBossComponent>().skillNamePos;
-            skillShowparentPos = Game.Scene.GetComponent<UIComponent>().Get("UISkill").GetComponent<UISkillComponent>().temp.transform;
+            skillShowparentPos = Game.Scene.GetComponent<UIComponent>().Get("UISkill").GetComponent<UISkillComponent>().selViewObject.transform;
 
             // One effect item for each skill equipped now.
             Dictionary<int, Local_Skill> dic = Game.Scene.GetComponent<LocalSkillComponent>().GetWar();

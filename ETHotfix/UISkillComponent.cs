@@ -39,7 +39,7 @@ namespace ETHotfix
         Dictionary<int,SkillItem> curWars = new Dictionary<int, SkillItem>();
         ETModel.UICircularScrollView view;
         SkillSelView selView;
-        public GameObject temp;
+        public GameObject selViewObject;
         public void Awake()
         {
             ReferenceCollector rc = this.GetParent<UI>().GameObject.GetComponent<ReferenceCollector>();
@@ -53,8 +53,8 @@ namespace ETHotfix
             Transform noneGrid = rc.Get<GameObject>("Cells2").gameObject.transform;
              view = rc.Get<GameObject>("ScrollView").GetComponent<UICircularScrollView>();
             view.Init(NoWarCallBack);
-            temp = rc.Get<GameObject>("View").gameObject;
-            selView = new SkillSelView(temp);
+            selViewObject = rc.Get<GameObject>("View").gameObject;
+            selView = new SkillSelView(selViewObject);
             selView.Hide();
 
             // Slots 0 to 4 come from Cells2 and slots 5 to 9 from Cells, so GetItem fills Cells2
@@ -92,7 +92,7 @@ namespace ETHotfix
             warNoDic = Game.Scene.GetComponent<LocalSkillComponent>().GetNoWar();
 
             UpdateTop();
-            UpdateBon();
+            UpdateBottom();
         }
 
         void UpdateTop()
@@ -112,7 +112,7 @@ namespace ETHotfix
             {
                 if (!warDic.ContainsKey(skillItem.Key))
                 {
-                    skillItem.Value.Level();
+                    skillItem.Value.Clear();
                     curWars.Remove(skillItem.Key);
                 }
             }
@@ -134,7 +134,7 @@ namespace ETHotfix
             selView.Show(skillId);
             Game.EventSystem.Run<int>("PlayShowEffet", skillId);
         }
-        void UpdateBon()
+        void UpdateBottom()
         {
             view.ShowList(warNoDic.Count);
             view.UpdateList();
@@ -144,7 +144,7 @@ namespace ETHotfix
         {
             for (int i = 0; i < 10; i++)
             {
-                if (skillItems[i].Get())
+                if (skillItems[i].IsEmpty())
                 {
                     return skillItems[i];
                 }
@@ -192,7 +192,7 @@ namespace ETHotfix
     }
 
     /// <summary>
-    /// One equipped-skill slot, empty while cfg is null, which Get() reports. The cooldown loops:
+    /// One equipped-skill slot, empty while cfg is null, which IsEmpty() reports. The cooldown loops:
     /// the slider fills over CD seconds, then PlayEffet fires and the timer restarts.
     /// </summary>
     public class SkillItem
@@ -215,10 +215,10 @@ namespace ETHotfix
             skillImg.gameObject.SetActive(false);
         }
 
-        public void Init(int skilID, System.Action<int> clickCallback)
+        public void Init(int skillID, System.Action<int> clickCallback)
         {
             this.clickCallback = clickCallback;
-            cfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(SkillCfg), skilID) as SkillCfg;
+            cfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(SkillCfg), skillID) as SkillCfg;
             // Restarting at zero makes a newly equipped skill wait a full cooldown before its
             // first effect.
             time = 0;
@@ -233,7 +233,7 @@ namespace ETHotfix
         /// <summary>
         /// Frees the slot so GetItem can hand it out again.
         /// </summary>
-        public void Level()
+        public void Clear()
         {
             cfg = null;
             clickCallback = null;
@@ -257,7 +257,7 @@ namespace ETHotfix
             } 
         }
 
-        public bool Get()
+        public bool IsEmpty()
         {return cfg==null;}
     }
 
