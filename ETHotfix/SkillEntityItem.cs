@@ -15,22 +15,22 @@ namespace ETHotfix
     {
         private GameObject gameObject;
         private Text skillNameText;
-        private string type;
+        private string effectName;
         private string skillName;
         private int skillValue;
 
         private List<UnityArmatureComponent> animation = new List<UnityArmatureComponent>();
 
-        public SkillEntityItem(string type, string skillName, int skillValue, Transform parent, Vector3 skillPos)
+        public SkillEntityItem(string effectName, string skillName, int skillValue, Transform parent, Vector3 skillPos)
         {
-            this.type = type;
+            this.effectName = effectName;
             this.skillName = skillName;
             // Base attack times the GetJINengg value truncated to int.
             this.skillValue = skillValue * (int)Game.Scene.GetComponent<LocalPlayerComponent>().GetJINengg();
 
             ResourcesComponent rc = ETModel.Game.Scene.GetComponent<ResourcesComponent>();
-            rc.LoadBundle(AssetBundleHelper.StringToAB(type));
-            GameObject prefab = (GameObject) rc.GetAsset(AssetBundleHelper.StringToAB(type), type);
+            rc.LoadBundle(AssetBundleHelper.StringToAB(effectName));
+            GameObject prefab = (GameObject) rc.GetAsset(AssetBundleHelper.StringToAB(effectName), effectName);
             gameObject = UnityEngine.Object.Instantiate(prefab);
 
             // Every child except skillName is expected to carry an armature.
@@ -63,12 +63,12 @@ namespace ETHotfix
             RoleLvCfg LvCfg = (RoleLvCfg) Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleLvCfg), lv);
 
             // Atk is a percent bonus: Atk 25 gives ×1.25.
-            float temp = (LvCfg.Atk / 100f) + 1;
+            float atkRate = (LvCfg.Atk / 100f) + 1;
 
             // Float Range includes both ends. With skillValue 1000, the roll is 800–1200, and
             // ×1.25 gives 1000–1500 damage.
             float RangeAtk = UnityEngine.Random.Range(skillValue*0.8f, skillValue*1.2f);
-            long atk = (long)(RangeAtk * temp);//目前原始数值
+            long atk = (long)(RangeAtk * atkRate);//目前原始数值
             long money = (long)Game.Scene.GetComponent<LocalPlayerComponent>().GetCurBossHP(atk);
 
             string strAtk = Game.Scene.GetComponent<BinaryComponent>().GetNumber(atk);
@@ -99,7 +99,7 @@ namespace ETHotfix
         }
 
         /// <summary>
-        /// Destroys the instance and unloads its bundle. type is both the bundle name and the asset
+        /// Destroys the instance and unloads its bundle. effectName is both the bundle name and the asset
         /// name.
         /// </summary>
         public void Remove()
@@ -107,7 +107,7 @@ namespace ETHotfix
             animation = null;
             UnityEngine.Object.DestroyImmediate(gameObject);
             ResourcesComponent rc = ETModel.Game.Scene.GetComponent<ResourcesComponent>();
-            rc.UnloadBundle(AssetBundleHelper.StringToAB(type));
+            rc.UnloadBundle(AssetBundleHelper.StringToAB(effectName));
         }
 
    }
@@ -117,17 +117,17 @@ namespace ETHotfix
     public class SkillShowItem
     {
         private GameObject gameObject;
-        private string type;
+        private string effectName;
         private UnityArmatureComponent animation = new UnityArmatureComponent();
        
 
-        public SkillShowItem(string type, Transform parent)
+        public SkillShowItem(string effectName, Transform parent)
         { 
-            this.type = type;
+            this.effectName = effectName;
 
             ResourcesComponent rc = ETModel.Game.Scene.GetComponent<ResourcesComponent>();
-            rc.LoadBundle(AssetBundleHelper.StringToAB(type));
-            GameObject prefab = (GameObject)rc.GetAsset(AssetBundleHelper.StringToAB(type), type);
+            rc.LoadBundle(AssetBundleHelper.StringToAB(effectName));
+            GameObject prefab = (GameObject)rc.GetAsset(AssetBundleHelper.StringToAB(effectName), effectName);
             gameObject = UnityEngine.Object.Instantiate(prefab);
 
             animation = gameObject.transform.Find("Sprite").GetComponent<UnityArmatureComponent>();
@@ -154,7 +154,7 @@ namespace ETHotfix
         {
             UnityEngine.Object.DestroyImmediate(gameObject);
             ResourcesComponent rc = ETModel.Game.Scene.GetComponent<ResourcesComponent>();
-            rc.UnloadBundle(AssetBundleHelper.StringToAB(type));
+            rc.UnloadBundle(AssetBundleHelper.StringToAB(effectName));
         }
 
     }
