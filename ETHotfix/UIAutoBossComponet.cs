@@ -548,7 +548,7 @@ namespace ETHotfix
             {
                 // The StartAutoBoss event makes AutoClickBoss re-read the new end time. The screen
                 // must still be open after the 1 s wait.
-                Game.Scene.GetComponent<DoubleComponent>().Add(18001001, 180);
+                Game.Scene.GetComponent<DoubleComponent>().Add((int)AdsType.ZiDong, 180);
                 await TimerComponent.Instance.WaitAsync(1000);
                 Game.EventSystem.Run("StartAutoBoss", AdsType.ZiDong);
             }
