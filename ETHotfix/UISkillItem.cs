@@ -53,7 +53,7 @@ namespace ETHotfix
 	    /// <summary>
 	    /// True when cfg is null, meaning the slot holds no skill.
 	    /// </summary>
-	    public bool Get()
+	    public bool IsEmpty()
 	    {
 	        return cfg == null;
         }
