@@ -18,7 +18,7 @@ namespace ETHotfix
 		private UIWearEqView wearView;
 		private UIBagLeftView leftView;
 		private UIShopComponent UIShop;
-		private GameObject bag;
+		private GameObject bagPanel;
 		public void Awake()
 		{
 			ReferenceCollector rc = this.GetParent<UI>().GameObject.GetComponent<ReferenceCollector>();
@@ -27,7 +27,7 @@ namespace ETHotfix
 			wearView = new UIWearEqView(rc.Get<GameObject>("Top"));
 			leftView = new UIBagLeftView(rc.Get<GameObject>("Left"));
 			UIShop = new UIShopComponent(rc.Get<GameObject>("Shop"));
-			bag = rc.Get<GameObject>("Bag");
+			bagPanel = rc.Get<GameObject>("Bag");
 
 			Button shopBtn = rc.Get<GameObject>("Shopbtn").GetComponent<Button>();
 			Button bagBtn = rc.Get<GameObject>("Bagbtn").GetComponent<Button>();
@@ -53,13 +53,13 @@ namespace ETHotfix
 		private void ShopClick()
         {
 			UIShop.Open();
-		    bag.SetActive(false);
+		    bagPanel.SetActive(false);
         }
 
 		private void BagClick()
 		{
 			UIShop.Close();
-			bag.SetActive(true);
+			bagPanel.SetActive(true);
 		}
 
 		#region ScrollView
@@ -112,12 +112,12 @@ namespace ETHotfix
 			btn.onClick.RemoveAllListeners();
 			ActionHelper.Add(btn.onClick, () =>
 			{
-				CellOnClock(idx, bag.OnlyID);
+				CellOnClick(idx, bag.OnlyID);
 			});
 
 		}
 
-		private void CellOnClock(int idx, long onlyId)
+		private void CellOnClick(int idx, long onlyId)
 		{
 			// Clicking the highlighted cell does nothing. Both cells are redrawn so only the new
 			// one shows Sel.
