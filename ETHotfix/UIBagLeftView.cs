@@ -20,7 +20,7 @@ namespace ETHotfix
 		/// <summary>
 		/// Indexed by RoleEqCfg.AttType 1 to 3; slot 0 is a placeholder.
 		/// </summary>
-		string[] strs = {" ", "战力", "暴击", "冷却",};
+		string[] attNames = {" ", "战力", "暴击", "冷却",};
 		
 		/// <summary>
 		/// Star cap. At or above it, the upgrade cost line and button are hidden.
@@ -31,19 +31,19 @@ namespace ETHotfix
 			this.leftKuan = gameObject.transform.Find("Cell/Kuan").GetComponent<Image>();
 			this.leftIcon = gameObject.transform.Find("Cell/Icon").GetComponent<Image>();
 			
-			Transform gird = gameObject.transform.Find("Grid").gameObject.transform;
+			Transform grid = gameObject.transform.Find("Grid").gameObject.transform;
 			this.leftSellBtn = gameObject.transform.Find("Btn/SellBtn").GetComponent<Button>();
 			this.leftStrenBtn = gameObject.transform.Find("Btn/StrenBtn").GetComponent<Button>();
 			this.wearBtn = gameObject.transform.Find("Btn/WearBtn").GetComponent<Button>();
 			this.receiveBtn = gameObject.transform.Find("Btn/ReceiveBtn").GetComponent<Button>();
 
 			this.texList = new List<Text>();
-			for (int i = 0; i < gird.childCount; i++)
+			for (int i = 0; i < grid.childCount; i++)
 			{
-				this.texList.Add(gird.GetChild(i).GetComponent<Text>());
+				this.texList.Add(grid.GetChild(i).GetComponent<Text>());
 				// Every Grid child must carry a Text. All rows start hidden; UpdateLeft shows only as
 				// many rows as it fills.
-				gird.GetChild(i).gameObject.SetActive(false);
+				grid.GetChild(i).gameObject.SetActive(false);
 			}
 			
 			ActionHelper.Add(this.leftSellBtn.onClick,SellClick);
@@ -96,7 +96,7 @@ namespace ETHotfix
 							att = eqExpCfg.CD/10.0f;
 							break;
 					}
-					this.texList[idx++].text = "属性："+this.strs[eqCfg.AttType]+" + "+att;
+					this.texList[idx++].text = "属性："+this.attNames[eqCfg.AttType]+" + "+att;
 					if (bag.Atar<EqMaxLv)
 					{
 						this.texList[idx++].text = "强化：仙石 * "+(Game.Scene.GetComponent<ConfigComponent>().Get(typeof (RoleEqExpCfg),eqId+1) as RoleEqExpCfg).Count;
@@ -129,10 +129,10 @@ namespace ETHotfix
 					this.leftKuan.sprite = ImageFactory.Create(ImageFactory.Common, "back_pz_" + giftCfg.Quality);
 					this.texList[idx++].text = "名字：" + giftCfg.Name;
 					this.texList[idx++].text = "可获得：";
-					string[] sts = giftCfg.Dec.Split('-');
-					for (int i = 0; i < sts.Length; i++)
+					string[] decParts = giftCfg.Dec.Split('-');
+					for (int i = 0; i < decParts.Length; i++)
 					{
-						this.texList[idx++].text = "     " + sts[i];
+						this.texList[idx++].text = "     " + decParts[i];
 					}
 
 					this.wearBtn.gameObject.SetActive(false);
