@@ -41,7 +41,7 @@ namespace ETHotfix
 			ActionHelper.Add(tsBtn.onClick, TSClick);
 			animation = gameObject.transform.Find("战力提升Sprite").GetComponent<UnityArmatureComponent>();
 
-			GameObject Tou = gameObject.transform.Find("Eqs/Tou").gameObject;
+			GameObject tou = gameObject.transform.Find("Eqs/Tou").gameObject;
 			GameObject xiangLian = gameObject.transform.Find("Eqs/XiangLian").gameObject;
 			GameObject huShou = gameObject.transform.Find("Eqs/HuShou").gameObject;
 			GameObject wuQi = gameObject.transform.Find("Eqs/WuQi").gameObject;
@@ -51,7 +51,7 @@ namespace ETHotfix
 			// One entry per slot. UpdateEq walks only these keys, so a slot missing here is never
 			// drawn.
 			eqdics = new Dictionary<EqType, EqItem>();
-			eqdics.Add(EqType.TouBu, new EqItem(Tou, EqItemClick));
+			eqdics.Add(EqType.TouBu, new EqItem(tou, EqItemClick));
 			eqdics.Add(EqType.XiangLian, new EqItem(xiangLian, EqItemClick));
 			eqdics.Add(EqType.HuShou, new EqItem(huShou, EqItemClick));
 			eqdics.Add(EqType.Wuqi, new EqItem(wuQi, EqItemClick));
@@ -70,14 +70,14 @@ namespace ETHotfix
 		#region Eq
 		public void UpdateEq()
 		{
-			Local_WearInfo bagInfo = Game.Scene.GetComponent<LocalUIBagComponent>().GetWears();
+			Local_WearInfo wearInfo = Game.Scene.GetComponent<LocalUIBagComponent>().GetWears();
 			foreach (var item in eqdics)
 			{
 				// A slot with nothing worn hides its icon; the EqItem keeps its last bag
 				// reference.
-				if (bagInfo.wearEqs.ContainsKey(item.Key))
+				if (wearInfo.wearEqs.ContainsKey(item.Key))
 				{
-					item.Value.Wear(bagInfo.wearEqs[item.Key]);
+					item.Value.Wear(wearInfo.wearEqs[item.Key]);
 				}
 				else
 				{
@@ -111,8 +111,8 @@ namespace ETHotfix
 		public void UpdateName()
 		{
 			int lv = Game.Scene.GetComponent<LocalPlayerComponent>().Get().Lv;
-			RoleLvCfg roleEqExpCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleLvCfg), lv) as RoleLvCfg;
-			nameTex.text = roleEqExpCfg.TipName;
+			RoleLvCfg roleLvCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleLvCfg), lv) as RoleLvCfg;
+			nameTex.text = roleLvCfg.TipName;
 			// The UpdatePlayLV event only reaches this method, so it also refreshes the
 			// attributes.
 			UpdateAttribute();
