@@ -43,23 +43,23 @@ namespace ETHotfix
             this.component = Game.Scene.GetComponent<BinaryComponent>();
             bagsQue = new Queue<Local_BagInfo>();
             Dictionary<long, Local_Bag> bags = new Dictionary<long, Local_Bag>();
-            string str = component.Load(typeof(Local_BagInfo).FullName);
-            if (string.IsNullOrEmpty(str))
+            string bagContent = component.Load(typeof(Local_BagInfo).FullName);
+            if (string.IsNullOrEmpty(bagContent))
             {
                 LocalInfo = new Local_BagInfo();
             }
             else
             {
-                LocalInfo = new Local_BagInfo(str);
+                LocalInfo = new Local_BagInfo(bagContent);
             }
-            string str1 = component.Load(typeof(Local_WearInfo).FullName);
-            if (string.IsNullOrEmpty(str1))
+            string wearContent = component.Load(typeof(Local_WearInfo).FullName);
+            if (string.IsNullOrEmpty(wearContent))
             {
                 Localwears = new Local_WearInfo();
             }
             else
             {
-                Localwears = new Local_WearInfo(str1);
+                Localwears = new Local_WearInfo(wearContent);
             }
 
             // All three keys are seeded so that Get(AttType) can always index attDic.
