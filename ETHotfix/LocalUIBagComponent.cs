@@ -272,8 +272,8 @@ namespace ETHotfix
         {
             if (LocalInfo.bags.ContainsKey(onlyId))
             {
-                // Strengthening stops at 50, the same value as EqMaxLv.
-                if (LocalInfo.bags[onlyId].Atar < 50)
+                // Strengthening stops at EqMaxLv (50).
+                if (LocalInfo.bags[onlyId].Atar < EqMaxLv)
                 {
                     LocalInfo.bags[onlyId].Atar++;
                     bagsQue.Enqueue(LocalInfo);
