@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace ETHotfix
 {
     /// <summary>
-    /// Keeps locally saved item counts in gods and writes the whole record back after every change.
+    /// Keeps locally saved item counts in goods and writes the whole record back after every change.
     /// </summary>
     public class LocalXXComponent : Component
     {
@@ -30,9 +30,9 @@ namespace ETHotfix
         public void Add(int id, int count)
         {
             // Seed the entry with zero so the += below has a key to add to.
-            if (!this.LocalInfo.gods.ContainsKey(id))
-                this.LocalInfo.gods.Add(id, 0);
-            this.LocalInfo.gods[id] += count;
+            if (!this.LocalInfo.goods.ContainsKey(id))
+                this.LocalInfo.goods.Add(id, 0);
+            this.LocalInfo.goods[id] += count;
             this.component.Save(typeof(Local_XiuWei).FullName, this.LocalInfo.ToString());
         }
 
@@ -41,16 +41,16 @@ namespace ETHotfix
             // Removing more than is held does nothing, and nothing is saved.
             if (!this.Check(id, count))
                 return;
-            this.LocalInfo.gods[id] -= count;
+            this.LocalInfo.goods[id] -= count;
             // Entries that fall below one are dropped, so a present key means a positive count.
-            if (this.LocalInfo.gods[id] < 1)
-                this.LocalInfo.gods.Remove(id);
+            if (this.LocalInfo.goods[id] < 1)
+                this.LocalInfo.goods.Remove(id);
             this.component.Save(typeof(Local_XiuWei).FullName, this.LocalInfo.ToString());
         }
 
         public bool Check(int id, int count)
         {
-            return this.LocalInfo.gods.ContainsKey(id) && this.LocalInfo.gods[id] >= count;
+            return this.LocalInfo.goods.ContainsKey(id) && this.LocalInfo.goods[id] >= count;
         }
 
         public Dictionary<int, int> GetTupo(int id)
@@ -71,7 +71,7 @@ namespace ETHotfix
         {
             foreach (KeyValuePair<int, int> keyValuePair in this.GetTupo(id))
             {
-                if (!this.LocalInfo.gods.ContainsKey(keyValuePair.Key) || this.LocalInfo.gods[keyValuePair.Key] < keyValuePair.Value)
+                if (!this.LocalInfo.goods.ContainsKey(keyValuePair.Key) || this.LocalInfo.goods[keyValuePair.Key] < keyValuePair.Value)
                     return false;
             }
             return true;
@@ -82,10 +82,10 @@ namespace ETHotfix
             int num = 0;
             // Every held item counts alike whatever its id: 3 of one and 2 of another give 5 * 15
             // = 75 points.
-            foreach (KeyValuePair<int, int> god in this.LocalInfo.gods)
-                num += god.Value;
+            foreach (KeyValuePair<int, int> pair in this.LocalInfo.goods)
+                num += pair.Value;
             // The cleared record is saved before the points are granted.
-            this.LocalInfo.gods.Clear();
+            this.LocalInfo.goods.Clear();
             this.component.Save(typeof(Local_XiuWei).FullName, this.LocalInfo.ToString());
             Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_XiuWei(num * 15);
             Game.EventSystem.Run<string>("ShowDig", "获得修为值 * " + num * 15);

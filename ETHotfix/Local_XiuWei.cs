@@ -9,7 +9,7 @@ namespace ETHotfix
     /// </summary>
     public class Local_XiuWei
     {
-        public Dictionary<int, int> gods = new Dictionary<int, int>();
+        public Dictionary<int, int> goods = new Dictionary<int, int>();
 
         public Local_XiuWei() { }
 
@@ -20,7 +20,7 @@ namespace ETHotfix
                 foreach (string str in content.Split(';', StringSplitOptions.RemoveEmptyEntries))
                 {
                     string[] strs = str.Split('-');
-                    gods.Add(int.Parse(strs[0]), int.Parse(strs[1]));
+                    goods.Add(int.Parse(strs[0]), int.Parse(strs[1]));
                 }
             }
             catch (Exception e)
@@ -32,9 +32,9 @@ namespace ETHotfix
         public override string ToString()
         {
             List<string> strs = new List<string>();
-            foreach (KeyValuePair<int, int> god in gods)
+            foreach (KeyValuePair<int, int> pair in goods)
             {
-                strs.Add(god.Key + "-" + god.Value);
+                strs.Add(pair.Key + "-" + pair.Value);
             }
             return string.Join(";", strs);
         }

@@ -14,7 +14,7 @@ namespace ETHotfix
     }
 
     /// <summary>
-    /// Cultivation bag list, filled once in Awake. Later changes to gods show only after the UI is
+    /// Cultivation bag list, filled once in Awake. Later changes to goods show only after the UI is
     /// created again.
     /// </summary>
     public class UIXXBagComponent : Component
@@ -30,9 +30,9 @@ namespace ETHotfix
 
             int idx = 0;
             // One Text child of Dec per entry, in enumeration order. Dec needs at least as many
-            // children as gods has entries, and unused children are left as authored. Each line
+            // children as goods has entries, and unused children are left as authored. Each line
             // reads "name * count".
-            foreach(var item in local.gods)
+            foreach(var item in local.goods)
             {
                 HeChengCfg c = cfg.Get(typeof(HeChengCfg), item.Key) as HeChengCfg;
                 Text text = tran.GetChild(idx++).transform.GetComponent<Text>();

@@ -71,7 +71,7 @@ namespace Tests
         {
             using GameHost host = Start(50000, 2000, 70000003, "17000001-3");
             Local_PlayInfo info = Game.Scene.GetComponent<LocalPlayerComponent>().Get();
-            Dictionary<int, int> gods = Game.Scene.GetComponent<LocalXXComponent>().Get().gods;
+            Dictionary<int, int> gods = Game.Scene.GetComponent<LocalXXComponent>().Get().goods;
             host.Tap("UIMenu(Clone)/Bottom/ShopBtn");
             Assert.False(host.Find(XX + "jsBtn").activeSelf);
             Assert.Equal("聚灵草 * 2", host.Text(XX + "conTex/Need4"));

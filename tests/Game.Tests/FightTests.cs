@@ -71,8 +71,8 @@ namespace Tests
 
             // Every 5-10 casts a material of the next breakthrough (TuPo 1) drops.
             host.Seconds(47);
-            Assert.NotEmpty(Get<LocalXXComponent>().Get().gods);
-            Assert.All(Get<LocalXXComponent>().Get().gods.Keys, id => Assert.Contains(id, new[] { 17000001, 17000002 }));
+            Assert.NotEmpty(Get<LocalXXComponent>().Get().goods);
+            Assert.All(Get<LocalXXComponent>().Get().goods.Keys, id => Assert.Contains(id, new[] { 17000001, 17000002 }));
             host.NoErrors();
         }
 
