@@ -14,12 +14,12 @@ namespace ETHotfix
         public void Awake()
         {
             this.component = Game.Scene.GetComponent<BinaryComponent>();
-            string json = this.component.Load(typeof(Local_XiuWei).FullName);
+            string content = this.component.Load(typeof(Local_XiuWei).FullName);
             // A missing or empty save starts a fresh record instead of parsing one.
-            if (string.IsNullOrEmpty(json))
+            if (string.IsNullOrEmpty(content))
                 this.LocalInfo = new Local_XiuWei();
             else
-                this.LocalInfo = new Local_XiuWei(json);
+                this.LocalInfo = new Local_XiuWei(content);
         }
 
         public Local_XiuWei Get()
@@ -58,11 +58,11 @@ namespace ETHotfix
             Dictionary<int, int> dictionary = new Dictionary<int, int>();
             // Ids is read as id-count pairs, e.g. "101-2;102-1" gives {101:2, 102:1}; a malformed
             // pair or repeated id throws.
-            string[] strArray = ((Game.Scene.GetComponent<ConfigComponent>().Get(typeof(TuPoCfg), id) as TuPoCfg).Ids).Split(';');
-            for (int index = 0; index < strArray.Length; ++index)
+            string[] pairs = ((Game.Scene.GetComponent<ConfigComponent>().Get(typeof(TuPoCfg), id) as TuPoCfg).Ids).Split(';');
+            for (int index = 0; index < pairs.Length; ++index)
             {
-                string[] strArray2 = strArray[index].Split('-');
-                dictionary.Add(int.Parse(strArray2[0]), int.Parse(strArray2[1]));
+                string[] pairParts = pairs[index].Split('-');
+                dictionary.Add(int.Parse(pairParts[0]), int.Parse(pairParts[1]));
             }
             return dictionary;
         }
@@ -79,16 +79,16 @@ namespace ETHotfix
 
         public void ClearTuPo()
         {
-            int num = 0;
+            int itemCount = 0;
             // Every held item counts alike whatever its id: 3 of one and 2 of another give 5 * 15
             // = 75 points.
             foreach (KeyValuePair<int, int> pair in this.LocalInfo.goods)
-                num += pair.Value;
+                itemCount += pair.Value;
             // The cleared record is saved before the points are granted.
             this.LocalInfo.goods.Clear();
             this.component.Save(typeof(Local_XiuWei).FullName, this.LocalInfo.ToString());
-            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_XiuWei(num * 15);
-            Game.EventSystem.Run<string>("ShowDig", "获得修为值 * " + num * 15);
+            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_XiuWei(itemCount * 15);
+            Game.EventSystem.Run<string>("ShowDig", "获得修为值 * " + itemCount * 15);
         }
     }
 }
