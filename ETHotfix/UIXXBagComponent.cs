@@ -23,7 +23,7 @@ namespace ETHotfix
         public void Awake() 
         {
             ReferenceCollector rc = this.GetParent<UI>().GameObject.GetComponent<ReferenceCollector>();
-            Transform tran = rc.Get<GameObject>("Dec").gameObject.transform;
+            Transform dec = rc.Get<GameObject>("Dec").gameObject.transform;
 
             Local_XiuWei local = Game.Scene.GetComponent<LocalXXComponent>().Get();
             ConfigComponent cfg = Game.Scene.GetComponent<ConfigComponent>();
@@ -34,9 +34,9 @@ namespace ETHotfix
             // reads "name * count".
             foreach(var item in local.goods)
             {
-                HeChengCfg c = cfg.Get(typeof(HeChengCfg), item.Key) as HeChengCfg;
-                Text text = tran.GetChild(idx++).transform.GetComponent<Text>();
-                text.text = c.Name + " * " + item.Value;
+                HeChengCfg heChengCfg = cfg.Get(typeof(HeChengCfg), item.Key) as HeChengCfg;
+                Text text = dec.GetChild(idx++).transform.GetComponent<Text>();
+                text.text = heChengCfg.Name + " * " + item.Value;
                 text.gameObject.SetActive(true);
             }
 

@@ -25,7 +25,7 @@ namespace ETHotfix
         //显示面板
         Text nameTex, fightTex, curValue;
 
-        Text succesTex, nxtNameTex;
+        Text successTex, jiNengTex;
 
         UnityArmatureComponent animation;
 
@@ -46,8 +46,8 @@ namespace ETHotfix
             nameTex = reference.Get<GameObject>("NameTex").GetComponent<Text>();
             fightTex = reference.Get<GameObject>("fightTex").GetComponent<Text>();
             curValue = reference.Get<GameObject>("curValue").GetComponent<Text>();
-            succesTex = reference.Get<GameObject>("sussTex").GetComponent<Text>();
-            nxtNameTex = reference.Get<GameObject>("nexName").GetComponent<Text>();
+            successTex = reference.Get<GameObject>("sussTex").GetComponent<Text>();
+            jiNengTex = reference.Get<GameObject>("nexName").GetComponent<Text>();
 
             animation = reference.Get<GameObject>("晋升Sprite").GetComponent<UnityArmatureComponent>();
 
@@ -72,7 +72,7 @@ namespace ETHotfix
          
             UpdateLv();
         }
-        public void UpdateTex(string con)
+        public void UpdateTex(string message)
         {
             // Caps the queue at six: at six entries the oldest is dropped before the new one is
             // added.
@@ -80,7 +80,7 @@ namespace ETHotfix
             {
                 texQue.Dequeue();
             }
-            texQue.Enqueue(con);
+            texQue.Enqueue(message);
 
             // texs[0] gets the oldest line.
             int i = 0;
@@ -102,8 +102,8 @@ namespace ETHotfix
             // Atk is stored in tenths of a percent, e.g. 125 shows "12.5%".
             fightTex.text = (cfg.Atk / 10f) + "%";
             // Weight is also the success threshold that TuPoClick rolls against.
-            succesTex.text = cfg.Weight + "%";
-            nxtNameTex.text = (cfg.JiNeng / 10f) + "";
+            successTex.text = cfg.Weight + "%";
+            jiNengTex.text = (cfg.JiNeng / 10f) + "";
             int index = 0;
             // The first two rows are always the XiuWei and money cost. Breakthrough items follow,
             // so conTex needs two children plus one per item.
@@ -112,12 +112,12 @@ namespace ETHotfix
 
             if (cfg.NxtTpID != 0)
             {
-                var dic = Game.Scene.GetComponent<LocalXXComponent>().GetTupo(cfg.NxtTpID);
+                var tuPoItems = Game.Scene.GetComponent<LocalXXComponent>().GetTupo(cfg.NxtTpID);
                 ConfigComponent config = Game.Scene.GetComponent<ConfigComponent>();
-                foreach (var pair in dic)
+                foreach (var pair in tuPoItems)
                 {
-                    HeChengCfg g = config.Get(typeof(HeChengCfg), pair.Key) as HeChengCfg;
-                    tupos[index++].text = g.Name + " * " + pair.Value;
+                    HeChengCfg heChengCfg = config.Get(typeof(HeChengCfg), pair.Key) as HeChengCfg;
+                    tupos[index++].text = heChengCfg.Name + " * " + pair.Value;
                 }
             }
             // Hides rows left over from a level that needed more items.
@@ -197,15 +197,15 @@ namespace ETHotfix
 
             // Items are removed before the roll, so a failed attempt still costs them.
             LocalXXComponent xx = Game.Scene.GetComponent<LocalXXComponent>();
-            var tpcfg = xx.GetTupo(cfg.NxtTpID);
-            foreach (var pair in tpcfg)
+            var tuPoItems = xx.GetTupo(cfg.NxtTpID);
+            foreach (var pair in tuPoItems)
             {
                 xx.Remove(pair.Key, pair.Value);
             }
 
-            int ran = RandomHelper.RandomNumber(0, 100);
+            int roll = RandomHelper.RandomNumber(0, 100);
             // A roll at or below Weight counts as success.
-            if (ran <= cfg.Weight)
+            if (roll <= cfg.Weight)
             {
                 LocalPlayerComponent player = Game.Scene.GetComponent<LocalPlayerComponent>();
                 player.ChangePlay_Gold(cfg.NxtMoney * -1);

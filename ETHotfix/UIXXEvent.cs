@@ -58,16 +58,16 @@ namespace ETHotfix
         /// <summary>
         /// XiuWei is always credited. The log line is added only when the level screen exists.
         /// </summary>
-        public override void Run(string message, int num, int xw)
+        public override void Run(string message, int count, int xiuWei)
         {
             // Credited first, so the panel below shows the new total.
-            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_XiuWei(xw);
+            Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_XiuWei(xiuWei);
             if (Game.Scene.GetComponent<UIComponent>().Get("UIXianX") != null)
             {
-                UIXXComponent uIXXComponent = Game.Scene.GetComponent<UIComponent>().Get("UIXianX").GetComponent<UIXXComponent>();
-                // For example, message "A", num 3, xw 20 gives "消耗A * 3， 修为值 + 20".
-                string str = string.Format("消耗{0} * {1}， 修为值 + {2}", message, num, xw);
-                uIXXComponent.UpdateTex(str);
+                UIXXComponent xxComponent = Game.Scene.GetComponent<UIComponent>().Get("UIXianX").GetComponent<UIXXComponent>();
+                // For example, message "A", count 3, xiuWei 20 gives "消耗A * 3， 修为值 + 20".
+                string str = string.Format("消耗{0} * {1}， 修为值 + {2}", message, count, xiuWei);
+                xxComponent.UpdateTex(str);
             }
         }
 
