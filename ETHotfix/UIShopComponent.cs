@@ -14,12 +14,12 @@ namespace ETHotfix
         public UIShopComponent(GameObject game)
         {
             gameObject = game;
-            var trans = game.transform.Find("ScrollView/Viewport/Content");
-            for (var i = 0; i < trans.childCount; i++)
+            var content = game.transform.Find("ScrollView/Viewport/Content");
+            for (var i = 0; i < content.childCount; i++)
             {
                 // The instance isn't stored anywhere; the button listeners it registers keep it
                 // alive.
-                new ShopItem(trans.GetChild(i).gameObject, i);
+                new ShopItem(content.GetChild(i).gameObject, i);
             }
 
             // The panel starts hidden until Open is called.
@@ -45,7 +45,7 @@ namespace ETHotfix
             // One roll decides the tier in every case. Thresholds are tested from the
             // highest down and the first match wins, so swapping the order would let the
             // lower test swallow the higher band.
-            int ram = RandomHelper.RandomNumber(0, 100);
+            int roll = RandomHelper.RandomNumber(0, 100);
             // A row with index 4 or more matches no case and gets nothing.
             switch (index)
             {
@@ -53,80 +53,80 @@ namespace ETHotfix
                 // give smaller quantities but lower thresholds: 95/80, then 90/60, then
                 // 85/40.
                 case 0:
-                    int a = RandomHelper.RandomNumber(5, 8);
-                    string str = "";
-                    if (ram > 95)
+                    int amount = RandomHelper.RandomNumber(5, 8);
+                    string stoneText = "";
+                    if (roll > 95)
                     {
-                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, a, true);
-                        str = "高级强化石 * ";
+                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, amount, true);
+                        stoneText = "高级强化石 * ";
                     }
-                    else if (ram > 80)
+                    else if (roll > 80)
                     {
-                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, a, true);
-                        str = "中级强化石 * ";
+                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, amount, true);
+                        stoneText = "中级强化石 * ";
                     }
                     else
                     {
-                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, a, true);
-                        str = "低级强化石 * ";
+                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, amount, true);
+                        stoneText = "低级强化石 * ";
                     }
 
-                    Game.EventSystem.Run("LoadUIReward", str + a);
+                    Game.EventSystem.Run("LoadUIReward", stoneText + amount);
                     break;
 
                 case 1:
-                    int a1 = RandomHelper.RandomNumber(3,5);
-                    string str1 = "";
-                    if (ram > 90)
+                    int amount1 = RandomHelper.RandomNumber(3,5);
+                    string stoneText1 = "";
+                    if (roll > 90)
                     {
-                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, a1, true);
-                        str1 = "高级强化石 * ";
+                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, amount1, true);
+                        stoneText1 = "高级强化石 * ";
                     }
-                    else if (ram > 60)
+                    else if (roll > 60)
                     {
-                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, a1, true);
-                        str1 = "中级强化石 * ";
+                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, amount1, true);
+                        stoneText1 = "中级强化石 * ";
                     }
                     else
                     {
-                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, a1, true);
-                        str1 = "低级强化石 * ";
+                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, amount1, true);
+                        stoneText1 = "低级强化石 * ";
                     }
 
-                    Game.EventSystem.Run("LoadUIReward", str1 + a1);
+                    Game.EventSystem.Run("LoadUIReward", stoneText1 + amount1);
                     break;
 
                 case 2:
-                    int a2 = RandomHelper.RandomNumber(1, 3);
-                    string str2 = "";
-                    if (ram > 85)
+                    int amount2 = RandomHelper.RandomNumber(1, 3);
+                    string stoneText2 = "";
+                    if (roll > 85)
                     {
-                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, a2, true);
-                        str2 = "高级强化石 * ";
+                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, amount2, true);
+                        stoneText2 = "高级强化石 * ";
                     }
-                    else if (ram > 40)
+                    else if (roll > 40)
                     {
-                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, a2, true);
-                        str2 = "中级强化石 * ";
+                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, amount2, true);
+                        stoneText2 = "中级强化石 * ";
                     }
                     else
                     {
-                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, a2, true);
-                        str2 = "低级强化石 * ";
+                        Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, amount2, true);
+                        stoneText2 = "低级强化石 * ";
                     }
 
-                    Game.EventSystem.Run("LoadUIReward", str2 + a2);
+                    Game.EventSystem.Run("LoadUIReward", stoneText2 + amount2);
                     break;
 
                 // The gear slot grants one item. GetEqRam is asked for tier 3, 2 or 1 by
                 // the roll, and the name shown comes from RoleEqCfg for the returned id.
                 case 3:
                     int id = 0;
-                    if (ram > 92)
+                    if (roll > 92)
                     {
                         id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(3);
                     }
-                    else if (ram > 52)
+                    else if (roll > 52)
                     {
                         id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(2);
                     }
@@ -134,8 +134,8 @@ namespace ETHotfix
                     {
                         id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(1);
                     }
-                    RoleEqCfg en = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleEqCfg), id) as RoleEqCfg;
-                    Game.EventSystem.Run("LoadUIReward", en.EqName + " * 1");
+                    RoleEqCfg eqCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleEqCfg), id) as RoleEqCfg;
+                    Game.EventSystem.Run("LoadUIReward", eqCfg.EqName + " * 1");
                     break;
 
             }
@@ -147,11 +147,11 @@ namespace ETHotfix
         /// </summary>
         class ShopItem
         {
-            private int count;
+            private int index;
             private Button btn;
-            public ShopItem(GameObject gameObject,int count)
+            public ShopItem(GameObject gameObject,int index)
             {
-                this.count = count;
+                this.index = index;
                 btn = gameObject.transform.Find("Button").GetComponent<Button>();
                 btn.onClick.Add(() =>
                 {
@@ -169,11 +169,11 @@ namespace ETHotfix
                 // and this method grants nothing.
                 if (Game.Scene.GetComponent<VipAdsComponent>().Check())
                 {
-                    Reward(count);
+                    Reward(index);
                     // Returning here keeps the ad path from also running after a direct grant.
                     return;
                 }
-                Game.Scene.GetComponent<JLAdsComponent>().ShowGift(count).Coroutine();
+                Game.Scene.GetComponent<JLAdsComponent>().ShowGift(index).Coroutine();
             }
 
             /// <summary>
@@ -191,82 +191,82 @@ namespace ETHotfix
                 }
                     
                 
-                int ram = RandomHelper.RandomNumber(0, 100);
-                switch (count)
+                int roll = RandomHelper.RandomNumber(0, 100);
+                switch (index)
                 {
                     case 0:
-                        int a = RandomHelper.RandomNumber(5, 8);
-                        string str = "";
-                        if (ram > 95)
+                        int amount = RandomHelper.RandomNumber(5, 8);
+                        string stoneText = "";
+                        if (roll > 95)
                         {
-                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, a, true);
-                            str = "高级强化石 * ";
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, amount, true);
+                            stoneText = "高级强化石 * ";
                         }
-                        else if (ram > 80)
+                        else if (roll > 80)
                         {
-                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, a, true);
-                            str = "中级强化石 * ";
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, amount, true);
+                            stoneText = "中级强化石 * ";
                         }
                         else
                         {
-                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, a, true);
-                            str = "低级强化石 * ";
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, amount, true);
+                            stoneText = "低级强化石 * ";
                         }
 
-                        Game.EventSystem.Run("LoadUIReward", str + a);
+                        Game.EventSystem.Run("LoadUIReward", stoneText + amount);
                         break;
 
                     case 1:
-                        int a1 = RandomHelper.RandomNumber(3, 5);
-                        string str1 = "";
-                        if (ram > 90)
+                        int amount1 = RandomHelper.RandomNumber(3, 5);
+                        string stoneText1 = "";
+                        if (roll > 90)
                         {
-                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, a1, true);
-                            str1 = "高级强化石 * ";
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, amount1, true);
+                            stoneText1 = "高级强化石 * ";
                         }
-                        else if (ram > 60)
+                        else if (roll > 60)
                         {
-                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, a1, true);
-                            str1 = "中级强化石 * ";
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, amount1, true);
+                            stoneText1 = "中级强化石 * ";
                         }
                         else
                         {
-                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, a1, true);
-                            str1 = "低级强化石 * ";
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, amount1, true);
+                            stoneText1 = "低级强化石 * ";
                         }
 
-                        Game.EventSystem.Run("LoadUIReward", str1 + a1);
+                        Game.EventSystem.Run("LoadUIReward", stoneText1 + amount1);
                         break;
 
                     case 2:
-                        int a2 = RandomHelper.RandomNumber(1, 3);
-                        string str2 = "";
-                        if (ram > 85)
+                        int amount2 = RandomHelper.RandomNumber(1, 3);
+                        string stoneText2 = "";
+                        if (roll > 85)
                         {
-                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, a2, true);
-                            str2 = "高级强化石 * ";
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000003, amount2, true);
+                            stoneText2 = "高级强化石 * ";
                         }
-                        else if (ram > 40)
+                        else if (roll > 40)
                         {
-                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, a2, true);
-                            str2 = "中级强化石 * ";
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000002, amount2, true);
+                            stoneText2 = "中级强化石 * ";
                         }
                         else
                         {
-                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, a2, true);
-                            str2 = "低级强化石 * ";
+                            Game.Scene.GetComponent<LocalUIBagComponent>().Add(Local_BagType.Goods, 18000001, amount2, true);
+                            stoneText2 = "低级强化石 * ";
                         }
 
-                        Game.EventSystem.Run("LoadUIReward", str2 + a2);
+                        Game.EventSystem.Run("LoadUIReward", stoneText2 + amount2);
                         break;
 
                     case 3:
                         int id = 0;
-                        if (ram > 92)
+                        if (roll > 92)
                         {
                             id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(3);
                         }
-                        else if (ram > 52)
+                        else if (roll > 52)
                         {
                             id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(2);
                         }
@@ -274,8 +274,8 @@ namespace ETHotfix
                         {
                             id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(1);
                         }
-                        RoleEqCfg en = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleEqCfg), id) as RoleEqCfg;
-                        Game.EventSystem.Run("LoadUIReward", en.EqName + " * 1");
+                        RoleEqCfg eqCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleEqCfg), id) as RoleEqCfg;
+                        Game.EventSystem.Run("LoadUIReward", eqCfg.EqName + " * 1");
                         break;
 
                 }
