@@ -106,13 +106,13 @@ namespace ETHotfix
         }
 
         //装备品质
-        public int GetEqRam(int qua)
+        public int GetEqRam(int pool)
         {
-            // qua selects one of the pools. The drawn id is added to the bag and also returned.
-            List<int> lst = pzBagDic[qua];
-            int num = RandomHelper.RandomNumber(0, lst.Count);
-            Add(Local_BagType.Eq, lst[num]);
-            return lst[num];
+            // pool selects one of the pools. The drawn id is added to the bag and also returned.
+            List<int> lst = pzBagDic[pool];
+            int pick = RandomHelper.RandomNumber(0, lst.Count);
+            Add(Local_BagType.Eq, lst[pick]);
+            return lst[pick];
         }
 
         public override void Dispose()

@@ -36,7 +36,7 @@ namespace ETHotfix
             conTex = rc.Get<GameObject>("ConTex").GetComponent<Text>();
             quxiaoBtn = rc.Get<GameObject>("quxiaoBtn").GetComponent<Button>();
             quedingBtn = rc.Get<GameObject>("quedingBtn").GetComponent<Button>();
-            quxiaoBtn.onClick.Add(QiXiaoClick);
+            quxiaoBtn.onClick.Add(QuXiaoClick);
             quedingBtn.onClick.Add(QueDingClick);
 
 
@@ -58,7 +58,7 @@ namespace ETHotfix
             Game.EventSystem.Run("LoadUITip");
         }
 
-        private void QiXiaoClick()
+        private void QuXiaoClick()
         {
             // Each button hides the dialog first, then runs its own callback, so a callback may open
             // the dialog again. A null callback just closes the dialog.
