@@ -40,7 +40,7 @@ namespace ETHotfix
             Item5 = new ShowItem(reference.Get<GameObject>("item5"));
             strQue = new Queue<string>();
 
-            whileQue().Coroutine();
+            ShowLoop().Coroutine();
 
         }
 
@@ -49,7 +49,7 @@ namespace ETHotfix
         /// Runs for the component's lifetime. At most one message leaves the queue per tick, so a
         /// burst drains at two per second.
         /// </summary>
-        private async ETVoid whileQue()
+        private async ETVoid ShowLoop()
         {
             while (true)
             {
@@ -107,12 +107,12 @@ namespace ETHotfix
 
     public class ShowItem
     {
-        RectTransform showGame;
+        RectTransform showRect;
         Text showText;
 
         public ShowItem(GameObject showGame)
         {
-            this.showGame = showGame.GetComponent<RectTransform>();
+            this.showRect = showGame.GetComponent<RectTransform>();
             showText = showGame.transform.Find("showText").GetComponent<Text>();
         }
 
@@ -124,14 +124,14 @@ namespace ETHotfix
         public async ETVoid ChangeItem(string message)
         {
 
-            showGame.gameObject.SetActive(true);
-            showGame.anchoredPosition = Vector2.zero;
-            showGame.gameObject.SetActive(true);
+            showRect.gameObject.SetActive(true);
+            showRect.anchoredPosition = Vector2.zero;
+            showRect.gameObject.SetActive(true);
             showText.text = message;
             // DOMoveY moves the world Y position, while the reset above sets anchoredPosition.
-            showGame.transform.DOMoveY(1000, 1f, false);
+            showRect.transform.DOMoveY(1000, 1f, false);
             await TimerComponent.Instance.WaitAsync(1500);
-            showGame.transform.gameObject.SetActive(false);
+            showRect.transform.gameObject.SetActive(false);
         }
     }
 }

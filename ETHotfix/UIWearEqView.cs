@@ -177,11 +177,11 @@ namespace ETHotfix
 		public void TSClick()
 		{
 			// FightLv reports whether the level went up; false is shown as too little 灵石.
-			bool isfight = Game.Scene.GetComponent<LocalPlayerComponent>().FightLv();
+			bool leveledUp = Game.Scene.GetComponent<LocalPlayerComponent>().FightLv();
 			string str;
 			// Sound, animation and stat redraw happen only when FightLv returns true; otherwise
 			// only the shortage message is shown.
-			if(isfight)
+			if(leveledUp)
             {
 				Game.Scene.GetComponent<AudiosComponent>().PlayZhanLi();
 				// A play count of -1 tells DragonBones to use the animation's own play count.
