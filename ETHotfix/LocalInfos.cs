@@ -77,7 +77,7 @@ namespace ETHotfix
 
     public class LocalRecruitInfo
     {
-        public int Data { get; set; }
+        public int Date { get; set; }
 
         public int Count { get; set; }
 
@@ -91,7 +91,7 @@ namespace ETHotfix
             try
             {
                 string[] strs = content.Split('-');
-                Data = int.Parse(strs[0]);
+                Date = int.Parse(strs[0]);
                 Count = int.Parse(strs[1]);
                 NextTime = long.Parse(strs[2]);
             }
@@ -103,7 +103,7 @@ namespace ETHotfix
 
         public override string ToString()
         {
-            return Data + "-" + Count + "-" + NextTime;
+            return Date + "-" + Count + "-" + NextTime;
         }
 
     }

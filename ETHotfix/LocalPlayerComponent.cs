@@ -43,7 +43,7 @@ namespace ETHotfix
                 localPlay.GoldCount = 0;
                 // These values are config row ids, not counts. Leveling up increments Lv and
                 // ZhanLiLV, so each next level must be the next row id.
-                localPlay.MaxBoosID = localPlay.CurBossID = 11000001;
+                localPlay.MaxBossID = localPlay.CurBossID = 11000001;
                 localPlay.CurBossHP = 100000000;
                 localPlay.Lv = 70000001;
                 localPlay.NewGift = false;
@@ -132,9 +132,9 @@ namespace ETHotfix
         public void ChangePlay_BossID(int id)
         {
             localPlay.CurBossID = id;
-            // MaxBoosID only ever rises, so going back to an earlier boss keeps the furthest one
+            // MaxBossID only ever rises, so going back to an earlier boss keeps the furthest one
             // reached.
-            localPlay.MaxBoosID = localPlay.CurBossID > localPlay.MaxBoosID ? localPlay.CurBossID : localPlay.MaxBoosID;
+            localPlay.MaxBossID = localPlay.CurBossID > localPlay.MaxBossID ? localPlay.CurBossID : localPlay.MaxBossID;
             Game.EventSystem.Run("UpdateBossID");
         }
 
@@ -157,7 +157,7 @@ namespace ETHotfix
         public bool CheckAtk(int id)
         {
             // True only for bosses beyond the furthest one reached.
-            return id > localPlay.MaxBoosID;
+            return id > localPlay.MaxBossID;
         }
         public void LingQu()
         {

@@ -26,7 +26,7 @@ namespace ETHotfix
             if (string.IsNullOrEmpty(tempstr))
             {
                 info = new LocalRecruitInfo();
-                info.Data = component.GetData();
+                info.Date = component.GetData();
                 info.Count = 5;
                 component.Save(typeof(LocalRecruitInfo).FullName, info.ToString());
             }
@@ -35,9 +35,9 @@ namespace ETHotfix
                 info = new LocalRecruitInfo(tempstr);
             }
             //刷新
-            if (info.Data != component.GetData())
+            if (info.Date != component.GetData())
             {
-                info.Data = component.GetData();
+                info.Date = component.GetData();
                 info.Count = 5;
                 component.Save(typeof(LocalRecruitInfo).FullName, info.ToString());
             }

@@ -23,7 +23,7 @@ namespace ETHotfix
 
         public int CurBossID { get; set; }
 
-        public int MaxBoosID { get; set; }
+        public int MaxBossID { get; set; }
 
         public long CurBossHP { get; set; }
 
@@ -60,7 +60,7 @@ namespace ETHotfix
                 DiamondsCount = int.Parse(strs[1]);
                 GoldCount = long.Parse(strs[2]);
                 CurBossID = int.Parse(strs[3]);
-                MaxBoosID = int.Parse(strs[4]);
+                MaxBossID = int.Parse(strs[4]);
                 CurBossHP = long.Parse(strs[5]);
                 Lv = int.Parse(strs[6]);
                 NewGift = string.Equals(strs[7], "True");
@@ -80,7 +80,7 @@ namespace ETHotfix
         /// </summary>
         public override string ToString()
         {
-            return PlayerID + "-" + DiamondsCount + "-" + GoldCount + "-" + CurBossID + "-" + MaxBoosID + "-" + Math.Max(0, CurBossHP)
+            return PlayerID + "-" + DiamondsCount + "-" + GoldCount + "-" + CurBossID + "-" + MaxBossID + "-" + Math.Max(0, CurBossHP)
                     + "-" + Lv + "-" + NewGift.ToString() + "-" + XiuWei + "-" + ZhanLiLV + "-" + AdsCount;
         }
     }

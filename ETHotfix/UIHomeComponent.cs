@@ -21,7 +21,7 @@ namespace ETHotfix
         private bool _isAds = false;
 
         private IConfig[] adsCfg;
-        private Transform connent;
+        private Transform content;
 
         private System.Collections.Generic.List<AdsItem> adsList;
         private System.Collections.Generic.Dictionary<ActivityType, GameObject> activityDic;
@@ -33,7 +33,7 @@ namespace ETHotfix
             ReferenceCollector rc = this.GetParent<UI>().GameObject.GetComponent<ReferenceCollector>();
             bossIcon = rc.Get<GameObject>("BossIcon").GetComponent<Image>();
             nameTex = rc.Get<GameObject>("BossName").GetComponent<Text>();
-            connent = rc.Get<GameObject>("Content").transform;
+            content = rc.Get<GameObject>("Content").transform;
             hitTex = rc.Get<GameObject>("HitTex").GetComponent<Text>();
             hitTex2 = rc.Get<GameObject>("HitTex2").GetComponent<Text>();
 
@@ -44,20 +44,20 @@ namespace ETHotfix
             });
 
             var day7Btn = rc.Get<GameObject>("Day7Btn").GetComponent<Button>();
-            ActionHelper.Add(day7Btn.onClick, () => ActivotyClick(ActivityType.Day7));
+            ActionHelper.Add(day7Btn.onClick, () => ActivityClick(ActivityType.Day7));
             // The button's parent is stored rather than the button, so showing or hiding an
             // activity toggles the whole group around it.
             activityDic.Add(ActivityType.Day7, day7Btn.gameObject.transform.parent.gameObject);
 
             var onLineBtn = rc.Get<GameObject>("OnLineBtn").GetComponent<Button>();
-            ActionHelper.Add(onLineBtn.onClick, () => ActivotyClick(ActivityType.OnLine));
+            ActionHelper.Add(onLineBtn.onClick, () => ActivityClick(ActivityType.OnLine));
             activityDic.Add(ActivityType.OnLine, onLineBtn.gameObject.transform.parent.gameObject);
 
             var zhaomuButton = rc.Get<GameObject>("RecruitBtn").GetComponent<Button>();
             ActionHelper.Add(zhaomuButton.onClick, RecruitClick);
 
-            var bossIlButton = rc.Get<GameObject>("BossIllBtn").GetComponent<Button>();
-            ActionHelper.Add(bossIlButton.onClick, BossIllClick);
+            var bossIllButton = rc.Get<GameObject>("BossIllBtn").GetComponent<Button>();
+            ActionHelper.Add(bossIllButton.onClick, BossIllClick);
 
             var adsButton = rc.Get<GameObject>("AdsBtn").GetComponent<Button>();
             ActionHelper.Add(adsButton.onClick, AdsClick);
@@ -75,9 +75,9 @@ namespace ETHotfix
             var adsCfgs = Game.Scene.GetComponent<ConfigComponent>().GetAll(typeof(AdsCfg));
             // Children of Content are paired with AdsCfg entries by position. There must be at
             // least as many configs as children, in the same order, or a row gets the wrong item.
-            for (int i = 0; i < connent.childCount; i++)
+            for (int i = 0; i < content.childCount; i++)
             {
-                adsList.Add(new AdsItem(connent.GetChild(i).gameObject, adsCfgs[i] as AdsCfg));
+                adsList.Add(new AdsItem(content.GetChild(i).gameObject, adsCfgs[i] as AdsCfg));
             }
         }
 
@@ -136,12 +136,12 @@ namespace ETHotfix
             }
         }
 
-        void ActivotyDay7()
+        void ActivityDay7()
         {
-            ActivotyClick(ActivityType.Day7);
+            ActivityClick(ActivityType.Day7);
         }
 
-        void ActivotyClick(ActivityType type)
+        void ActivityClick(ActivityType type)
         {
             switch (type)
             {
@@ -239,7 +239,7 @@ namespace ETHotfix
             private Text nameTex;
             private Text decTex;
             private Text countTex;
-            private Text usetTex;
+            private Text useTex;
             private Text timeTex;
             private Button subBtn;
             private Button addBtn;
@@ -257,7 +257,7 @@ namespace ETHotfix
                 icon = cell.transform.Find("Prop/Icon").GetComponent<Image>();
                 nameTex = cell.transform.Find("Prop/Name").GetComponent<Text>();
                 decTex = cell.transform.Find("Prop/Des").GetComponent<Text>();
-                usetTex = cell.transform.Find("Prop/useTex").GetComponent<Text>();
+                useTex = cell.transform.Find("Prop/useTex").GetComponent<Text>();
                 countTex = cell.transform.Find("Prop/CountTex").GetComponent<Text>();
                 timeTex = cell.transform.Find("Prop/time").GetComponent<Text>();
 
@@ -287,7 +287,7 @@ namespace ETHotfix
                 count--;
                 // The use count never drops below 1.
                 count = count < 1 ? 1 : count;
-                usetTex.text = count.ToString();
+                useTex.text = count.ToString();
             }
 
             void Add()
@@ -295,7 +295,7 @@ namespace ETHotfix
                 count++;
                 // The use count is capped at 9, which bounds the duration added by one use.
                 count = count > 9 ? 9 : count;
-                usetTex.text = count.ToString();
+                useTex.text = count.ToString();
             }
 
             public void Update()
@@ -304,7 +304,7 @@ namespace ETHotfix
 
                 // Any pending selection is discarded whenever the row refreshes.
                 count = 1;
-                usetTex.text = count.ToString();
+                useTex.text = count.ToString();
 
                 // The item with this id shows a raw number with a seconds suffix here and is
                 // skipped by UpdateTex. Its label changes only when Update runs.

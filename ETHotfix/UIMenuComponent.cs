@@ -50,7 +50,7 @@ namespace ETHotfix
             this._disTex = rc.Get<GameObject>("DisTex").GetComponent<Text>();
 
             ActionHelper.Add(this._homeBtn.onClick, HomeOnClick);
-            ActionHelper.Add(this._attendantBtn.onClick, AttenDanOnClick);
+            ActionHelper.Add(this._attendantBtn.onClick, AttendantOnClick);
             ActionHelper.Add(this._bagBtn.onClick, BagOnClick);
             ActionHelper.Add(this._shopBtn.onClick, ShopOnClick);
             ActionHelper.Add(this._setBtn.onClick, SetOnClick);
@@ -101,7 +101,7 @@ namespace ETHotfix
             }
         }
 
-        void AttenDanOnClick()
+        void AttendantOnClick()
         {
             if (_curUI != "UISkill")
             {

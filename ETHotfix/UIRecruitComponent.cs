@@ -32,7 +32,7 @@ namespace ETHotfix
         private IConfig[] configs;
         private Transform grid;
         private Transform selImg;
-        private Button rectuitBtn;
+        private Button recruitBtn;
         private Button closeBtn;
         private Button adsBtn;
         private Text countTex;
@@ -59,7 +59,7 @@ namespace ETHotfix
             this.recruitComponent = Game.Scene.GetComponent<LocalRecruitComponent>();
             ReferenceCollector rc = this.GetParent<UI>().GameObject.GetComponent<ReferenceCollector>();
             grid = rc.Get<GameObject>("Grid").gameObject.transform;
-            rectuitBtn = rc.Get<GameObject>("OneBtn").GetComponent<Button>();
+            recruitBtn = rc.Get<GameObject>("OneBtn").GetComponent<Button>();
             selImg = rc.Get<GameObject>("SelImg").gameObject.transform;
             countTex = rc.Get<GameObject>("CountTex").GetComponent<Text>();
             closeBtn = rc.Get<GameObject>("Close").GetComponent<Button>();
@@ -74,7 +74,7 @@ namespace ETHotfix
             heroItem = (GameObject)(object)resourcesComponent.GetAsset("HeroItem.unity3d", "HeroItem");
             selImg.gameObject.SetActive(false);
 
-            ActionHelper.Add(rectuitBtn.onClick, () => { RecruitClick().Coroutine(); });
+            ActionHelper.Add(recruitBtn.onClick, () => { RecruitClick().Coroutine(); });
             ActionHelper.Add(closeBtn.onClick, () => { Game.EventSystem.Run("UninstallUIRecruit"); });
             ActionHelper.Add(adsBtn.onClick, () => { AdsClick().Coroutine(); });
             Init();
@@ -138,11 +138,11 @@ namespace ETHotfix
             }
             selImg.gameObject.SetActive(true);
             selHero = GetRanId();
-            await SatrtAni();
+            await StartAni();
         }
 
 
-        private async ETTask SatrtAni()
+        private async ETTask StartAni()
         {
             // The highlight steps through the items in order. The wait starts at 30 ms and grows
             // by 1 ms per step. It stops on the third time the drawn item's id comes up: with 10

@@ -85,7 +85,7 @@ namespace Tests
             LocalUIBagComponent bag = Get<LocalUIBagComponent>();
 
             host.Tap(Hit);
-            Assert.Equal(new long[] { 11000002, 11000002, 130000000 }, new long[] { info.CurBossID, info.MaxBoosID, info.CurBossHP });
+            Assert.Equal(new long[] { 11000002, 11000002, 130000000 }, new long[] { info.CurBossID, info.MaxBossID, info.CurBossHP });
             Assert.Equal("赤焰虎王", host.Text("UIHome(Clone)/Boss/BossName"));
             Assert.Equal(1f, host.Find("UIBoss(Clone)/BooldSlider").GetComponent<Slider>().value);
             RoleEqCfg gear = Gear(Assert.Single(bag.GetAll().Values).ID);

@@ -115,7 +115,7 @@ namespace Tests
 
             host.Tap(cells + "1/AttackBtn");
             Local_PlayInfo info = Get<LocalPlayerComponent>().Get();
-            Assert.Equal((11000001, 11000003, 100000000L), (info.CurBossID, info.MaxBoosID, info.CurBossHP));
+            Assert.Equal((11000001, 11000003, 100000000L), (info.CurBossID, info.MaxBossID, info.CurBossHP));
             Assert.Equal("10.00KW / 10.00KW", host.Text("UIBoss(Clone)/BooldSlider/HP"));
             Assert.Equal("青面狼妖", host.Text(Home + "Boss/BossName"));
 
