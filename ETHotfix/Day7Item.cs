@@ -44,13 +44,13 @@ namespace ETHotfix
             this.info = info;
 
             //当前刷新的一天 是否已经领取到了
-            bool isSol = info.LstTime == Game.Scene.GetComponent<BinaryComponent>().GetData();
+            bool claimedToday = info.LstTime == Game.Scene.GetComponent<BinaryComponent>().GetData();
 
             this.btn3.SetActive(this.day > this.info.DayCount);
 
             // Example with DayCount 3: unclaimed today, day 4 shows btn1, days 1-3 btn2, days 5-7
             // btn3; claimed today, days 4-7 show btn3.
-            if (isSol)
+            if (claimedToday)
             {
                 this.btn1.gameObject.SetActive(false);
                 this.btn2.SetActive(this.day <= this.info.DayCount);

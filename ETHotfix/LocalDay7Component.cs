@@ -80,46 +80,46 @@ namespace ETHotfix
             // Progress is saved before any reward is handed out.
             component.Save(typeof(LocalDay7Info).FullName, LocalDay7Info.ToString());
             //领奖
-            int id = 91001000;
-            Day7Login cfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(Day7Login), id + LocalDay7Info.DayCount) as Day7Login;
+            int baseId = 91001000;
+            Day7Login cfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(Day7Login), baseId + LocalDay7Info.DayCount) as Day7Login;
             LocalUIBagComponent bag = Game.Scene.GetComponent<LocalUIBagComponent>();
             //通知弹框
             if (!string.Equals(cfg.GetEqs, "0"))
             {
                 // GetEqs lists equipment ids separated by semicolons, and "0" means none. Each id
                 // adds one piece.
-                string[] tempArr = cfg.GetEqs.Split(';');
-                for (int i = 0; i < tempArr.Length; i++)
+                string[] eqIds = cfg.GetEqs.Split(';');
+                for (int i = 0; i < eqIds.Length; i++)
                 {
-                    bag.Add(Local_BagType.Eq, int.Parse(tempArr[i]));
-                    RoleEqCfg goodCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleEqCfg), int.Parse(tempArr[i])) as RoleEqCfg;
-                    string str7 = string.Format("获得 <color=red>{0} * {1}</color>", goodCfg.EqName, 1);
-                    Game.EventSystem.Run("ShowDig", str7);
+                    bag.Add(Local_BagType.Eq, int.Parse(eqIds[i]));
+                    RoleEqCfg eqCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleEqCfg), int.Parse(eqIds[i])) as RoleEqCfg;
+                    string message = string.Format("获得 <color=red>{0} * {1}</color>", eqCfg.EqName, 1);
+                    Game.EventSystem.Run("ShowDig", message);
                 }
             }
             if (!string.Equals(cfg.GetGoods, "0"))
             {
-                string[] tempArr = cfg.GetGoods.Split(';');
-                for (int i = 0; i < tempArr.Length; i++)
+                string[] goodsEntries = cfg.GetGoods.Split(';');
+                for (int i = 0; i < goodsEntries.Length; i++)
                 {
                     // Each GetGoods entry is "id-count", with entries separated by semicolons.
-                    string[] tempArrt = tempArr[i].Split('-');
-                    bag.Add(Local_BagType.Goods, int.Parse(tempArrt[0]), int.Parse(tempArrt[1]));
-                    GoodsCfg goodCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(GoodsCfg), int.Parse(tempArrt[0])) as GoodsCfg;
-                    string str7 = string.Format("获得 <color=red>{0} * {1}</color>", goodCfg.Name, tempArrt[1]);
-                    Game.EventSystem.Run("ShowDig", str7);
+                    string[] idAndCount = goodsEntries[i].Split('-');
+                    bag.Add(Local_BagType.Goods, int.Parse(idAndCount[0]), int.Parse(idAndCount[1]));
+                    GoodsCfg goodsCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(GoodsCfg), int.Parse(idAndCount[0])) as GoodsCfg;
+                    string message = string.Format("获得 <color=red>{0} * {1}</color>", goodsCfg.Name, idAndCount[1]);
+                    Game.EventSystem.Run("ShowDig", message);
                 }
             }
             if (cfg.GetGlod > 0)
             {
-                string str5 = string.Format("获得灵石 *<color=red>{0}</color>", cfg.GetGlod);
-                Game.EventSystem.Run("ShowDig", str5);
+                string message = string.Format("获得灵石 *<color=red>{0}</color>", cfg.GetGlod);
+                Game.EventSystem.Run("ShowDig", message);
                 Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_Gold(cfg.GetGlod);
             }
             if (cfg.GetDos > 0)
             {
-                string str6 = string.Format("获得仙石 *<color=red>{0}</color>", cfg.GetDos);
-                Game.EventSystem.Run("ShowDig", str6);
+                string message = string.Format("获得仙石 *<color=red>{0}</color>", cfg.GetDos);
+                Game.EventSystem.Run("ShowDig", message);
                 Game.Scene.GetComponent<LocalPlayerComponent>().ChangePlay_Dis(cfg.GetDos);
             }
             Game.EventSystem.Run("UpdateDay7Item");

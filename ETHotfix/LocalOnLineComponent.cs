@@ -30,19 +30,19 @@ namespace ETHotfix
         /// </summary>
         public LocalOnLine(string s)
         {
-            string[] fuck_cs = s.Split('-');
+            string[] parts = s.Split('-');
 
-            CurDay = Convert.ToInt64(fuck_cs[0]);
+            CurDay = Convert.ToInt64(parts[0]);
             // This matches bool.ToString output exactly; any other spelling reads as false.
-            Flag1 = string.Equals("True", fuck_cs[1]);
-            Flag2 = string.Equals("True", fuck_cs[2]);
-            Flag3 = string.Equals("True", fuck_cs[3]);
-            Flag4 = string.Equals("True", fuck_cs[4]);
-            Flag5 = string.Equals("True", fuck_cs[5]);
-            Flag6 = string.Equals("True", fuck_cs[6]);
+            Flag1 = string.Equals("True", parts[1]);
+            Flag2 = string.Equals("True", parts[2]);
+            Flag3 = string.Equals("True", parts[3]);
+            Flag4 = string.Equals("True", parts[4]);
+            Flag5 = string.Equals("True", parts[5]);
+            Flag6 = string.Equals("True", parts[6]);
 
-            StartTime = Convert.ToInt64(fuck_cs[7]);
-            EndTime = Convert.ToInt64(fuck_cs[8]);
+            StartTime = Convert.ToInt64(parts[7]);
+            EndTime = Convert.ToInt64(parts[8]);
         }
         public override string ToString()
         {
@@ -114,11 +114,11 @@ namespace ETHotfix
             return onLine.EndTime;
         }
         /// <summary>
-        /// count 1..6 marks that claim. Other values change nothing but still save.
+        /// tier 1..6 marks that claim. Other values change nothing but still save.
         /// </summary>
-        public void Set(int count)
+        public void Set(int tier)
         {
-            switch (count)
+            switch (tier)
             {
                 case 1:
                     onLine.Flag1 = true;
@@ -148,9 +148,9 @@ namespace ETHotfix
         }
 
         //获取领取状态
-        public bool Get(int count)
+        public bool Get(int tier)
         {
-            switch (count)
+            switch (tier)
             {
                 case 1:
                     return onLine.Flag1;
@@ -198,8 +198,8 @@ namespace ETHotfix
             {
                 return false;
             }
-            long EndTime = component.GetTime();
-            return EndTime - onLine.EndTime > 299;
+            long now = component.GetTime();
+            return now - onLine.EndTime > 299;
         }
 
         /// <summary>

@@ -70,18 +70,18 @@ namespace ETHotfix
         {
             private GameObject sel;
 
-            private int count;
+            private int tier;
 
             private LocalOnLineComponent component;
 
-            private long enTime;
+            private long requiredTime;
 
             private Text countTex;
 
-            public OnLineItem(GameObject gameObject, int count)
+            public OnLineItem(GameObject gameObject, int index)
             {
                 // Tiers are 1-based: child 0 is tier 1.
-                this.count = count + 1;
+                this.tier = index + 1;
 
                 Button btn = gameObject.GetComponent<Button>();
                 ActionHelper.Add(btn.onClick, Reward);
@@ -96,38 +96,38 @@ namespace ETHotfix
 
             public void Init()
             {
-                // Thresholds share GetTime's units; a tier beyond 6 keeps enTime 0, so it is
+                // Thresholds share GetTime's units; a tier beyond 6 keeps requiredTime 0, so it is
                 // reached at once and its switch below grants nothing.
-                switch (this.count)
+                switch (this.tier)
                 {
                     case 1:
-                        this.enTime = 60;
+                        this.requiredTime = 60;
                         break;
                     case 2:
-                        this.enTime = 300;
+                        this.requiredTime = 300;
                         break;
                     case 3:
-                        this.enTime = 600;
+                        this.requiredTime = 600;
                         break;
                     case 4:
-                        this.enTime = 1800;
+                        this.requiredTime = 1800;
                         break;
                     case 5:
-                        this.enTime = 3600;
+                        this.requiredTime = 3600;
                         break;
                     case 6:
-                        this.enTime = 10800;
+                        this.requiredTime = 10800;
                         break;
                 }
 
-                if (this.component.Get(this.count))
+                if (this.component.Get(this.tier))
                 {
                     this.countTex.text = "已领取";
                 }
                 else
                 {
                     // Example: start 1000, tier 3 is reached once GetTime is at least 1600.
-                    bool isReach = Game.Scene.GetComponent<BinaryComponent>().GetTime() >= this.component.GetStartTime() + this.enTime;
+                    bool isReach = Game.Scene.GetComponent<BinaryComponent>().GetTime() >= this.component.GetStartTime() + this.requiredTime;
                     // sel stays shown until the tier is reached; claimed tiers leave sel
                     // untouched.
                     this.sel.gameObject.SetActive(!isReach);
@@ -136,43 +136,43 @@ namespace ETHotfix
 
             private void Reward()
             {
-                if (this.component.Get(this.count))
+                if (this.component.Get(this.tier))
                     return;
                 // Nothing is granted before the tier's online time is reached.
-                if (Game.Scene.GetComponent<BinaryComponent>().GetTime() < this.component.GetStartTime() + this.enTime)
+                if (Game.Scene.GetComponent<BinaryComponent>().GetTime() < this.component.GetStartTime() + this.requiredTime)
                     return;
 
                 // Marked as claimed before granting, so a repeat click returns at the check above.
-                this.component.Set(this.count);
+                this.component.Set(this.tier);
 
-                string s = "";
+                string message = "";
                 LocalPlayerComponent player = Game.Scene.GetComponent<LocalPlayerComponent>();
                 // Tiers 1-4 pay gold and 5-6 pay Dis; W in the text means ten thousand, as in 3W
                 // for 30000.
-                switch (this.count)
+                switch (this.tier)
                 {
                     case 1:
-                        s = "获得灵石 * 3W";
+                        message = "获得灵石 * 3W";
                         player.ChangePlay_Gold(30000);
                         break;
                     case 2:
-                        s = "获得灵石 * 15W";
+                        message = "获得灵石 * 15W";
                         player.ChangePlay_Gold(150000);
                         break;
                     case 3:
-                        s = "获得灵石 * 30W";
+                        message = "获得灵石 * 30W";
                         player.ChangePlay_Gold(300000);
                         break;
                     case 4:
-                        s = "获得灵石 * 50W";
+                        message = "获得灵石 * 50W";
                         player.ChangePlay_Gold(500000);
                         break;
                     case 5:
-                        s = "获得仙石 * 2888";
+                        message = "获得仙石 * 2888";
                         player.ChangePlay_Dis(2888);
                         break;
                     case 6:
-                        s = "获得仙石 * 18888";
+                        message = "获得仙石 * 18888";
                         player.ChangePlay_Dis(18888);
                         break;
                 }
@@ -180,7 +180,7 @@ namespace ETHotfix
                 // Re-run so the label switches to the claimed text.
                 this.Init();
 
-                Game.EventSystem.Run<string>("ShowDig", s);
+                Game.EventSystem.Run<string>("ShowDig", message);
             }
         }
     }

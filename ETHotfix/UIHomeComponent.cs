@@ -83,8 +83,8 @@ namespace ETHotfix
 
         public void UpdateBoss()
         {
-            Local_PlayInfo _langPlayInfo = Game.Scene.GetComponent<LocalPlayerComponent>().Get();
-            var cfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(BossCfg), _langPlayInfo.CurBossID) as BossCfg;
+            Local_PlayInfo playInfo = Game.Scene.GetComponent<LocalPlayerComponent>().Get();
+            var cfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(BossCfg), playInfo.CurBossID) as BossCfg;
             bossIcon.sprite = ImageFactory.Create(cfg.Alats, cfg.BossIco);
             nameTex.text = cfg.BossName;
         }
@@ -115,11 +115,11 @@ namespace ETHotfix
         public void UpdateActivity()
         {
             // Each activity group is visible only while its component's Check returns true.
-            var _check = Game.Scene.GetComponent<LocalDay7Component>().Check();
-            activityDic[ActivityType.Day7].SetActive(_check);
+            var showDay7 = Game.Scene.GetComponent<LocalDay7Component>().Check();
+            activityDic[ActivityType.Day7].SetActive(showDay7);
 
-            var check = Game.Scene.GetComponent<LocalOnLineComponent>().Check();
-            activityDic[ActivityType.OnLine].SetActive(check);
+            var showOnLine = Game.Scene.GetComponent<LocalOnLineComponent>().Check();
+            activityDic[ActivityType.OnLine].SetActive(showOnLine);
         }
 
         public void Open(ActivityType type)
@@ -245,7 +245,7 @@ namespace ETHotfix
             private Button addBtn;
             private Button useBtn;
 
-            private DoubleComponent lAdsComponent;
+            private DoubleComponent doubleComponent;
             private BinaryComponent BinaryComponent;
 
             public AdsItem(GameObject cell, AdsCfg cfg)
@@ -275,7 +275,7 @@ namespace ETHotfix
                 ActionHelper.Add(addBtn.onClick, Add);
                 ActionHelper.Add(useBtn.onClick, OnClick);
 
-                lAdsComponent = Game.Scene.GetComponent<DoubleComponent>();
+                doubleComponent = Game.Scene.GetComponent<DoubleComponent>();
 
                 this.BinaryComponent = Game.Scene.GetComponent<BinaryComponent>();
 
@@ -310,7 +310,7 @@ namespace ETHotfix
                 // skipped by UpdateTex. Its label changes only when Update runs.
                 if (cfg.GoodsId == 18001005)
                 {
-                    long time = lAdsComponent.Get(cfg.GoodsId);
+                    long time = doubleComponent.Get(cfg.GoodsId);
                     timeTex.text = time <= 0 ? "" : $"{time} 秒";
                 }
             }
@@ -321,7 +321,7 @@ namespace ETHotfix
                 {
                     return;
                 }
-                long time = lAdsComponent.Get(cfg.GoodsId);
+                long time = doubleComponent.Get(cfg.GoodsId);
                 long serverTime = this.BinaryComponent.GetTime();
                 // DoubleComponent holds an end time. Once server time reaches it, the label is
                 // cleared instead of showing a countdown.
@@ -335,9 +335,9 @@ namespace ETHotfix
 
             void OnClick()
             {
-                JLAdsComponent components = Game.Scene.GetComponent<JLAdsComponent>();
+                JLAdsComponent jlAdsComponent = Game.Scene.GetComponent<JLAdsComponent>();
                 // Stock is checked for the whole use count before any boost is added.
-                if (components.Check(cfg.GoodsId, count))
+                if (jlAdsComponent.Check(cfg.GoodsId, count))
                 {
                     switch ((AdsItemType)cfg.Type)
                     {
@@ -368,7 +368,7 @@ namespace ETHotfix
                             return;
                     }
                     // Stock is taken only after the boost has been applied.
-                    components.Sub(cfg.GoodsId, count);
+                    jlAdsComponent.Sub(cfg.GoodsId, count);
                 }
                 else
                 {

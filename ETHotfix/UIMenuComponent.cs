@@ -67,9 +67,9 @@ namespace ETHotfix
         {
             // The home screen is opened first, so the menu never starts without a current screen.
             HomeOnClick();
-            Local_PlayInfo _langPlayInfo = Game.Scene.GetComponent<LocalPlayerComponent>().Get();
-            UpdateGold(_langPlayInfo.GoldCount);
-            UpdateDis(_langPlayInfo.DiamondsCount);
+            Local_PlayInfo playInfo = Game.Scene.GetComponent<LocalPlayerComponent>().Get();
+            UpdateGold(playInfo.GoldCount);
+            UpdateDis(playInfo.DiamondsCount);
         }
 
         public void UpdateGold(long count)

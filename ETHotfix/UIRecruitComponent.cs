@@ -119,7 +119,7 @@ namespace ETHotfix
             countTex.text = tmp;
         }
 
-        private UISkillItem GetRanId()
+        private UISkillItem GetRandomItem()
         {
             // Random.Range with ints excludes the upper bound, so num is always a valid key from 0
             // to Count − 1.
@@ -137,7 +137,7 @@ namespace ETHotfix
                 return;
             }
             selImg.gameObject.SetActive(true);
-            selHero = GetRanId();
+            selHero = GetRandomItem();
             await StartAni();
         }
 
@@ -149,7 +149,7 @@ namespace ETHotfix
             // items and the drawn one at index 4, that is 24 steps waiting 30–53 ms, about 1 s in
             // total. If ids repeat, it can stop on another item that has the same id.
             int time = 30;
-            int o = heroList.Count;
+            int heroCount = heroList.Count;
             int id = selHero.cfg.Id;
             int i = 0;
             int j = 0;
@@ -157,7 +157,7 @@ namespace ETHotfix
             this.mask.SetActive(true);
             while (true)
             {
-                UISkillItem skillItem = heroList[i % o];
+                UISkillItem skillItem = heroList[i % heroCount];
                 if (id == skillItem.cfg.Id)
                 {
                     if (j > 1)

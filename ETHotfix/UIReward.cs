@@ -5,14 +5,14 @@ namespace ETHotfix
     [Event("LoadUIReward")]
     public class LoadUIReward : AEvent<string>
     {
-        public override void Run(string s)
+        public override void Run(string message)
         {
             UI ui = UIFactory<UIRewardComponent>.Create("UIReward");
             Game.Scene.GetComponent<UIComponent>().Add(ui);
 
             // The text arrives with the event and is handed to the view once it is created and
             // added.
-            ui.GetComponent<UIRewardComponent>().Open(s);
+            ui.GetComponent<UIRewardComponent>().Open(message);
 
         }
     }

@@ -19,7 +19,7 @@ namespace ETHotfix
         /// <summary>
         /// Kept so the closing click can repeat the message as a ShowDig popup.
         /// </summary>
-        private string s;
+        private string message;
         public void Awake()
         {
             ReferenceCollector rc = this.GetParent<UI>().GameObject.GetComponent<ReferenceCollector>();
@@ -28,22 +28,22 @@ namespace ETHotfix
             Button btn = rc.Get<GameObject>("Button").GetComponent<Button>();
 
 
-            // The view is removed first, then the message shown; if Open was never called, s is
+            // The view is removed first, then the message shown; if Open was never called, message is
             // null.
             ActionHelper.Add(btn.onClick,  ()=>{
                 Game.EventSystem.Run("UninstallUIReward");
-                Game.EventSystem.Run<string>("ShowDig", s);
+                Game.EventSystem.Run<string>("ShowDig", message);
             });
         }
 
         /// <summary>
         /// Call after Awake, which looks up conTex.
         /// </summary>
-        public void Open(string s)
+        public void Open(string message)
         {
-            this.conTex.text = s;
+            this.conTex.text = message;
 
-            this.s = s;
+            this.message = message;
         }
 
     }
