@@ -46,8 +46,7 @@ namespace ETHotfix
         }
         public override string ToString()
         {
-            string str = $"{CurDay}-{Flag1.ToString()}-{Flag2.ToString()}-{Flag3.ToString()}-{Flag4.ToString()}-{Flag5.ToString()}-{Flag6.ToString()}-{StartTime}-{EndTime}";
-            return str;
+            return $"{CurDay}-{Flag1.ToString()}-{Flag2.ToString()}-{Flag3.ToString()}-{Flag4.ToString()}-{Flag5.ToString()}-{Flag6.ToString()}-{StartTime}-{EndTime}";
         }
     }
 

@@ -93,8 +93,7 @@ namespace ETHotfix
             // Keeps a two-line history: the previous newest line moves to hitTex and the new
             // reward goes in hitTex2. After rewards A, B and C, hitTex shows B and hitTex2 shows
             // C.
-            string tmp = hitTex2.text;
-            hitTex.text = tmp;
+            hitTex.text = hitTex2.text;
             hitTex2.text = $"获得： {message} * {num}";
         }
 

@@ -115,8 +115,7 @@ namespace ETHotfix
 
         public void UpdateCount()
         {
-            string tmp = string.Format("可抽取次数 * <color=red>{0}</color>", Game.Scene.GetComponent<LocalRecruitComponent>().GetCount());
-            countTex.text = tmp;
+            countTex.text = string.Format("可抽取次数 * <color=red>{0}</color>", Game.Scene.GetComponent<LocalRecruitComponent>().GetCount());
         }
 
         private UISkillItem GetRandomItem()
