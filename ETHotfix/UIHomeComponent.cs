@@ -434,7 +434,7 @@ namespace ETHotfix
             // assets.
             Game.Scene.GetComponent<UIComponent>().Remove("UIBossView");
 
-            ETModel.ResourcesComponent _resourcesComponent = ((ETModel.Entity)global::ETModel.Game.Scene).GetComponent<ETModel.ResourcesComponent>();
+            ETModel.ResourcesComponent _resourcesComponent = ETModel.Game.Scene.GetComponent<ETModel.ResourcesComponent>();
             _resourcesComponent.UnloadBundle(AssetBundleHelper.StringToAB("UIBossView"));
         }
     }

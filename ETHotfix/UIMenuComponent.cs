@@ -179,7 +179,7 @@ namespace ETHotfix
         {
             Game.Scene.GetComponent<UIComponent>().Remove("UIMenu");
 
-            ETModel.ResourcesComponent _resourcesComponent = ((ETModel.Entity)global::ETModel.Game.Scene).GetComponent<ETModel.ResourcesComponent>();
+            ETModel.ResourcesComponent _resourcesComponent = ETModel.Game.Scene.GetComponent<ETModel.ResourcesComponent>();
             _resourcesComponent.UnloadBundle(AssetBundleHelper.StringToAB("UIMenu"));
         }
     }

@@ -69,9 +69,9 @@ namespace ETHotfix
             heroList = new List<UISkillItem>();
             weights = new Dictionary<int, UISkillItem>();
             configs = Game.Scene.GetComponent<ConfigComponent>().GetAll(typeof(SkillCfg));
-            ETModel.ResourcesComponent resourcesComponent = ((ETModel.Entity)ETModel.Game.Scene).GetComponent<ETModel.ResourcesComponent>();
+            ETModel.ResourcesComponent resourcesComponent = ETModel.Game.Scene.GetComponent<ETModel.ResourcesComponent>();
             resourcesComponent.LoadBundle("HeroItem.unity3d");
-            heroItem = (GameObject)(object)resourcesComponent.GetAsset("HeroItem.unity3d", "HeroItem");
+            heroItem = (GameObject)resourcesComponent.GetAsset("HeroItem.unity3d", "HeroItem");
             selImg.gameObject.SetActive(false);
 
             ActionHelper.Add(recruitBtn.onClick, () => { RecruitClick().Coroutine(); });
@@ -212,7 +212,7 @@ namespace ETHotfix
             // The UI is removed before its bundle is unloaded.
             Game.Scene.GetComponent<UIComponent>().Remove("UIRecruit");
 
-            ETModel.ResourcesComponent _resourcesComponent = ((ETModel.Entity)global::ETModel.Game.Scene).GetComponent<ETModel.ResourcesComponent>();
+            ETModel.ResourcesComponent _resourcesComponent = ETModel.Game.Scene.GetComponent<ETModel.ResourcesComponent>();
             _resourcesComponent.UnloadBundle(AssetBundleHelper.StringToAB("UIRecruit"));
             // Awake loads the hero item bundle on every open.
             _resourcesComponent.UnloadBundle("HeroItem.unity3d");
