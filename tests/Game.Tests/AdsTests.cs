@@ -2,7 +2,7 @@ using static Tests.BootTests;
 
 namespace Tests
 {
-    /// <summary>The ads panel (job B7).</summary>
+    /// <summary>The ads panel.</summary>
     public class AdsTests
     {
         private const string Row = "UIAds(Clone)/Content/Item";

@@ -4,7 +4,7 @@ using static Tests.RedeemTests;
 
 namespace Tests
 {
-    /// <summary>The start, saves, quitting and the background jobs around them (A1-A4, A10-A14).</summary>
+    /// <summary>The start, saves, quitting and the background jobs around them.</summary>
     public class BootTests
     {
         /// <summary>Gift taken (no gift view, no free auto attack), gold 0, diamonds 0, boss 1.</summary>

@@ -5,7 +5,7 @@ using static Tests.BootTests;
 
 namespace Tests
 {
-    /// <summary>The idle fight: auto and manual attacks, buffs, skills, boss kills and drops (A5-A9, A15, M21).</summary>
+    /// <summary>The idle fight: auto and manual attacks, buffs, skills, boss kills and drops.</summary>
     public class FightTests
     {
         private const string Hit = "UIAutoBoss(Clone)/HitBoss";

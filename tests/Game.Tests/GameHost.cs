@@ -115,7 +115,7 @@ namespace Tests
             return go.GetComponent<Text>().text;
         }
 
-        /// <summary>No error but the start-up line of the first commit about the mono/ILRuntime mode.</summary>
+        /// <summary>No error but the start-up line about the mono/ILRuntime mode.</summary>
         public void NoErrors()
         {
             Assert.DoesNotContain(this.Lines, l => l.StartsWith("Error: ") && !l.Contains("ILRuntime"));

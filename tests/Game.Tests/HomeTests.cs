@@ -3,7 +3,7 @@ using static Tests.BootTests;
 
 namespace Tests
 {
-    /// <summary>The home screen and the views it opens (jobs B2, B3, B5, B6, B8, B9, B11, B12).</summary>
+    /// <summary>The home screen and the views it opens.</summary>
     public class HomeTests
     {
         private const string Home = "UIHome(Clone)/";

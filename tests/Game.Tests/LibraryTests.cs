@@ -4,7 +4,7 @@ using Pathfinding.Poly2Tri;
 
 namespace Tests
 {
-    /// <summary>The library pieces of 002 and 004 (jobs D1-D4), on objects built here.</summary>
+    /// <summary>The library pieces in ETModel (ReferenceCollector, RectControl, test002, Poly2Tri), on objects built here.</summary>
     public class LibraryTests
     {
         [Fact]

@@ -6,7 +6,7 @@ using static Tests.BootTests;
 
 namespace Tests
 {
-    /// <summary>The admin code generators over real sockets with the stand-in server (jobs C2, C3); SettingsTests redeems (C1).</summary>
+    /// <summary>The admin code generators over real sockets with the stand-in server; SettingsTests redeems.</summary>
     public class RedeemTests
     {
         /// <summary>The literal password the admin generators send.</summary>

@@ -4,7 +4,7 @@ using static Tests.RedeemTests;
 
 namespace Tests
 {
-    /// <summary>The settings screen UISet, opened from UIMenu BBXBtn (jobs B28-B31).</summary>
+    /// <summary>The settings screen UISet, opened from UIMenu BBXBtn.</summary>
     public class SettingsTests
     {
         private const string Set = "UISet(Clone)/";
