@@ -18,7 +18,7 @@ namespace ETHotfix
         /// </summary>
         private const string NewGift = "NgeU";
         private const string VIP = "TeTh";
-        public static async ETVoid OnLoginAsync(string code)
+        public static async ETVoid OnLoginAsync(string account)
         {
             try
             {
@@ -33,13 +33,13 @@ namespace ETHotfix
                 }
 
                 //new gift
-                string prefix = code.Substring(0, 4);
+                string pre = account.Substring(0, 4);
                 // Input shorter than four characters throws at Substring; the catch below logs it
                 // and tells the player.
-                switch (prefix)
+                switch (pre)
                 {
                     case NewGift:
-                        var giftResponse = (G2C_DuiH)await session.Call(new C2G_DuiH() { Cdk = code });
+                        var giftResponse = (G2C_DuiH)await session.Call(new C2G_DuiH() { Cdk = account });
                         // Type "1" means unknown code and "2" means already redeemed; anything
                         // else grants the rewards.
                         if (string.Equals(giftResponse.Type, "1"))
@@ -112,13 +112,13 @@ namespace ETHotfix
 
                         break;
                     case VIP:
-                        var vipResponse = (G2C_VipDuiH)await session.Call(new C2G_VipDuiH() { Cdk = code });
-                        if (string.Equals(vipResponse.Type, "1"))
+                        var vip = (G2C_VipDuiH)await session.Call(new C2G_VipDuiH() { Cdk = account });
+                        if (string.Equals(vip.Type, "1"))
                         {
                             Game.EventSystem.Run("ShowDig", "CDK 错误");
                             return;
                         }
-                        if (string.Equals(vipResponse.Type, "2"))
+                        if (string.Equals(vip.Type, "2"))
                         {
                             Game.EventSystem.Run("ShowDig", "CDK 已使用");
                             return;
