@@ -58,7 +58,7 @@ namespace ETHotfix
         /// </summary>
         /// <param name="time"></param>
         /// <returns></returns>
-        public string GetCounDown(long time)
+        public string GetCountDown(long time)
         {
             long curTime = GetTime();
             if (curTime <= time)
@@ -91,7 +91,7 @@ namespace ETHotfix
         /// 取得当前的日期
         /// </summary>
         /// <returns></returns>
-        public int GetData()
+        public int GetDate()
         {
 
             // Local calendar date packed as year*10000 + month*100 + day, so a later day always

@@ -25,9 +25,9 @@ namespace ETHotfix
             this.day = day;
 
             ActionHelper.Add(btn1.onClick, () =>{
-                // Claims only when GetData is past the last claim; the buttons are flipped here
+                // Claims only when GetDate is past the last claim; the buttons are flipped here
                 // without rerunning Update.
-                if(Game.Scene.GetComponent<BinaryComponent>().GetData() > this.info.LstTime)
+                if(Game.Scene.GetComponent<BinaryComponent>().GetDate() > this.info.LstTime)
                  {
                      Game.Scene.GetComponent<LocalDay7Component>().Receive();
                     this.btn1.gameObject.SetActive(false);
@@ -44,7 +44,7 @@ namespace ETHotfix
             this.info = info;
 
             //当前刷新的一天 是否已经领取到了
-            bool claimedToday = info.LstTime == Game.Scene.GetComponent<BinaryComponent>().GetData();
+            bool claimedToday = info.LstTime == Game.Scene.GetComponent<BinaryComponent>().GetDate();
 
             this.btn3.SetActive(this.day > this.info.DayCount);
 

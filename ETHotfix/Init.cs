@@ -69,7 +69,7 @@ namespace ETHotfix
                     Game.EventSystem.Run("LoadUINewGift");
                 }
 
-                if (Game.Scene.GetComponent<LocalOnLineComponent>().ShowLevle())
+                if (Game.Scene.GetComponent<LocalOnLineComponent>().ShowLevel())
                 {
                     Game.EventSystem.Run("LoadUILevel");
                 }

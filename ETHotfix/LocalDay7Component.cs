@@ -42,7 +42,7 @@ namespace ETHotfix
                 LocalDay7Info = new LocalDay7Info();
                 // Starting below today's date makes Check return true, so the first reward can be
                 // claimed on the first launch.
-                LocalDay7Info.LstTime = component.GetData() - 1;
+                LocalDay7Info.LstTime = component.GetDate() - 1;
                 LocalDay7Info.DayCount = 0;
                 LocalDay7Info.isReceive = false;
                 component.Save(typeof(LocalDay7Info).FullName, LocalDay7Info.ToString());
@@ -58,7 +58,7 @@ namespace ETHotfix
             // cleared so the next reward opens.
             if (!LocalDay7Info.isReceive) return;
             //刷新
-            if (component.GetData() > LocalDay7Info.LstTime)
+            if (component.GetDate() > LocalDay7Info.LstTime)
             {
                 LocalDay7Info.isReceive = false;
                 component.Save(typeof(LocalDay7Info).FullName, LocalDay7Info.ToString());
@@ -76,7 +76,7 @@ namespace ETHotfix
             LocalDay7Info.DayCount++;
             LocalDay7Info.isReceive = true;
             //切换时间
-            LocalDay7Info.LstTime = component.GetData();
+            LocalDay7Info.LstTime = component.GetDate();
             // Progress is saved before any reward is handed out.
             component.Save(typeof(LocalDay7Info).FullName, LocalDay7Info.ToString());
             //领奖
@@ -131,7 +131,7 @@ namespace ETHotfix
         /// </summary>
         public bool Check()
         {
-            if (LocalDay7Info.LstTime == component.GetData())
+            if (LocalDay7Info.LstTime == component.GetDate())
             {
                 return !LocalDay7Info.isReceive;
             }

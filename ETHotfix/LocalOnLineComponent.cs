@@ -75,7 +75,7 @@ namespace ETHotfix
             string s = component.Load(typeof(LocalOnLine).FullName);
             if (string.IsNullOrEmpty(s))
             {
-                // On first run EndTime is set to now, so the gap that ShowLevle checks starts at
+                // On first run EndTime is set to now, so the gap that ShowLevel checks starts at
                 // zero.
                 onLine = new LocalOnLine();
                 onLine.EndTime = component.GetTime();
@@ -85,10 +85,10 @@ namespace ETHotfix
                 onLine = new LocalOnLine(s);
             }
 
-            // A new GetData value clears all six claims; both times are kept.
-            if (onLine.CurDay != component.GetData())
+            // A new GetDate value clears all six claims; both times are kept.
+            if (onLine.CurDay != component.GetDate())
             {
-                onLine.CurDay = component.GetData();
+                onLine.CurDay = component.GetDate();
                 onLine.Flag1 = false;
                 onLine.Flag2 = false;
                 onLine.Flag3 = false;
@@ -177,7 +177,7 @@ namespace ETHotfix
         }
 
         /// <summary>
-        /// Stamps the time that ShowLevle measures from and saves it at once.
+        /// Stamps the time that ShowLevel measures from and saves it at once.
         /// </summary>
         public void Level()
         {
@@ -190,7 +190,7 @@ namespace ETHotfix
         /// 300 GetTime units have passed since EndTime: with EndTime 1000, now 1300 gives 300 &gt;
         /// 299 and is true, while now 1299 is false.
         /// </summary>
-        public bool ShowLevle()
+        public bool ShowLevel()
         {
             long time = Game.Scene.GetComponent<DoubleComponent>().Get(18001005);
             if (time <= 0)

@@ -68,14 +68,14 @@ namespace ETHotfix
             return localPlay;
         }
 
-        public float GetJINengg()
+        public float GetJiNeng()
         {
             RoleLvCfg cfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleLvCfg), localPlay.Lv) as RoleLvCfg;
             // JiNeng is stored in tenths, so 25 gives 2.5.
             return cfg.JiNeng / 10f;
         }
 
-        public float GetCurBossHP(long atk)
+        public float GetHitGold(long atk)
         {
             BossCfg bossCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(BossCfg), localPlay.CurBossID) as BossCfg;
             // Reward is proportional to the share of boss HP dealt, atk / Hp * GetMoeny. For

@@ -26,7 +26,7 @@ namespace ETHotfix
             if (string.IsNullOrEmpty(tempstr))
             {
                 info = new LocalRecruitInfo();
-                info.Date = component.GetData();
+                info.Date = component.GetDate();
                 info.Count = 5;
                 component.Save(typeof(LocalRecruitInfo).FullName, info.ToString());
             }
@@ -35,9 +35,9 @@ namespace ETHotfix
                 info = new LocalRecruitInfo(tempstr);
             }
             //刷新
-            if (info.Date != component.GetData())
+            if (info.Date != component.GetDate())
             {
-                info.Date = component.GetData();
+                info.Date = component.GetDate();
                 info.Count = 5;
                 component.Save(typeof(LocalRecruitInfo).FullName, info.ToString());
             }

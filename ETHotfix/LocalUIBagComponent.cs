@@ -106,7 +106,7 @@ namespace ETHotfix
         }
 
         //装备品质
-        public int GetEqRam(int pool)
+        public int GetRandomEq(int pool)
         {
             // pool selects one of the pools. The drawn id is added to the bag and also returned.
             List<int> lst = pzBagDic[pool];

@@ -25,8 +25,8 @@ namespace ETHotfix
         {
             this.effectName = effectName;
             this.skillName = skillName;
-            // Base attack times the GetJINengg value truncated to int.
-            this.skillValue = skillValue * (int)Game.Scene.GetComponent<LocalPlayerComponent>().GetJINengg();
+            // Base attack times the GetJiNeng value truncated to int.
+            this.skillValue = skillValue * (int)Game.Scene.GetComponent<LocalPlayerComponent>().GetJiNeng();
 
             ResourcesComponent rc = ETModel.Game.Scene.GetComponent<ResourcesComponent>();
             rc.LoadBundle(AssetBundleHelper.StringToAB(effectName));
@@ -69,7 +69,7 @@ namespace ETHotfix
             // ×1.25 gives 1000–1500 damage.
             float RangeAtk = UnityEngine.Random.Range(skillValue*0.8f, skillValue*1.2f);
             long atk = (long)(RangeAtk * atkRate);//目前原始数值
-            long money = (long)Game.Scene.GetComponent<LocalPlayerComponent>().GetCurBossHP(atk);
+            long money = (long)Game.Scene.GetComponent<LocalPlayerComponent>().GetHitGold(atk);
 
             string strAtk = Game.Scene.GetComponent<BinaryComponent>().GetNumber(atk);
             string strMoney = Game.Scene.GetComponent<BinaryComponent>().GetNumber(money);

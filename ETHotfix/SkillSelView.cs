@@ -55,7 +55,7 @@ namespace ETHotfix
             skillImg.sprite = ImageFactory.Create(ImageFactory.Skill, cfg.SkillImg);
 
             nameTex.text = cfg.Name;
-            attTex.text = cfg.Attack + " * " + Game.Scene.GetComponent<LocalPlayerComponent>().GetJINengg();
+            attTex.text = cfg.Attack + " * " + Game.Scene.GetComponent<LocalPlayerComponent>().GetJiNeng();
             float cd = Game.Scene.GetComponent<LocalUIBagComponent>().Get(AttType.CD);
             // The shown cooldown is CDTime reduced by the CD percentage. For example, CDTime 10
             // with cd 20 shows 8s. cdTex shows the percentage itself.
@@ -67,7 +67,7 @@ namespace ETHotfix
         public void Update()
         {
             if (local == null) return;
-            timeTex.text = component.GetCounDown(local.DueDate);
+            timeTex.text = component.GetCountDown(local.DueDate);
         }
 
         public void Hide()

@@ -85,7 +85,7 @@ namespace ETHotfix
                 }
                 else
                 {
-                    adsBtnTex.text = binaryComponent.GetCounDown(nxtTime);
+                    adsBtnTex.text = binaryComponent.GetCountDown(nxtTime);
                 }
             }
 

@@ -195,10 +195,10 @@ namespace ETHotfix
 
 
             //获取到的金币
-            float bossHp = Game.Scene.GetComponent<LocalPlayerComponent>().GetCurBossHP(atk);
-            // Gold is the value returned by GetCurBossHP times the gold multiplier (1 or 2),
+            float hitGold = Game.Scene.GetComponent<LocalPlayerComponent>().GetHitGold(atk);
+            // Gold is the value returned by GetHitGold times the gold multiplier (1 or 2),
             // truncated to long.
-            var money=  (long)(  bossHp * int.Parse(Gold));
+            var money=  (long)(  hitGold * int.Parse(Gold));
 
             var strAtk = Game.Scene.GetComponent<BinaryComponent>().GetNumber(atk);
             var strMoney = Game.Scene.GetComponent<BinaryComponent>().GetNumber(money);

@@ -66,11 +66,11 @@ namespace ETHotfix
                 // Bosses with ids below 11000030 draw gear from pool 1, later bosses from pool 2.
                 if (nextBossId < 11000030)
                 {
-                    eqid = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(1);
+                    eqid = Game.Scene.GetComponent<LocalUIBagComponent>().GetRandomEq(1);
                 }
                 else
                 {
-                    eqid = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(2);
+                    eqid = Game.Scene.GetComponent<LocalUIBagComponent>().GetRandomEq(2);
                 }
 
                 RoleEqCfg eqCfg = (RoleEqCfg) Game.Scene.GetComponent<ConfigComponent>()

@@ -329,7 +329,7 @@ namespace ETHotfix
                     timeTex.text = "";
                     return;
                 }
-                timeTex.text = this.BinaryComponent.GetCounDown(time);
+                timeTex.text = this.BinaryComponent.GetCountDown(time);
             }
 
             void OnClick()

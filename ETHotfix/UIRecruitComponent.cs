@@ -107,7 +107,7 @@ namespace ETHotfix
             // Until an ad is available, the button shows the countdown to NextTime.
             if (!recruitComponent.Ads())
             {
-                adsTex.text = this.binaryComponent.GetCounDown(recruitComponent.Get().NextTime);
+                adsTex.text = this.binaryComponent.GetCountDown(recruitComponent.Get().NextTime);
                 return;
             }
             adsTex.text = "观看广告";

@@ -118,21 +118,21 @@ namespace ETHotfix
                     Game.EventSystem.Run("LoadUIReward", stoneText2 + amount2);
                     break;
 
-                // The gear slot grants one item. GetEqRam is asked for tier 3, 2 or 1 by
+                // The gear slot grants one item. GetRandomEq is asked for tier 3, 2 or 1 by
                 // the roll, and the name shown comes from RoleEqCfg for the returned id.
                 case 3:
                     int id = 0;
                     if (roll > 92)
                     {
-                        id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(3);
+                        id = Game.Scene.GetComponent<LocalUIBagComponent>().GetRandomEq(3);
                     }
                     else if (roll > 52)
                     {
-                        id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(2);
+                        id = Game.Scene.GetComponent<LocalUIBagComponent>().GetRandomEq(2);
                     }
                     else
                     {
-                        id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(1);
+                        id = Game.Scene.GetComponent<LocalUIBagComponent>().GetRandomEq(1);
                     }
                     RoleEqCfg eqCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleEqCfg), id) as RoleEqCfg;
                     Game.EventSystem.Run("LoadUIReward", eqCfg.EqName + " * 1");
@@ -264,15 +264,15 @@ namespace ETHotfix
                         int id = 0;
                         if (roll > 92)
                         {
-                            id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(3);
+                            id = Game.Scene.GetComponent<LocalUIBagComponent>().GetRandomEq(3);
                         }
                         else if (roll > 52)
                         {
-                            id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(2);
+                            id = Game.Scene.GetComponent<LocalUIBagComponent>().GetRandomEq(2);
                         }
                         else
                         {
-                            id = Game.Scene.GetComponent<LocalUIBagComponent>().GetEqRam(1);
+                            id = Game.Scene.GetComponent<LocalUIBagComponent>().GetRandomEq(1);
                         }
                         RoleEqCfg eqCfg = Game.Scene.GetComponent<ConfigComponent>().Get(typeof(RoleEqCfg), id) as RoleEqCfg;
                         Game.EventSystem.Run("LoadUIReward", eqCfg.EqName + " * 1");

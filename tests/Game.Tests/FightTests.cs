@@ -30,7 +30,7 @@ namespace Tests
             {
                 (long damage, long gold) = NextHit(host, player);
                 Assert.InRange(damage, 1.8 * atk, 2.2 * atk);
-                Assert.Equal((long)(player.GetCurBossHP(damage) * 2), gold);
+                Assert.Equal((long)(player.GetHitGold(damage) * 2), gold);
             }
 
             Stopwatch clock = Stopwatch.StartNew();
@@ -48,7 +48,7 @@ namespace Tests
             host.Tap(Hit);
             long single = hp - player.Get().CurBossHP;
             Assert.InRange(single, 0.9 * atk, 1.1 * atk);
-            Assert.Equal(goldBefore + (long)player.GetCurBossHP(single), player.Get().GoldCount);
+            Assert.Equal(goldBefore + (long)player.GetHitGold(single), player.Get().GoldCount);
             host.NoErrors();
         }
 
@@ -66,7 +66,7 @@ namespace Tests
             // Attack 8000 x JiNeng 10/10, +-20 %, level bonus 0; no gold multiplier.
             long damage = hp - player.Get().CurBossHP;
             Assert.InRange(damage, 6400, 9600);
-            Assert.Equal((long)player.GetCurBossHP(damage), player.Get().GoldCount);
+            Assert.Equal((long)player.GetHitGold(damage), player.Get().GoldCount);
             Assert.Equal("-" + damage, host.Text(SkillPos + "Skill_Sword(Clone)/skillName"));
 
             // Every 5-10 casts a material of the next breakthrough (TuPo 1) drops.
